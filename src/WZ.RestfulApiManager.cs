@@ -1,0 +1,6 @@
+using UnityEngine;
+using NorvaLin.TTPTools;
+
+public class WHRestfulApiManager : MonoBehaviour
+{
+}
