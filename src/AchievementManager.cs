@@ -183,7 +183,7 @@ public class AchievementManager
     {
         AchievementItemConfig config = GetAchievementItemConfig(type, level);
         if(config == null) {
-            NORDETIALogger.LogWarning("Can not find Acievement Cofing: type = " + type + " | lervel = " + level);
+            TTPLogger.LogWarning("Can not find Acievement Cofing: type = " + type + " | lervel = " + level);
             return false;
         } 
 

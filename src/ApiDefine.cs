@@ -87,6 +87,14 @@ public class ApiDefine
         UrlSignDays = url + "/ApiV3/SignDays/signDays";
         UrlGetSignInfo = url + "/ApiV3/SignDays/getSignInfo";
         UrlResignInfo = url + "/ApiV3/SignDays/resignInfo";
+
+        UrlGiftCode = url + "/ApiV3/GameLogic/GiftCode";
+        UrlGetRandomFriends = url + "/ApiV3/Friends/getRecommendFriends";
+        UrlSendMultiRequests = url + "/ApiV3/Friends/sendMultiRequests";
+        UrlApproveAllRequest = url + "/ApiV3/Friends/approveAllRequest";
+        UrlReceiveAllStamina = url + "/ApiV3/Friends/receiveAllStamina";
+        UrlGetEndlessRank = url + "/ApiV3/stage/getEndlessStageRank";
+        UrlSetEndlessStageRecord = url + "/ApiV3/stage/setEndlessStageRecord";
     }
 
     public static string LoginUrl = url + "/ApiV3/account/login";

@@ -163,7 +163,7 @@ public class BigMap : MonoBehaviour {
 
     void stageIconClick(int stageId) {
 
-        NORDETIALogger.Log("StageIconClick: " + stageId);
+        TTPLogger.Log("StageIconClick: " + stageId);
         stagePlayerAvatarManager.CanelAvatarDetail();
         if (!stageIsOpen(stageId, WZLZStageDifficulty.Normal)) {
             StageIcon2D iconComp = GetStageComp(stageId);
@@ -319,7 +319,7 @@ public class BigMap : MonoBehaviour {
             SceneMapChapter chapterComp = mapChapter.transform.GetComponent<SceneMapChapter>();
             // starpos_v is the first stage id of each chapter. It is 1 for the first chapter, and
             // the next one begins one past the total of all earlier level counts.
-            chapterComp.Init(startpos, starpos_v, prefabLevelTemp, new StageIcon2D.StageClickDelegate(stageIconClick),new StageIcon2D.StageClickDelegate(branchEnterClick));
+            chapterComp.Init(startpos, starpos_v, prefabLevelTemp, new SceneMapChapter.StageClickDelegate(stageIconClick),new SceneMapChapter.StageClickDelegate(branchEnterClick));
             _lstChapterComp.Add(chapterComp);
             // Chapter k is placed at x = 260 + (k-1) * 1600, so chapter 1 is at 260 and chapter 2
             // is at 1860.
@@ -368,7 +368,7 @@ public class BigMap : MonoBehaviour {
         if (chapterComp == null)
             return;
 
-        chapterComp.ShowChapterUI(prefabLevelTemp, new StageIcon2D.StageClickDelegate(stageIconClick), new StageIcon2D.StageClickDelegate(branchEnterClick));
+        chapterComp.ShowChapterUI(prefabLevelTemp, new SceneMapChapter.StageClickDelegate(stageIconClick), new SceneMapChapter.StageClickDelegate(branchEnterClick));
         showEarth(chapter);
     }
 

@@ -70,7 +70,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 			int ballToModeType = this._sceneController.stageGoalsPanel.GetBallToModeType(ball2);
 			// Balls fly to the goal panel only when the stage is not in RAINBOW mode and the panel
 			// holds a goal for this ball's mode type; otherwise they shake and vanish in place.
-			bool flag = this._sceneController.GetStageConfig().stageMode != WZLZGameMode.RAINBOW && this._sceneController.stageGoalsPanel.HasGoal(ballToModeType);
+			bool flag = this._sceneController.GetStageConfig().stageMode != WZLZStageMode.RAINBOW && this._sceneController.stageGoalsPanel.HasGoal(ballToModeType);
 			if (flag)
 			{
 				component3.PlaySpriteAnimation(SpriteAnimationType.Shake, 0f);
@@ -234,7 +234,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 		// A wall sprite that is live and shares coordinates with an entry in lstWalls is kept and
 		// updated in place. Every other live sprite is missing from the model, so it is collected
 		// and removed.
-		using (IEnumerator enumerator = this._sceneController.goNodeWall.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeWall.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -310,7 +310,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 	public void UpdateJellyTiles(List<JellyTile> lstJellyTiles)
 	{
 		List<GameObject> list = new List<GameObject>();
-		using (IEnumerator enumerator = this._sceneController.goNodeJellyTile.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeJellyTile.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -401,7 +401,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
 	public void UpdateDeadLiving(bool isShowScore = false)
 	{
-		using (IEnumerator enumerator = this._sceneController.goNodeLivingTile.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeLivingTile.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -503,7 +503,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 		{
 			return;
 		}
-		using (IEnumerator enumerator = this._sceneController.goNodeJellyTile.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeJellyTile.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -566,7 +566,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 		{
 			return;
 		}
-		using (IEnumerator enumerator = this._sceneController.goNodeWall.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeWall.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -742,7 +742,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
 	public void ExtendAllSprite()
 	{
-		using (IEnumerator enumerator = this._sceneController.goNodeWall.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeWall.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -753,7 +753,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 				component.PlaySpriteAnimation(SpriteAnimationType.Open, 0f);
 			}
 		}
-		using (IEnumerator enumerator2 = this._sceneController.goNodeBall.transform.GetEnumerator())
+		IEnumerator enumerator2 = this._sceneController.goNodeBall.transform.GetEnumerator();
 		{
 			while (enumerator2.MoveNext())
 			{
@@ -764,7 +764,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 				component2.PlaySpriteAnimation(SpriteAnimationType.Open, 0f);
 			}
 		}
-		using (IEnumerator enumerator3 = this._sceneController.goNodeJellyTile.transform.GetEnumerator())
+		IEnumerator enumerator3 = this._sceneController.goNodeJellyTile.transform.GetEnumerator();
 		{
 			while (enumerator3.MoveNext())
 			{
@@ -775,7 +775,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 				component3.PlaySpriteAnimation(SpriteAnimationType.Open, 0f);
 			}
 		}
-		using (IEnumerator enumerator4 = this._sceneController.goNodeSpecialTile.transform.GetEnumerator())
+		IEnumerator enumerator4 = this._sceneController.goNodeSpecialTile.transform.GetEnumerator();
 		{
 			while (enumerator4.MoveNext())
 			{
@@ -786,7 +786,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 				component4.PlaySpriteAnimation(SpriteAnimationType.Open, 0f);
 			}
 		}
-		using (IEnumerator enumerator5 = this._sceneController.goNodeCoveredTile.transform.GetEnumerator())
+		IEnumerator enumerator5 = this._sceneController.goNodeCoveredTile.transform.GetEnumerator();
 		{
 			while (enumerator5.MoveNext())
 			{
@@ -797,7 +797,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 				component5.PlaySpriteAnimation(SpriteAnimationType.Open, 0f);
 			}
 		}
-		using (IEnumerator enumerator6 = this._sceneController.goNodeLivingTile.transform.GetEnumerator())
+		IEnumerator enumerator6 = this._sceneController.goNodeLivingTile.transform.GetEnumerator();
 		{
 			while (enumerator6.MoveNext())
 			{
@@ -812,7 +812,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
 	public void PlayInkBottleAnim(List<SpecialTile> lstAnimInkBottle)
 	{
-		using (IEnumerator enumerator = this._sceneController.goNodeSpecialTile.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeSpecialTile.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -838,7 +838,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
 	public void PlayConveyorAnim()
 	{
-		using (IEnumerator enumerator = this._sceneController.goNodeFloorTile.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeFloorTile.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{
@@ -1083,7 +1083,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
 	public void PlayWelcomeAnim(SpriteBall ball)
 	{
-		using (IEnumerator enumerator = this._sceneController.goNodeBall.transform.GetEnumerator())
+		IEnumerator enumerator = this._sceneController.goNodeBall.transform.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{

@@ -28,7 +28,7 @@ public class DialogAddFriend : TTPDialogBase {
 	/// The close callback is stored in hs; listeners are added with += on every call, so calling
 	/// Show twice on one instance makes each button click fire its handler twice.
 	/// </summary>
-	public void Show(TTPTools.commonCallback callbackClose) {
+	public void Show(TTPTools.commonCallback callbackClose = null) {
 		hs = callbackClose;
 		init();
 		addEventListener();
@@ -123,7 +123,7 @@ public class DialogAddFriend : TTPDialogBase {
 		
 		// The request is fire-and-forget: success text 626 is shown and the dialog closes before
 		// any server reply.
-		WZLZServer.SharedServer().SendAddFriendRequest(_friendId);
+		WZLZServer.SharedServer().SendAddFriendRequest(_friendId, "", null);
 		
 		tips = LocalTextManager.SharedTextManager().GetText(626);
 		GameObject tipsObj2 = WZLZSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);

@@ -57,7 +57,7 @@ public class DialogBuyStamina : NORDETIADialogBase {
     /// Dialog is shown before init so handlers are bound once the panel exists; updateView then
     /// runs every frame.
     /// </summary>
-    public void Show(NorvaLin.NORDETIATools.commonCallback callbackOk, NorvaLin.NORDETIATools.commonCallback cbClose = null)
+    public void Show(NorvaLin.NORDETIATools.commonCallback callbackOk = null, NorvaLin.NORDETIATools.commonCallback cbClose = null)
     {
         hs = cbClose;
         hr = callbackOk;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class DialogConfirm : NORDETIADialogBase {
     public UILabel labelBtnStr;
-    public void Show( string strDesLabel, string strBtnLabel, NorvaLin.NORDETIATools.commonCallback callbackQuit, NorvaLin.NORDETIATools.commonCallback callbackClose )
+    public void Show( string strDesLabel, string strBtnLabel, NorvaLin.NORDETIATools.commonCallback callbackQuit, NorvaLin.NORDETIATools.commonCallback callbackClose = null )
     {
         hr = callbackQuit;
         hs = callbackClose;

@@ -268,7 +268,7 @@ public class DialogGameGuide : NORDETIADialogBase
 			string gamescenePath = "UI Root (2D)/Camera/Anchor/Panel/GameScene/";
 			
 			var objectPath = GameObject.Find(gamescenePath + path);
-			NORDETIALogger.Log (gamescenePath + path);
+			TTPLogger.Log (gamescenePath + path);
 			if (objectPath == null)
 			{
 				Debug.LogError("(Guide)Not Find GuideButton：：：" + gamescenePath + path);

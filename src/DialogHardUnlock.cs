@@ -29,17 +29,14 @@ public class DialogHardUnlock : TTPDialogBase
         int openIndex = chapter * WZLZDefine.ChapterLevelCount;
         int openID = BoardSkinManager.Instance().GetItemID(openIndex);
 
-        // When no skin unlocks at this level, the method returns before doShowDialog, so the
-        // dialog is never shown.
-        if (openID == 0)
+        // The skin line is filled only when a skin unlocks at this level.
+        if (openID != 0)
         {
-            return;
+            WZLZGameItem itemConfig = WZLZConfigManager.sharedConfigManager().GetGameItemConfig((WZLZGameItemType)openID);
+            string itemName = LocalTextManager.SharedTextManager().GetItemName((WZLZGameItemType)openID);
+            lblOpenSkin.text = LocalTextManager.SharedTextManager().GetText(693, itemName);
+            spSkin.spriteName = itemConfig._spriteName;
         }
-
-        WZLZGameItem itemConfig = WZLZConfigManager.sharedConfigManager().GetGameItemConfig((WZLZGameItemType)openID);
-        string itemName = LocalTextManager.SharedTextManager().GetItemName((WZLZGameItemType)openID);
-        lblOpenSkin.text = LocalTextManager.SharedTextManager().GetText(693, itemName);
-        spSkin.spriteName = itemConfig._spriteName;
 
         doShowDialog();
     }

@@ -257,13 +257,13 @@ public class DialogNewBranchStart : NORDETIADialogBase
 		if (level == 3)
 		{
 			recordStr = recordStr.Remove(2,1);
-			recordStr = recordStr.Insert(1,"1");
+			recordStr = recordStr.Insert(2,"1");
 		}
 		
 		if (level == 4)
 		{
 			recordStr = recordStr.Remove(3,1);
-			recordStr = recordStr.Insert(2,"1");
+			recordStr = recordStr.Insert(3,"1");
 		}
 		
 		Debug.Log("branchRecordStr:" + recordStr);

@@ -7,7 +7,7 @@ public class DialogUnLockTools : TTPDialogBase
 
 	public UISprite spIcon;
 
-	public void Show (string strTittle, string strBody, string iconName, TTPTools.commonCallback callbackOk, TTPTools.commonCallback callbackClose)
+	public void Show (string strTittle, string strBody, string iconName, TTPTools.commonCallback callbackOk = null, TTPTools.commonCallback callbackClose = null)
 	{
 		if (strTittle != null)
 			lblTitle.text = strTittle;

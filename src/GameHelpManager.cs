@@ -72,7 +72,7 @@ public class GameHelpManager
 	}
 	
 	//for checkpoints and heroes
-	public void BeginNewHelp(int helpID, NORDETIATools.commonCallback cbClose) {
+	public void BeginNewHelp(int helpID, NORDETIATools.commonCallback cbClose = null) {
 		_cbClose = cbClose;
 		
 		_lastHelpID = helpID;

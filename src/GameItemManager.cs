@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NorvaLin;
+using WuZiLianZhu;
 using NorvaLin.CalreRex;
 
 /// <summary>

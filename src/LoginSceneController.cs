@@ -1,4 +1,5 @@
 using UnityEngine;
+using static NorvaLin.TTPTools;
 using System;
 using System.Text;
 using NorvaLin;

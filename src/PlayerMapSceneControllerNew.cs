@@ -78,7 +78,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 		{
 			// The prologue guide is marked complete before its dialog is shown, so it appears only
 			// on the first entry even if the player leaves while it is still open.
-			WuZiLianZhu.WZLZDataManager.Instance().CompleteGuide(WZLZDefine.RecordPrologueID);
+			WZLZDataManager.Instance().CompleteGuide(WZLZDefine.RecordPrologueID);
 			GameObject dialog = WZLZSpriteFactory.sharedPrefabManager().prefabDialogPrologue;
 			GameObject go = TTPTools.createDialogObjectInPool(this.transform.parent.gameObject, 
 			                                                  dialog, 
@@ -457,7 +457,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 			if(gc.triggersType == 2)
 			{
 				int stage = gc.triggersTypeParameter;
-				int lastStage = WuZiLianZhu.WZLZDataManager.Instance().GetLastStageId();
+				int lastStage = WZLZDataManager.Instance().GetLastStageId();
 				if(lastStage == stage)
 				{
 					return true;
@@ -710,6 +710,13 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 	
 	private void checkInClick(GameObject go)
 	{
+		GameObject dialog = TTPTools.createDialogObject(this.gameObject, 
+		                                                _factory.prefabDialogCheckIn,
+		                                                -300);
+		dialog.transform.localScale = Vector3.one;
+	
+		DialogCheckIn dialogCheckIn = dialog.GetComponent<DialogCheckIn>();
+		dialogCheckIn.Show(_hudInfo);
 	}
 	
 	public void RedeemCodeClick()
@@ -1032,6 +1039,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 	
 	private void showCheckInPanel()
 	{
+		checkInClick (null);
 	}
 	
 	private void showGiftPanel()

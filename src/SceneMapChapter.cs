@@ -43,7 +43,7 @@ public class SceneMapChapter : MonoBehaviour {
     /// that GetStageComp and GetBranchComp search.
     /// </summary>
     public void Init( int chapter, int startLevel,
-                      GameObject prefabLevelItem, StageIcon2D.StageClickDelegate cb, StageIcon2D.StageClickDelegate branchCb )
+                      GameObject prefabLevelItem, StageClickDelegate cb, StageClickDelegate branchCb )
     {
         _chapter = chapter;
         _startLevel = startLevel;
@@ -85,7 +85,7 @@ public class SceneMapChapter : MonoBehaviour {
     /// Only loads the background if none is set, then refreshes lock state; the prefab and
     /// callbacks are not used here, since icons are built in Init.
     /// </summary>
-    public void ShowChapterUI( GameObject prefabLevelItem, StageIcon2D.StageClickDelegate cb ,StageIcon2D.StageClickDelegate branchCb)
+    public void ShowChapterUI( GameObject prefabLevelItem, StageClickDelegate cb ,StageClickDelegate branchCb)
     {
         if( textureBG.mainTexture == null ) {
             SetBG();
@@ -93,8 +93,8 @@ public class SceneMapChapter : MonoBehaviour {
         RefreshStageUnLock();
     }
 
-    private void createLevelPoint( GameObject prefabLevelItem, StageIcon2D.StageClickDelegate cb,
-                                   StageIcon2D.StageClickDelegate branchCb ) {
+    private void createLevelPoint( GameObject prefabLevelItem, StageClickDelegate cb,
+                                   StageClickDelegate branchCb ) {
         int lastLevelID = WZLZDataManager.Instance().GetLastStageId();
 
         // Icons are built only when nodeLevel is empty, so calling this again does not duplicate
@@ -184,7 +184,7 @@ public class SceneMapChapter : MonoBehaviour {
         return null;
     }
 
-    public void RefreshBranchIcon(StageIcon2D.StageClickDelegate branchCb ) {
+    public void RefreshBranchIcon(StageClickDelegate branchCb ) {
         StageIcon2D branchComp = GetBranchComp();
         branchComp.SetNewBranch( _chapter, _branchLevelID, branchCb );
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DragonBones;
+using WuZiLianZhu;
 
 /// <summary>
 /// Bomb tile whose DragonBones animation name is built from its BombType: column, row, slash or

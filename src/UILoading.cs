@@ -1,4 +1,5 @@
-using NorvaLin.NORDETIATools;
+using static NorvaLin.NORDETIATools;
+using static NorvaLin.TTPTools;
 using UnityEngine;
 using DragonBones;
 using WuZiLianZhu;
@@ -234,12 +235,12 @@ public class UILoading : MonoBehaviour
 	{
 		if (dialogLoading != null)
 		{
-			dialogLoading.btnCloseClick();
+			dialogLoading.btnCloseClick(null);
 		}
 
 		if (_dialog != null)
 		{
-			_dialog.btnCloseClick();
+			_dialog.btnCloseClick(null);
 		}
 	}
 

@@ -212,7 +212,7 @@ public class UIStageGoalPanel : MonoBehaviour
 	/// lstGoal holds the remaining amounts, and every type in it must already be shown, or the
 	/// indexer throws.
 	/// </summary>
-	public void UpdateGoal(List<WZLZStageClearGoal> lstGoal, ResidualDelegate cb)
+	public void UpdateGoal(List<WZLZStageClearGoal> lstGoal, ResidualDelegate cb = null)
 	{
 		if(_dicDisplayGoal == null || _dicDisplayGoal.Count == 0)
 			return;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using NorvaLin;
-using NorvaLin.TTPTools;
+using static NorvaLin.TTPTools;
 using WuZiLianZhu;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NorvaLin.TTPTools;
+using static NorvaLin.TTPTools;
 
 public class WHRestfulApiManager : MonoBehaviour
 {

@@ -43,6 +43,7 @@ public class WZLZAccountManager : MonoBehaviour
 	void Awake()
 	{
 		mInst = this;
+		initTreasureRecord();
 	}
 
 	/// <summary>

@@ -346,7 +346,7 @@ public class WZLZDataManager
 	
 	public void SetStageLog(WZLZStageLog log)
 	{
-		NORDETIALogger.Log("<SetStageLog>StageID:" + log.stageid+"   Difficulty:"+log.difficulty+"   stepCount"+log.stepNumber+"   Begin:"+log.beginTime+"   End:"+log.endTime +"   EmptyTiles:"+log.leftNumber+"   Status:"+log.status);
+		TTPLogger.Log("<SetStageLog>StageID:" + log.stageid+"   Difficulty:"+log.difficulty+"   stepCount"+log.stepNumber+"   Begin:"+log.beginTime+"   End:"+log.endTime +"   EmptyTiles:"+log.leftNumber+"   Status:"+log.status);
 		WZLZServer.SharedServer().SetStageLog(log,null);
 	}
 	

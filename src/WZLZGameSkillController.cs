@@ -1,4 +1,5 @@
 using UnityEngine;
+using static NorvaLin.TTPTools;
 using System.Collections;
 using System.Collections.Generic;
 using DragonBones;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using MiniJSON;
+using static MiniJSON;
 using KGFUtils.Settings;
 using NorvaLin;
 using commonCallbackString = NorvaLin.NORDETIATools.commonCallbackString;
@@ -1157,7 +1157,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator doGetV2(string url, commonCallbackBytes cb, RestfulApiErrorHandler cbErrorHandler = null)
     {
-        NORDETIALogger.Log("doGet: " + stripQuery(url));
+        TTPLogger.Log("doGet: " + stripQuery(url));
 
         WWW www = new WWW(url);
 
@@ -1166,7 +1166,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
         if (string.IsNullOrEmpty(www.error))
         {
 
-            NORDETIALogger.Log("doGet Return: " + www.text);
+            TTPLogger.Log("doGet Return: " + www.text);
 
             cb(www.bytes);
         }
@@ -1187,7 +1187,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator doGet(string url, commonCallbackString cb, RestfulApiErrorHandler cbErrorHandler = null)
     {
-        NORDETIALogger.Log("doGet: " + stripQuery(url));
+        TTPLogger.Log("doGet: " + stripQuery(url));
        
         WWW www = new WWW(url);
         
@@ -1196,7 +1196,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
         if (string.IsNullOrEmpty(www.error))
         {
            
-            NORDETIALogger.Log("doGet Return: " + www.text);
+            TTPLogger.Log("doGet Return: " + www.text);
             string retStr = www.text;
             
             cb(retStr);
@@ -1250,7 +1250,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
 
     IEnumerator doPostV2(string url, byte[] data, commonCallbackString cb, RestfulApiErrorHandler cbErrorHandler = null)
     {
-        NORDETIALogger.Log("doPost: " + url + " \npost data: " + data + "\nurl: " + url);
+        TTPLogger.Log("doPost: " + url + " \npost data: " + data + "\nurl: " + url);
 
         byte[] byteData = data;
 
@@ -1264,7 +1264,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
         if (www.error == null)
         {
           
-            NORDETIALogger.Log("doPost Return: " + www.text);
+            TTPLogger.Log("doPost Return: " + www.text);
 
             string retStr = www.text;
 
@@ -1287,7 +1287,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
 
     IEnumerator doPost(string url, string data, commonCallbackString cb, RestfulApiErrorHandler cbErrorHandler = null)
     {
-        NORDETIALogger.Log("doPost: " + url);
+        TTPLogger.Log("doPost: " + url);
 
         UTF8Encoding encoding = new UTF8Encoding();
         byte[] byteData = encoding.GetBytes(data);
@@ -1302,7 +1302,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
         if (www.error == null)
         {
          
-            NORDETIALogger.Log("doPost Return: " + www.text);
+            TTPLogger.Log("doPost Return: " + www.text);
 
 
             string retStr = www.text;

@@ -35,8 +35,7 @@ public class WechatLogin : WechatFirstTimeLogin
         else
         {
             TTPLogger.Log("Wechat Token Not Expire, Get User Info User By Stored Token ");
-            // The stored token is assigned to the Weibo wrapper, not the WeChat wrapper.
-            WeiboWrapper.Instance().Token = WZLZDataManager.Instance().AccountData.GetSocialToken();
+            WechatWrapper.Instance().Token = WZLZDataManager.Instance().AccountData.GetSocialToken();
             getWechatUserInfo();
             TTPLogger.Log("checkIsTokenExpire getWeiboUserInfo");
         }

@@ -6,6 +6,9 @@ public class WechatWrapper : MonoBehaviour, ISocailNetwork
 {
     public static WechatWrapper mInst = null;
 
+    [HideInInspector]
+    public string Token = string.Empty;
+
     public string AndroidWeChatAppId = "YOUR_WECHAT_APP_ID";
     public string AndroidWeChatAppSecret = "YOUR_WECHAT_APP_SECRET";
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NorvaLin.TTPTools;
+using static NorvaLin.TTPTools;
 
 public class wzlzIAPManager : MonoBehaviour, wzlzIAPInterface {
 
@@ -17,7 +17,7 @@ public class wzlzIAPManager : MonoBehaviour, wzlzIAPInterface {
         mInst = this;
     }
 
-    public GameObject ShowDialogShop(GameObject goParent, commonCallback cbClose) {
+    public GameObject ShowDialogShop(GameObject goParent, commonCallback cbClose = null) {
         SetRewardParent(goParent);
 
         GameObject go = WZLZSpriteFactory.sharedPrefabManager().CreateDialogShop(goParent);

@@ -169,7 +169,7 @@ namespace WuZiLianZhu
         #endregion // Init
 
         #region 关卡编辑器
-        public static void ParseTiledMapToStageData(NORDETIATiledMapData mapData, ref StageConfig cfg)
+        public static void ParseTiledMapToStageData(TTPTiledMapData mapData, ref StageConfig cfg)
         {
             foreach(var layer in mapData.lstLayers)
             {
@@ -365,13 +365,14 @@ namespace WuZiLianZhu
                                 st = new SpecialTile(x, y, SpecialTileType.DiamondBox);
                                 break;
                             default:
-                                NORDETIALogger.LogWarning("Not Support ID:" + val);
+                                TTPLogger.LogWarning("Not Support ID:" + val);
                                 break;
                         }
 
-                        // An unsupported id leaves st null, and the null is still added to
-                        // lstSpecialTile.
-                        cfg.lstSpecialTile.Add(st);
+                        if (st != null)
+                        {
+                            cfg.lstSpecialTile.Add(st);
+                        }
                     }
                 }
                 else if(layer.name == "floor")
@@ -3060,7 +3061,7 @@ namespace WuZiLianZhu
 
             if (retConveyor == null)
             {
-                NORDETIALogger.LogError("未找到相连的传送带");
+                TTPLogger.LogError("未找到相连的传送带");
             }
 
             return retConveyor;
@@ -3214,7 +3215,7 @@ namespace WuZiLianZhu
             bool isNotExist = true;
             foreach (var iter in _lstCoveredTile)
             {
-                if (ct.IsCoordEqualTo(iter) && ct.GetType() == iter.GetType())
+                if (ct.IsCoordEqualTo(iter) && ct.GetTileType() == iter.GetTileType())
                 {
                     isNotExist = false;
                 }
@@ -3259,7 +3260,7 @@ namespace WuZiLianZhu
             for(int i = _lstCoveredTile.Count - 1; i >= 0; i--)
             {
                 CoveredTile b = _lstCoveredTile[i];
-                if(b.GetType() == ct.GetType() && b.IsCoordEqualTo(ct))
+                if(b.GetTileType() == ct.GetTileType() && b.IsCoordEqualTo(ct))
                 {
                     _lstCoveredTile.RemoveAt(i);
                 }
@@ -3463,6 +3464,7 @@ namespace WuZiLianZhu
                     if (bt.IsMoreThanOneLineDestory() || bt.IsToDestoryByMoreThan5())
                     {
                         SpecialTile grenade = new SpecialTile(bt.GetX(), bt.GetY(), SpecialTileType.StickGrenade);
+                        lstNewSpecialTile.Add(grenade);
                     }
                 }
                 else if (lstNewTiles != null)
@@ -3478,6 +3480,7 @@ namespace WuZiLianZhu
                             if (bt.IsMoreThanOneLineDestory() || bt.IsToDestoryByMoreThan5())
                             {
                                 SpecialTile grenade = new SpecialTile(bt.GetX(), bt.GetY(), SpecialTileType.StickGrenade);
+                                lstNewSpecialTile.Add(grenade);
                             }
                         }
                     }
@@ -3968,7 +3971,7 @@ namespace WuZiLianZhu
 
         private void bombExplode(SpecialTile bomb, ref ClearResult cr)
         {
-            NORDETIALogger.Log("bombExplodeRow: " + bomb.GetCoordString());
+            TTPLogger.Log("bombExplodeRow: " + bomb.GetCoordString());
             //获取全部能爆炸的目标
             List<TileBase> lstEffectTiles = new List<TileBase>();
             lstEffectTiles.AddRange(getBombTiles(bomb, bomb.GetBombType()));
@@ -4536,9 +4539,18 @@ namespace WuZiLianZhu
                     if (tp == SpecialTileType.Bomb || tp == SpecialTileType.SpaceBomb || tp == SpecialTileType.StickGrenade)
                     {
                         changeResult.lstClearBomb.Add(seTile);
-                        // Bombs and space bombs also go through RemoveStickGrenade, which only
-                        // removes stick grenades. It does empty the board tile.
-                        RemoveStickGrenade(seTile);
+                        if (tp == SpecialTileType.Bomb)
+                        {
+                            removeBomb(seTile);
+                        }
+                        else if (tp == SpecialTileType.SpaceBomb)
+                        {
+                            removeSpaceBomb(seTile);
+                        }
+                        else
+                        {
+                            RemoveStickGrenade(seTile);
+                        }
                     }
                     else if (tp == SpecialTileType.Ink)
                     {

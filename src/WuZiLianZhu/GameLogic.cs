@@ -1385,7 +1385,7 @@ namespace WuZiLianZhu
                     }
                     else if (living.GetLivingType() == LivingTileType.BigGuy)
                     {
-                        _score += WZLZDefine.ScorePerFlyBug;
+                        _score += WZLZDefine.ScorePerBigGuy;
                     }
                 }
             }

@@ -141,7 +141,7 @@ namespace WuZiLianZhu
             setSoundSwitch(_soundSwitch);
 
             //设置游戏是否可重开
-            if (_contrller.GetStageConfig().stageMode == GameMode.SinglePK)
+            if (_contrller.GetStageConfig().stageMode == WZLZStageMode.SinglePK)
             {
                 // Head-to-head mode cannot be restarted.
                 btnRestart.isEnabled = false;

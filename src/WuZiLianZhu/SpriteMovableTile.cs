@@ -171,7 +171,7 @@ namespace WuZiLianZhu
 				// with the next segment.
 				iTween.ScaleTo(gameObject,iTween.Hash("scale",new Vector3(0f,0f,0f),"islocal",true,"time",WZLZDefine.DURATION_MOVE_ONE_GATEWAY,
 				                                      "easetype",iTween.EaseType.linear,"oncomplete","moveOutGateWay","oncompleteparams",index + 1,"oncompletetarget",gameObject));
-				NorvaLin.SoundEffectManager.sharedSoundManager().PlaySoundEffect("CrossOver",0.6f,0.1f);
+				SoundEffectManager.sharedSoundManager().PlaySoundEffect("CrossOver",0.6f,0.1f);
 			}else{
 				moveOutGateWay(index + 1);
 			}

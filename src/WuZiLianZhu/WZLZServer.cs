@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using KGFUtils;
 using System;
-using NorvaLin.TTPTools;
+using static NorvaLin.TTPTools;
 using NorvaLin;
 using UnityEngine;
 using System.Collections;
@@ -247,7 +247,7 @@ namespace WuZiLianZhu
         {
             _cbSetAccountInfo = cb;
             _restfulApiMng.SetAccountInfo(_token, username, avatar, avatarType,
-                new commonCallbackString(cbSetAccountInfo), ErrorHandlerV3);
+                new commonCallbackString(cbSetAccountInfo), cbErrorHandler ?? ErrorHandlerV3);
         }
 
         void cbSetAccountInfo(string result)
@@ -258,7 +258,7 @@ namespace WuZiLianZhu
         public void SyncToServer(string jsonStr, RestfulDelegate<IRestfulResult> cb, RestfulApiErrorHandler cbErrorHandle = null)
         {
             _cbSyncToServer = cb;
-            _restfulApiMng.SyncToServer( jsonStr, new commonCallbackString(cbSyncToServer), ErrorHandlerV3);
+            _restfulApiMng.SyncToServer( jsonStr, new commonCallbackString(cbSyncToServer), cbErrorHandle ?? ErrorHandlerV3);
         }
 
         void cbSyncToServer(string result)
@@ -1510,15 +1510,15 @@ namespace WuZiLianZhu
                 Hashtable response = MiniJsonExtensions.hashtableFromJson(result);
                 int code = Convert.ToInt32(response["code"]);
 
-                Hashtable data = (Hashtable)response["data"];
-                ret.OwnRank = Convert.ToInt32(data["ownRank"]);
-
                 ret.IsSuccess = (code == 1);
                 if (!ret.IsSuccess)
                 {
                     ErrorHandlerV3(WZLZRestfulApiErrorType.InternalError, code, ApiDefine.UrlSetSkin, result);
                     return;
                 }
+
+                Hashtable data = (Hashtable)response["data"];
+                ret.OwnRank = Convert.ToInt32(data["ownRank"]);
 
                 ret.strErr = Convert.ToString(response["err"]);
 
