@@ -66,9 +66,9 @@ public enum WZLZStageDifficulty
 	Normal = 0,
 	Hard = 1,
 	SuperStar = 2,
-	Branch = 3,
-	TestCase = 4,
-	Endless = 5,
+	TestCase = 3,
+	Endless = 4,
+	Branch = 5,
 }
 
 public enum WZLZGameStatus
