@@ -1,9 +1,11 @@
 // The start: does Unity's part. Sets the paths, starts the game server stand-in (or takes WZLZ_SERVER), registers
 // the two scenes, loads the launch scene and runs the player loop, reading commands from standard input:
 //   tree [path]          the active objects under path (all roots without one), with the text of their labels
-//   click <path> [Method] a tap (the message OnClick) on that object, or a call of Method as the button wired to it
+//   click <path> [Method] a tap (the messages OnPress(true), OnPress(false), OnClick) on that object, or a call of Method as the button wired to it
 //   wait <seconds>       runs the frames for that much game time
+// A path part "name#N" names the N-th active child of that name (e.g. the second item of a list).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -58,7 +60,7 @@ public static class Program
 			else if (parts[0] == "click" && parts.Length > 1)
 			{
 				int last = rest.LastIndexOf(' ');
-				if (GameObject.Find(rest) != null || last < 0)
+				if (Find(rest) != null || last < 0)
 				{
 					Click(rest, null);
 				}
@@ -102,6 +104,35 @@ public static class Program
 		return null;
 	}
 
+	// An active object as GameObject.Find finds it, where a part "name#N" names the N-th active child of
+	// that name (the items of a list are clones of one name).
+	static GameObject Find(string path)
+	{
+		int hash = path.IndexOf('#');
+		int slash = path.LastIndexOf('/', hash < 0 ? 0 : hash);
+		if (hash < 0 || slash < 0)
+		{
+			return GameObject.Find(path);
+		}
+		int end = path.IndexOf('/', hash);
+		GameObject parent = GameObject.Find(path.Substring(0, slash));
+		string name = path.Substring(slash + 1, hash - slash - 1);
+		int n;
+		if (parent == null || !int.TryParse(path.Substring(hash + 1, (end < 0 ? path.Length : end) - hash - 1), out n))
+		{
+			return null;
+		}
+		foreach (Transform child in parent.transform)
+		{
+			if (child.name == name && child.gameObject.activeInHierarchy && --n == 0)
+			{
+				Transform t = end < 0 ? child : child.Find(path.Substring(end + 1));
+				return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+			}
+		}
+		return null;
+	}
+
 	static void Tree(string path)
 	{
 		if (path == null)
@@ -112,7 +143,7 @@ public static class Program
 			}
 			return;
 		}
-		GameObject go = GameObject.Find(path);
+		GameObject go = Find(path);
 		if (go == null)
 		{
 			Console.WriteLine("no active object " + path);
@@ -128,14 +159,11 @@ public static class Program
 			return;
 		}
 		string line = new string(' ', depth * 2) + t.name;
-		Component label = t.GetComponent("UILabel");
-		if (label != null)
+		// Looked up without adding one to a blank placeholder.
+		UILabel[] labels = t.GetComponents<UILabel>();
+		if (labels.Length > 0)
 		{
-			PropertyInfo text = label.GetType().GetProperty("text");
-			if (text != null)
-			{
-				line += " \"" + text.GetValue(label) + "\"";
-			}
+			line += " \"" + labels[0].text + "\"";
 		}
 		Console.WriteLine(line);
 		foreach (Transform child in t)
@@ -144,12 +172,12 @@ public static class Program
 		}
 	}
 
-	// Without a method: the tap (OnClick) on the object. With one: the first component, on the object or
+	// Without a method: the tap (OnPress(true), OnPress(false), OnClick) on the object. With one: the first component, on the object or
 	// above it, that has the method (the handler the scene wires the button to), given the object when it
 	// takes a GameObject.
 	static void Click(string path, string method)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Find(path);
 		if (go == null)
 		{
 			Console.WriteLine("no active object " + path);
@@ -159,6 +187,9 @@ public static class Program
 		UICamera.lastWorldPosition = go.transform.position;
 		if (method == null)
 		{
+			// A tap as NGUI's camera sends it: the press, the release, then the click.
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			return;
 		}
@@ -233,6 +264,17 @@ public static class Scenes
 		return panel;
 	}
 
+	static AudioClip[] Clips(params string[] names)
+	{
+		AudioClip[] clips = new AudioClip[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			clips[i] = new AudioClip();
+			clips[i].name = names[i];
+		}
+		return clips;
+	}
+
 	static void BuildLaunch()
 	{
 		Child<LaunchSceneController>(UIRootPanel(), "LaunchScene");
@@ -245,14 +287,74 @@ public static class Scenes
 
 		// The scene manager and its screens, shown one at a time through the scene stack.
 		WZLZSceneManager manager = panel.AddComponent<WZLZSceneManager>();
-		manager.goLoginScene = Child<LoginSceneController>(panel, "LoginScene").gameObject;
+		LoginSceneController login = Child<LoginSceneController>(panel, "LoginScene");
+		manager.goLoginScene = login.gameObject;
+		// Its two dialogs are prefabs (assets, not objects of the scene).
+		login.goDlgChangePlayerInfo = Engine.Prefab("goDlgChangePlayerInfo");
+		login.prefabDlgDataChoose = Engine.Prefab("prefabDlgDataChoose");
+		// The debug panel that the login screen opens after its taps: the tester, its menu and the storage toggles.
+		LoginSceneTester tester = Child<LoginSceneTester>(login.gameObject, "NodeDebug");
+		login.goNodeDebug = tester.gameObject;
+		tester.goDebugMenu = Node(tester.gameObject, "DebugMenu");
+		tester.ToggleLocal = Child<UIToggle>(tester.goDebugMenu, "ToggleLocal");
+		tester.ToggleLocal.onChange.Add(new EventDelegate(tester.OnToggleLocal));
+		tester.ToggleServer = Child<UIToggle>(tester.goDebugMenu, "ToggleServer");
+		tester.ToggleServer.onChange.Add(new EventDelegate(tester.OnToggleServer));
+		tester.ToggleForceLocal = Child<UIToggle>(tester.goDebugMenu, "ToggleForceLocal");
+		tester.ToggleForceLocal.onChange.Add(new EventDelegate(tester.OnToggleForceLocal));
 		PlayerMapSceneControllerNew map = Child<PlayerMapSceneControllerNew>(panel, "PlayerMapSceneNew");
 		map.gameObject.AddComponent<StagePlayerAvatarManager>();
 		map._hudInfo = Child<UIHudInfo>(map.gameObject, "NodeHudInfo");
+		// The big map: a chapter prefab for each open chapter and the next one, each with its stages'
+		// positions under "NodeLevelPos", and an earth face for each.
+		map._bigMap = Child<BigMap>(map.gameObject, "BigMap");
+		map._bigMap._lstPrefabChapter = new List<GameObject>();
+		map._bigMap._lstBgEarth = new List<Texture2D>();
+		for (int chapter = 1; chapter <= WZLZDefine.MaxChapter + 1; chapter++)
+		{
+			GameObject prefab = Engine.Prefab("Chapter" + chapter);
+			prefab.AddComponent<SceneMapChapter>();
+			GameObject levelPos = Node(prefab, "NodeLevelPos");
+			for (int i = 1; i <= WZLZDefine.ChapterLevelCount; i++)
+			{
+				Node(levelPos, "Level" + i).transform.localPosition = new Vector3(100 * i, 0, 0);
+			}
+			map._bigMap._lstPrefabChapter.Add(prefab);
+			map._bigMap._lstBgEarth.Add(new Texture2D());
+		}
+		// The settings panel's language list, in the order the handler reads it: Chinese, English, Traditional Chinese.
+		map.popupListLanguager = Child<UIPopupList>(map.gameObject, "PopupListLanguage");
+		map.popupListLanguager.items = new List<string> { "中文", "English", "繁體中文" };
+		map.popupListLanguager.onChange.Add(new EventDelegate(map.OnLanguageSwitch));
+		// Its hide-guides switch.
+		Child<UIToggle>(map.gameObject, "ToggleHideGuide").onChange.Add(new EventDelegate(map.OnHideGuide));
 		manager.goPlayerMapScene = map.gameObject;
 		WZLZGameSceneController game = Child<WZLZGameSceneController>(panel, "GameScene");
+		// The path drawer sits beside the controller, which it finds on its own object.
+		game.gameObject.AddComponent<MovePathManager>();
+		// The goal panel's four mission slots (each shaken by its animator) and the four places the goals start from.
+		game.stageGoalsPanel = Child<UIStageGoalPanel>(game.gameObject, "stageGoalsPanel");
+		game.stageGoalsPanel.goMissionBgList = new List<GameObject>();
+		game.stageGoalsPanel.golstStartPosList = new List<Transform>();
+		for (int i = 1; i <= 4; i++)
+		{
+			game.stageGoalsPanel.goMissionBgList.Add(Child<Animator>(game.stageGoalsPanel.gameObject, "MissionBg" + i).gameObject);
+			game.stageGoalsPanel.golstStartPosList.Add(Node(game.stageGoalsPanel.gameObject, "StartPos" + i).transform);
+		}
 		Node(game.gameObject, "NodeBoard");
 		game.goEffectNode = Node(game.gameObject, "NodeEffect");
+		// The in-game menu (settings), hidden until its button shows it.
+		GameObject inGameMenu = Node(game.gameObject, "InGameMenu");
+		inGameMenu.AddComponent<UIPopup>();
+		inGameMenu.AddComponent<WuZiLianZhu.InGameMenu>();
+		inGameMenu.SetActive(false);
+		// The screen's menu button opens it; its two operation toggles tell it when they change.
+		WuZiLianZhu.InGameMenu menu = inGameMenu.GetComponent<WuZiLianZhu.InGameMenu>();
+		Child<UIButton>(game.gameObject, "btnMenu").onClick.Add(new EventDelegate(menu.Show));
+		menu.toggleOptionDoubleCheck = Child<UIToggle>(inGameMenu, "toggleOptionDoubleCheck");
+		menu.toggleOptionDoubleCheck.onChange.Add(new EventDelegate(menu.OnToggleChangeToDoubleCheck));
+		menu.toggleOptionOnClick = Child<UIToggle>(inGameMenu, "toggleOptionOnClick");
+		menu.toggleOptionOnClick.onChange.Add(new EventDelegate(menu.OnToggleOneClick));
 		manager.goGameScene = game.gameObject;
 		GameObject commonUI = Node(panel, "NodeCommonUI");
 		manager.dialogNetworkAlert = Child<DialogNetworkAlert>(commonUI, "DialogNetworkAlert");
@@ -261,9 +363,43 @@ public static class Scenes
 		// The managers the scene holds (each reached through a static instance set in its Awake), with the
 		// components they fetch from their own object.
 		Child<AppEvents>(root, "AppEvents").dialogParent = commonUI;
-		Child<WZLZSpriteFactory>(root, "WZLZSpriteFactory");
-		Child<BackGroundMusicManager>(root, "BackGroundMusicManager").gameObject.AddComponent<AudioSource>();
-		Child<SoundEffectManager>(root, "SoundEffectManager");
+		WZLZSpriteFactory factory = Child<WZLZSpriteFactory>(root, "WZLZSpriteFactory");
+		// The prologue plays from its own Awake: nothing asks its prefab for the component.
+		factory.prefabDialogPrologue = Engine.Prefab("prefabDialogPrologue");
+		factory.prefabDialogPrologue.AddComponent<DialogPrologue>();
+		// The stage-start dialog's difficulty buttons pulse with a scale tween each (abstract UITweener fields).
+		factory.prefabDialogStageStart = Engine.Prefab("prefabDialogStageStart");
+		DialogStageStart stageStart = factory.prefabDialogStageStart.AddComponent<DialogStageStart>();
+		stageStart.tweenNormal = Child<TweenScale>(factory.prefabDialogStageStart, "tweenNormal");
+		stageStart.tweenHard = Child<TweenScale>(factory.prefabDialogStageStart, "tweenHard");
+		stageStart.tweenSuperHard = Child<TweenScale>(factory.prefabDialogStageStart, "tweenSuperHard");
+		// The achievement-complete dialog's new badge pops in with a scale tween (it asks for the abstract UITweener).
+		factory.prefabDialogAchievementComplete = Engine.Prefab("prefabDialogAchievementComplete");
+		factory.prefabDialogAchievementComplete.AddComponent<DialogAchievementComplete>().goNewBadge =
+			Child<TweenScale>(factory.prefabDialogAchievementComplete, "goNewBadge").gameObject;
+		// The factory's other references are prefabs, atlases and fonts too: assets, not objects of the scene.
+		foreach (FieldInfo f in typeof(WZLZSpriteFactory).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.GetValue(factory) != null)
+			{
+				continue;
+			}
+			if (f.FieldType == typeof(GameObject))
+			{
+				f.SetValue(factory, Engine.Prefab(f.Name));
+			}
+			else if (typeof(Component).IsAssignableFrom(f.FieldType))
+			{
+				f.SetValue(factory, Engine.Prefab(f.Name).AddComponent(f.FieldType));
+			}
+		}
+		// The music manager's looping source and the clips the scene gives both managers, by the names the code plays.
+		BackGroundMusicManager music = Child<BackGroundMusicManager>(root, "BackGroundMusicManager");
+		music.gameObject.AddComponent<AudioSource>().loop = true;
+		music.bgMusics = Clips("MapBGSong", "GameBgSong");
+		Child<SoundEffectManager>(root, "SoundEffectManager").soundEffects = Clips("AddScore", "Bubble", "Bubble2", "BubbleLight",
+			"CrossOver", "Energy", "Explosion01", "Fail", "Gain", "Hint", "Ink", "PageTurn", "Plop", "Release", "Spark", "Spring2",
+			"Unreachable", "VoiceGameWin", "VoiceHappy", "VoiceLose", "Win", "EndlessModeStart", "last1", "last2", "last3", "last4", "last5");
 		Child<WechatWrapper>(root, "WechatWrapper");
 		Child<WeiboWrapper>(root, "WeiboWrapper");
 		Child<ShareContentWrapper>(root, "ShareContentWrapper");

@@ -108,6 +108,9 @@ public class UIHudInfo : MonoBehaviour {
 			
 			// friend mail sign
 			CheckFriendMailSign();
+
+			// check-in sign (its answer then runs the announcement callback)
+			CheckCheckInSign();
 		}
 	}
 

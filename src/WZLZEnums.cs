@@ -209,7 +209,7 @@ public enum AchievementID
 	Gold = 15,
 	CostGem = 16,
 	CostStamina = 17,
-	BuildTools = 18,
+	BuildTools = 44,	// the number DialogResearchLab checks before adding build progress
 	CostTools = 19,
 	Skill = 20,
 }
@@ -298,7 +298,8 @@ public enum DialogNotEnoughGemJumpType
 	Reward = 0,
 	IndepedentGemDialog,
 	Shop,
-	ShopGemPanel,
+	// The shop's own gem tab: like Reward, the button runs the caller's callback (ShopItemPanel's showChargePanel).
+	ShopGemPanel = Reward,
 }
 
 public enum AvatarOrientation

@@ -168,6 +168,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		if(isEndless)
 		{
 			uiEndlessMode.Init(cfg, _logic);
+			uiEndlessMode.InitWithLv(cfg, 1);
 		}
 		else
 		{
@@ -629,7 +630,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 			{
 				return;
 			}
-			SpriteBall ball = _goDragTile.GetComponent<SpriteBall>();
+			SpriteBall ball = _goDragTile.GetComponent<SpriteTile>() as SpriteBall;
 			if(ball != null)
 			{
 				ball.SetDragState();
@@ -642,7 +643,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 	{
 		if(_goDragTile != null)
 		{
-			removeSprite(_goDragTile);
+			Destroy(_goDragTile);
 			_goDragTile = null;
 		}
 	}
@@ -656,9 +657,11 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 			return;
 		}
 		_goBallDestination.transform.localPosition = pos;
-		SpriteBall ball = _goBallDestination.GetComponent<SpriteBall>();
-		SpriteBomb bomb = _goBallDestination.GetComponent<SpriteBomb>();
-		SpriteStickGrenade grenade = _goBallDestination.GetComponent<SpriteStickGrenade>();
+		// The kind is read from the sprite the preview carries, so a pooled preview gains no other kind.
+		SpriteTile sprite = _goBallDestination.GetComponent<SpriteTile>();
+		SpriteBall ball = sprite as SpriteBall;
+		SpriteBomb bomb = sprite as SpriteBomb;
+		SpriteStickGrenade grenade = sprite as SpriteStickGrenade;
 		if(ball != null)
 		{
 			ball.SetDestinationStat();
@@ -677,20 +680,21 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 	{
 		if(_goBallDestination != null)
 		{
-			removeSprite(_goBallDestination);
+			Destroy(_goBallDestination);
 			_goBallDestination = null;
 		}
 	}
 
 	/// <summary>
-	/// A non-clickable sprite of the picked piece in the effect layer.
+	/// A non-clickable sprite of the picked piece in the effect layer, not pooled, so the board's
+	/// pooled sprites never come back unclickable.
 	/// </summary>
 	private GameObject createPreviewSprite(TileBase tile)
 	{
 		GameObject go = null;
 		if(tile is BallTile)
 		{
-			go = ObjectPoolManager.CreatePooled(goEffectNode, _factory.prefabBallTile, true);
+			go = NGUITools.AddChild(goEffectNode, _factory.prefabBallTile);
 			SpriteBall view = go.GetComponent<SpriteBall>();
 			view.Init();
 			view.SetBall((BallTile)tile);
@@ -698,7 +702,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		}
 		else if(tile is SpecialTile && ((SpecialTile)tile).IsBomb())
 		{
-			go = ObjectPoolManager.CreatePooled(goEffectNode, _factory.prefabBomb, true);
+			go = NGUITools.AddChild(goEffectNode, _factory.prefabBomb);
 			SpriteBomb view = go.GetComponent<SpriteBomb>();
 			view.Init();
 			view.SetBomb((SpecialTile)tile);
@@ -706,7 +710,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		}
 		else if(tile is SpecialTile && ((SpecialTile)tile).IsStickGrenade())
 		{
-			go = ObjectPoolManager.CreatePooled(goEffectNode, _factory.prefabStickGrenade, true);
+			go = NGUITools.AddChild(goEffectNode, _factory.prefabStickGrenade);
 			SpriteStickGrenade view = go.GetComponent<SpriteStickGrenade>();
 			view.Init();
 			view.SetStickGrenade((SpecialTile)tile);
@@ -1050,7 +1054,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		{
 			foreach(Transform child in goNodeSpecialTile.transform)
 			{
-				SpriteWindmill windmill = child.gameObject.GetComponent<SpriteWindmill>();
+				SpriteWindmill windmill = child.gameObject.GetComponent<SpriteTile>() as SpriteWindmill;
 				if(windmill != null && child.gameObject.activeSelf)
 				{
 					windmill.PlayBlowAnim();
@@ -1196,7 +1200,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 			{
 				continue;
 			}
-			SpriteStickGrenade grenade = go.GetComponent<SpriteStickGrenade>();
+			SpriteStickGrenade grenade = go.GetComponent<SpriteTile>() as SpriteStickGrenade;
 			if(grenade != null)
 			{
 				_boardAnimMgr.MixGrenade(grenade, true);
@@ -1258,6 +1262,7 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		if(_stageConfig.stageMode == WZLZStageMode.Endless)
 		{
 			uiEndlessMode.UpdateScore(score);
+			uiEndlessMode.uiEndlessGoal.UpdateScore(score);
 		}
 		else
 		{

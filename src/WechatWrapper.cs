@@ -1,3 +1,6 @@
+// The WeChat sign-in service is not rebuilt: this wrapper answers through its editor path alone, the
+// editor's answer being this device's account (its id and name, no picture), as the channel plug-in's
+// stand-in answers.
 using UnityEngine;
 using NorvaLin;
 using WuZiLianZhu;
@@ -24,6 +27,11 @@ public class WechatWrapper : MonoBehaviour, ISocailNetwork
 
     public void Init(WuZiLianZhu.SNSInitDone cb)
     {
+        // The editor has no SDK to set up.
+        if (cb != null)
+        {
+            cb();
+        }
     }
 
     private void setAndroidWeChatKey()
@@ -42,12 +50,10 @@ public class WechatWrapper : MonoBehaviour, ISocailNetwork
     private WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSResult> _cbLoginDone;
     public void Login(WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSResult> cb)
     {
+        _cbLoginDone = cb;
+        loginInEditor();
     }
 
-    /// <summary>
-    /// Nothing assigns _cbLoginDone in the code here, so this method does nothing unless some other
-    /// code sets it.
-    /// </summary>
     void loginInEditor()
     {
         if (_cbLoginDone != null)
@@ -79,14 +85,26 @@ public class WechatWrapper : MonoBehaviour, ISocailNetwork
     private WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSAccountInfo> _cbGetAccountInfoDone;
     public void AccountInfo(WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSAccountInfo> cb)
     {
+        _cbGetAccountInfoDone = cb;
+        Invoke("delayGetUserInfo", 0.3f);
     }
 
     void delayGetUserInfo()
     {
+        getUserInfoInEditor();
     }
 
     void getUserInfoInEditor()
     {
+        if (_cbGetAccountInfoDone != null)
+        {
+            WechatAccountInfoResult result = new WechatAccountInfoResult();
+            result.IsSuccess = true;
+            result.Id = SystemInfo.deviceUniqueIdentifier;
+            result.Name = SystemInfo.deviceName;
+            result.AvatarUrl = string.Empty;
+            _cbGetAccountInfoDone(result);
+        }
     }
 
     public void FriendList(WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSFriends> cb)

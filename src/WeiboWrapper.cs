@@ -1,3 +1,6 @@
+// The Weibo sign-in service is not rebuilt: this wrapper answers through its editor path alone, the
+// editor's answer being this device's account (its id and name, no picture, no Weibo friends), as the
+// channel plug-in's stand-in answers.
 using UnityEngine;
 using System.Collections;
 using NorvaLin;
@@ -35,6 +38,11 @@ public class WeiboWrapper : MonoBehaviour, ISocailNetwork
 
     public void Init(WuZiLianZhu.SNSInitDone cb)
     {
+        // The editor has no SDK to set up.
+        if (cb != null)
+        {
+            cb();
+        }
     }
 
     private void setAndroidWeiboKey()
@@ -45,6 +53,8 @@ public class WeiboWrapper : MonoBehaviour, ISocailNetwork
     private WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSResult> _cbLoginDone;
     public void Login(WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSResult> cb)
     {
+        _cbLoginDone = cb;
+        loginInEditor();
     }
 
     void loginInEditor()
@@ -78,17 +88,25 @@ public class WeiboWrapper : MonoBehaviour, ISocailNetwork
     {
         _cbGetAccountInfoDone = cb;
 
-        // Calls delayGetUserInfo by name after 0.3 s, which is empty, so the stored callback is
-        // never invoked from here.
         Invoke("delayGetUserInfo",0.3f);
     }
 
     void delayGetUserInfo()
     {
+        getUserInfoInEditor();
     }
 
     void getUserInfoInEditor()
     {
+        if (_cbGetAccountInfoDone != null)
+        {
+            WeiboAccountInfoResult result = new WeiboAccountInfoResult();
+            result.IsSuccess = true;
+            result.Id = SystemInfo.deviceUniqueIdentifier;
+            result.Name = SystemInfo.deviceName;
+            result.AvatarUrl = string.Empty;
+            _cbGetAccountInfoDone(result);
+        }
     }
 
     private WuZiLianZhu.SNSDelegate<WuZiLianZhu.ISNSFriends> _cbFriendList;
@@ -96,9 +114,7 @@ public class WeiboWrapper : MonoBehaviour, ISocailNetwork
     {
         _cbFriendList = cb;
 
-        // Empty in this code, so the friend callback fires only when a FriendsListenerCB or
-        // UnityMessage_FriendListDone message arrives.
-        GetFriendsWeiboForAndroid();
+        GetFiendIDsInEditor();
     }
 
     public class WeiboFriendsResult : WeiboResultBase, WuZiLianZhu.ISNSFriends
@@ -107,9 +123,10 @@ public class WeiboWrapper : MonoBehaviour, ISocailNetwork
         public uint totalFriendsCount { get; set; }
     }
 
+    // Answered as the SDK's message would be: the device's account has no Weibo friends.
     void GetFiendIDsInEditor()
     {
-       
+        UnityMessage_FriendListDone("{\"ids\":[],\"total_number\":0}");
     }
 
     /// <summary>

@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // Each test starts as a new run of the program would: the game's statics back at their first values,
 // the engine anew with the repository's src/ as the data folder and a fresh persistent folder, the game
@@ -23,6 +27,72 @@ public abstract class GameTestBase : IDisposable
 		Scenes.RegisterAll();
 	}
 
+	// The game started again on the same device: a new process with the same persistent folder and server.
+	protected void Restart()
+	{
+		Engine.Reset();
+		ResetStatics(typeof(WZLZSceneManager).Assembly);
+		Engine.SetPaths(FindSrc(), persistent);
+		Engine.Reset();
+		ApiDefine.url = GameServer.Server.Start();
+		ApiDefine.ResetUrl();
+		Scenes.RegisterAll();
+	}
+
+	// The game scene loaded and run until the scene stack shows the login screen.
+	protected void BootToLogin()
+	{
+		SceneManager.LoadScene(Scenes.Game);
+		RunUntil(() => CurrentScene() != null && CurrentScene() == WZLZSceneManager.SharedSceneManager().goLoginScene, 5f);
+		Engine.Run(1.5f);
+	}
+
+	// A first-time guest login from the login screen to the map, through the game's handlers as the host
+	// taps them: the guest button, the channel sign-in, and (online, a new account) the create-user
+	// dialog's confirm. Offline, ApiDefine names a closed port of 127.0.0.1 from the tap on (and stays so).
+	protected void GuestToMap(bool online = true)
+	{
+		BootToLogin();
+		if (!online)
+		{
+			ApiDefine.url = ClosedUrl();
+			ApiDefine.ResetUrl();
+		}
+		GameObject.Find("LoginScene").GetComponent<LoginSceneController>().OnBtnLoginClick(null);
+		Engine.Run(3f);
+		GameObject dialog = GameObject.Find("goDlgChangePlayerInfo(Clone)");
+		if (dialog != null)
+		{
+			dialog.GetComponent<DialogChangePlayerInfo>().OnConfirmClick();
+		}
+		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 10f);
+		Engine.Run(2f);
+	}
+
+	protected static GameObject CurrentScene()
+	{
+		return ttpSceneManager.sharedSceneManager().GetCurrentScene();
+	}
+
+	// Runs frames until the condition holds, for at most that much game time.
+	protected static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (float t = 0f; t < seconds && !done(); t += Engine.FrameStep)
+		{
+			Engine.RunFrame();
+		}
+	}
+
+	// An address on 127.0.0.1 that nothing listens on.
+	protected static string ClosedUrl()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return "http://127.0.0.1:" + port;
+	}
+
 	// The singletons and caches the game keeps in static fields, as a new process has them.
 	static void ResetStatics(Assembly assembly)
 	{
@@ -41,7 +111,12 @@ public abstract class GameTestBase : IDisposable
 			}
 			if (type.TypeInitializer != null)
 			{
-				type.TypeInitializer.Invoke(null, null);
+				// Invoking the initializer through reflection runs it only once per process: call it from IL.
+				DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
 			}
 		}
 	}

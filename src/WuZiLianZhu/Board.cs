@@ -3439,8 +3439,8 @@ namespace WuZiLianZhu
         #endregion // SpaceTile
 
         /// <summary>
-        /// tileMoveTo and lstNewTiles mark the cells where a new piece would appear. The grenades
-        /// built for them are never stored.
+        /// tileMoveTo and lstNewTiles mark the cells where a new piece would appear. A ball there
+        /// cleared by two lines or by more than five leaves a stick grenade.
         /// </summary>
         public ClearResult ClearColorLine(TileBase tileMoveTo, List<TileBase> lstNewTiles = null)
         {

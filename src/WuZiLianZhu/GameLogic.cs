@@ -624,6 +624,11 @@ namespace WuZiLianZhu
                     SpecialTile newSpecial = new SpecialTile(specialTile.GetX(), specialTile.GetY(), SpecialTileType.Windmill, specialTile.GetWindDirection());
                     _lastSetp.lstSpecialTile.Add(newSpecial);
                 }
+                else if (specialTile.IsInk() || specialTile.IsBox())
+                {
+                    SpecialTile newSpecial = new SpecialTile(specialTile.GetX(), specialTile.GetY(), specialTile.GetSpecialType());
+                    _lastSetp.lstSpecialTile.Add(newSpecial);
+                }
             }
             foreach (WallTile wallTile in _board._lstWallTiles)
             {
@@ -725,6 +730,11 @@ namespace WuZiLianZhu
                 else if (specialTile.IsWindmill())
                 {
                     SpecialTile newSpecial = new SpecialTile(specialTile.GetX(), specialTile.GetY(), SpecialTileType.Windmill, specialTile.GetWindDirection());
+                    _board._lstSpecialTiles.Add(newSpecial);
+                }
+                else if (specialTile.IsInk() || specialTile.IsBox())
+                {
+                    SpecialTile newSpecial = new SpecialTile(specialTile.GetX(), specialTile.GetY(), specialTile.GetSpecialType());
                     _board._lstSpecialTiles.Add(newSpecial);
                 }
             }

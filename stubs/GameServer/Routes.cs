@@ -57,15 +57,15 @@ namespace GameServer
 			public string DeviceId = string.Empty;
 			public string DeviceName = string.Empty;
 			public DateTime LastLogin;
-			public int Gold;
-			public int Gem;
+			public int Gold = NewGold;
+			public int Gem = NewGem;
 			public int Stamina = NewStamina;
 			public int StaminaMax = NewStamina;
 			public string StartRecoverTime = string.Empty;
 			public int GuildId;
 			public string InGuild = string.Empty;
 			public int LastStageId = 1;
-			public string GameItem = string.Empty;
+			public string GameItem = NewGameItem;
 			public string GameTool = string.Empty;
 			public string LabItem = string.Empty;
 			public string Achievement = string.Empty;
@@ -94,8 +94,12 @@ namespace GameServer
 			public DateTime Expires;
 		}
 
-		// What the server stand-in gives a new account.
-		const int NewStamina = 5;
+		// What the server stand-in gives a new account: the game's own new player (WZLZDefine's default
+		// gold, gems, stamina and empty bag), so an account first made by an SNS login starts as a guest does.
+		const int NewGold = 1000;
+		const int NewGem = 100;
+		const int NewStamina = 30;
+		const string NewGameItem = "{\"GameItem\":[]}";
 		const string WelcomeTitle = "Welcome";
 		const string WelcomeBody = "A gift to start with.";
 		const string WelcomeReward = "1_500;2_10;3_5";
@@ -625,15 +629,15 @@ namespace GameServer
 		/// </summary>
 		static Obj resetGameData(Req r, Account a)
 		{
-			a.Gold = 0;
-			a.Gem = 0;
+			a.Gold = NewGold;
+			a.Gem = NewGem;
 			a.Stamina = NewStamina;
 			a.StaminaMax = NewStamina;
 			a.StartRecoverTime = string.Empty;
 			a.GuildId = 0;
 			a.InGuild = string.Empty;
 			a.LastStageId = 1;
-			a.GameItem = string.Empty;
+			a.GameItem = NewGameItem;
 			a.GameTool = string.Empty;
 			a.LabItem = string.Empty;
 			a.Achievement = string.Empty;

@@ -39,9 +39,10 @@ namespace UnityEngine
 			return m_GameObject.GetComponentFor(type, Assembly.GetCallingAssembly());
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Component GetComponent(string type)
 		{
-			return m_GameObject.GetComponent(type);
+			return m_GameObject.GetComponentFor(type, Assembly.GetCallingAssembly());
 		}
 
 		public T[] GetComponents<T>()

@@ -108,6 +108,16 @@ namespace UnityEngine
 			}
 		}
 
+		// A blank prefab asset for a scene builder to give: outside the scene, never active; Instantiate makes
+		// scene copies of it.
+		public static GameObject Prefab(string name)
+		{
+			GameObject prefab = new GameObject(name, true);
+			prefab.blank = true;
+			prefab.fillChain = new List<Type>();
+			return prefab;
+		}
+
 		// ---- registry ----
 
 		internal static void Register(GameObject go)
@@ -1119,9 +1129,11 @@ namespace UnityEngine
 			}
 			if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
-				if (sceneComponents != null && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly)
+				if (sceneComponents != null && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly
+					&& !parent.transform.root.gameObject.isAsset)
 				{
-					// A scene's own object of that type (the one the builder made): the scene wires it.
+					// A scene's own object of that type (the one the builder made): the scene wires it. A prefab
+					// can't refer to the scene's objects.
 					Component own = null;
 					int count = 0;
 					foreach (Component sc in sceneComponents)

@@ -126,7 +126,39 @@ namespace UnityEngine
 			return GetComponentFor(type, Assembly.GetCallingAssembly());
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Component GetComponent(string type)
+		{
+			return GetComponentFor(type, Assembly.GetCallingAssembly());
+		}
+
+		// By type name; on a blank placeholder, a missing component of a type the caller or the engine declares is added.
+		internal Component GetComponentFor(string type, Assembly caller)
+		{
+			Component found = FindComponent(type);
+			if ((object)found == null && blank && !destroyed && caller != typeof(GameObject).Assembly)
+			{
+				Type t = caller.GetType(type) ?? typeof(GameObject).Assembly.GetType(type);
+				if (t == null)
+				{
+					foreach (Type candidate in typeof(GameObject).Assembly.GetTypes())
+					{
+						if (candidate.Name == type && typeof(Component).IsAssignableFrom(candidate))
+						{
+							t = candidate;
+							break;
+						}
+					}
+				}
+				if (t != null)
+				{
+					found = Engine.AddPlaceholderComponent(this, t);
+				}
+			}
+			return found;
+		}
+
+		internal Component FindComponent(string type)
 		{
 			for (int i = 0; i < components.Count; i++)
 			{
