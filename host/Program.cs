@@ -3,6 +3,7 @@
 //   tree [path]          the active objects under path (all roots without one), with the text of their labels
 //   click <path> [Method] a tap (the messages OnPress(true), OnPress(false), OnClick) on that object, or a call of Method as the button wired to it
 //   wait <seconds>       runs the frames for that much game time
+//   drag <path> <dx> <dy> a drag on that object by so many pixels (OnPress(true), OnDragStart, OnDrag(delta), OnDragEnd, OnPress(false))
 // A path part "name#N" names the N-th active child of that name (e.g. the second item of a list).
 using System;
 using System.Collections.Generic;
@@ -69,13 +70,21 @@ public static class Program
 					Click(rest.Substring(0, last), rest.Substring(last + 1));
 				}
 			}
+			else if (parts[0] == "drag" && parts.Length > 3)
+			{
+				// The path, then the two last words: the move in x and in y.
+				int y = rest.LastIndexOf(' ');
+				int x = rest.LastIndexOf(' ', y - 1);
+				System.Globalization.CultureInfo c = System.Globalization.CultureInfo.InvariantCulture;
+				Drag(rest.Substring(0, x), new Vector2(float.Parse(rest.Substring(x + 1, y - x - 1), c), float.Parse(rest.Substring(y + 1), c)));
+			}
 			else if (parts[0] == "wait" && parts.Length > 1)
 			{
 				Engine.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
 			}
 			else
 			{
-				Console.WriteLine("commands: tree [path] | click <path> [Method] | wait <seconds>");
+				Console.WriteLine("commands: tree [path] | click <path> [Method] | drag <path> <dx> <dy> | wait <seconds>");
 				continue;
 			}
 			for (int i = 0; i < FramesAfterCommand; i++)
@@ -170,6 +179,23 @@ public static class Program
 		{
 			Print(child, depth + 1);
 		}
+	}
+
+	// A drag as NGUI's camera sends it to the pressed object: the press, the start, the move, the end, the release.
+	static void Drag(string path, Vector2 delta)
+	{
+		GameObject go = Find(path);
+		if (go == null)
+		{
+			Console.WriteLine("no active object " + path);
+			return;
+		}
+		UICamera.lastWorldPosition = go.transform.position;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	// Without a method: the tap (OnPress(true), OnPress(false), OnClick) on the object. With one: the first component, on the object or
@@ -308,12 +334,19 @@ public static class Scenes
 		// The big map: a chapter prefab for each open chapter and the next one, each with its stages'
 		// positions under "NodeLevelPos", and an earth face for each.
 		map._bigMap = Child<BigMap>(map.gameObject, "BigMap");
+		// The map scrolls sideways (a clipped panel); its chapter node centres the nearest chapter when a drag ends.
+		map._bigMap.scrollView = map._bigMap.gameObject.AddComponent<UIScrollView>();
+		map._bigMap.scrollView.movement = UIScrollView.Movement.Horizontal;
+		map._bigMap.gameObject.AddComponent<UIPanel>();
+		map._bigMap._uiCenter = Child<UICenterOnChild>(map._bigMap.gameObject, "goChapterNode");
+		map._bigMap.goChapterNode = map._bigMap._uiCenter.gameObject;
 		map._bigMap._lstPrefabChapter = new List<GameObject>();
 		map._bigMap._lstBgEarth = new List<Texture2D>();
 		for (int chapter = 1; chapter <= WZLZDefine.MaxChapter + 1; chapter++)
 		{
 			GameObject prefab = Engine.Prefab("Chapter" + chapter);
-			prefab.AddComponent<SceneMapChapter>();
+			// Its background takes the drags that scroll the map.
+			prefab.AddComponent<SceneMapChapter>().goBGCollider = Child<UIDragScrollView>(prefab, "goBGCollider").gameObject;
 			GameObject levelPos = Node(prefab, "NodeLevelPos");
 			for (int i = 1; i <= WZLZDefine.ChapterLevelCount; i++)
 			{

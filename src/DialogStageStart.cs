@@ -93,6 +93,8 @@ public class DialogStageStart: TTPDialogBase {
 		if (difficulty == WZLZStageDifficulty.Branch) {
 			SetBranchMode ();
 		}
+		updateStageGoal ();
+		updateBoard ((WZLZStageDifficulty)_currentSelectedMode);
 
 		SoundEffectManager.sharedSoundManager ().PlaySoundEffect ("Bubble", 0.6f, 0.3f);
 		SoundEffectManager.sharedSoundManager ().PlaySoundEffect ("Bubble", 0.6f, 0.45f);
@@ -370,9 +372,9 @@ public class DialogStageStart: TTPDialogBase {
 		}
 		_currentSelectedMode = (int)WZLZStageDifficulty.Normal;
 		ShowSelect (WZLZStageDifficulty.Normal);
-		StageConfig cfg = WZLZConfigManager.sharedConfigManager().getStageConfig(_stageCfg.id, WZLZStageDifficulty.Normal);
-
-		WZLZStageRecord record = WZLZDataManager.Instance ().GetStageRecord (_stageCfg.id);
+		_stageCfg = WZLZConfigManager.sharedConfigManager().getStageConfig(_stageCfg.id, WZLZStageDifficulty.Normal);
+		updateStageGoal ();
+		updateBoard (WZLZStageDifficulty.Normal);
 
 		updateStaminaLable();
 		updateReward(WZLZStageDifficulty.Normal);
@@ -390,6 +392,8 @@ public class DialogStageStart: TTPDialogBase {
 		// This replaces _stageCfg with the config for the chosen difficulty. Later reads of
 		// _stageCfg.id and the reward lookups use this config.
 		_stageCfg = WZLZConfigManager.sharedConfigManager ().getStageConfig(_stageCfg.id, WZLZStageDifficulty.Hard);
+		updateStageGoal ();
+		updateBoard (WZLZStageDifficulty.Hard);
 		updateStaminaLable();
 		updateReward(WZLZStageDifficulty.Hard);	
 			
@@ -403,6 +407,8 @@ public class DialogStageStart: TTPDialogBase {
 		_currentSelectedMode = (int)WZLZStageDifficulty.SuperStar;
 		ShowSelect (WZLZStageDifficulty.SuperStar);
 		_stageCfg = WZLZConfigManager.sharedConfigManager ().getStageConfig(_stageCfg.id, WZLZStageDifficulty.SuperStar);
+		updateStageGoal ();
+		updateBoard (WZLZStageDifficulty.SuperStar);
 		updateStaminaLable();
 		updateReward(WZLZStageDifficulty.SuperStar);	
 

@@ -19,7 +19,7 @@ public class TTPCountDownTimer : MonoBehaviour {
 		isComplete = false;
 		// Tweens from time down to 0 over time seconds, so remain falls by one each second; 5
 		// gives 5, then about 4.98, and so on down to 0.
-		Hashtable countDown = iTween.Hash("from",time,"to",0,"time",time,"onupdate","countDownUpdate","oncomplete","countDownComplete","oncompletetarget",gameObject);
+		Hashtable countDown = iTween.Hash("from",time,"to",0,"time",time,"easetype",iTween.EaseType.linear,"onupdate","countDownUpdate","oncomplete","countDownComplete","oncompletetarget",gameObject);
 		
 		// Cancels any running tween on this object, so a restart replaces the old countdown.
 		iTween.Stop (gameObject);

@@ -1365,6 +1365,10 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		lblRemainTime.text = UILogicTools.GetSecToTimeStr(remain);
 	}
 
+	/// <summary>
+	/// Time up loses at once: the skill offer frees cells (DialogUseSkill) and nothing gives time
+	/// back, so it is only made for a full board, where the logic has stopped the clock.
+	/// </summary>
 	private void onTimeOver()
 	{
 		if(_isGameOver || _logic.getGameStatus() == WZLZGameStatus.Win)
@@ -1516,6 +1520,13 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		_isWaitSkillChoice = false;
 		SetScreenClickable(true);
 		_gameSkill.SelectSkill();
+		// The logic stopped the clock of a TimeLimit stage on the full board; as play goes on, so
+		// does the clock, from what remained (Stop keeps it).
+		if(_stageConfig.stageMode == WZLZStageMode.TimeLimit)
+		{
+			GameLogicTimer timer = GameLogicTimer.sharedGameLogicTimer();
+			timer.StartCountDown(timer.GetCurrentRemain(), onTimeUpdate, onTimeOver);
+		}
 	}
 
 	private void giveUpSkillInLose()

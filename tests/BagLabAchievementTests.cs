@@ -15,7 +15,7 @@ public class BagLabAchievementTests : OnMapTestBase
 	{
 		for (int i = 0; i < count; i++)
 		{
-			GameObject.Find(Map).GetComponent<PlayerMapSceneControllerNew>().OnBtnAddLastStege();
+			MapScreen.OnBtnAddLastStege();
 		}
 	}
 
@@ -35,9 +35,9 @@ public class BagLabAchievementTests : OnMapTestBase
 		Assert.Null(GameObject.Find(Bag));
 
 		WinStages(WZLZDefine.OpenBag);
-		data.AddGameItem(WZLZGameItemType.RainbowSkin, 1);
-		data.AddGameItem((WZLZGameItemType)20, 1);
-		data.AddGameItem((WZLZGameItemType)21, 1);
+		Data.AddGameItem(WZLZGameItemType.RainbowSkin, 1);
+		Data.AddGameItem((WZLZGameItemType)20, 1);
+		Data.AddGameItem((WZLZGameItemType)21, 1);
 		Tap(Hud + "/btnBag");
 		DialogWareHouse bag = Dialog<DialogWareHouse>();
 
@@ -49,7 +49,7 @@ public class BagLabAchievementTests : OnMapTestBase
 		Assert.Equal(0, BoardSkinManager.Instance().GetCurrentSkinIndex());
 		Tap(Bag + "/goGrid/Item_91/goCollider");
 		Use(bag);
-		Assert.Equal(1, data.GetCrtSkin());
+		Assert.Equal(1, Data.GetCrtSkin());
 		Assert.Equal(1, BoardSkinManager.Instance().GetCurrentSkinIndex());
 		Assert.True(GameObject.Find(Bag + "/goGrid/Item_91/goEquip") != null);
 
@@ -57,16 +57,16 @@ public class BagLabAchievementTests : OnMapTestBase
 		Tap(Bag + "/btnItemTag");
 		Tap(Bag + "/goGrid/Item_20/goCollider");
 		Use(bag);
-		Assert.Equal(2u, data.GetItemCount(WZLZGameItemType.GreenGem));
-		Assert.Equal(1u, data.GetItemCount(WZLZGameItemType.BlueGem));
-		Assert.Equal(0u, data.GetItemCount((WZLZGameItemType)20));
+		Assert.Equal(2u, Data.GetItemCount(WZLZGameItemType.GreenGem));
+		Assert.Equal(1u, Data.GetItemCount(WZLZGameItemType.BlueGem));
+		Assert.Equal(0u, Data.GetItemCount((WZLZGameItemType)20));
 		Assert.Null(GameObject.Find(Bag + "/goGrid/Item_20"));
-		uint gold = data.GetGold(), gem = data.GetGem();
+		uint gold = Data.GetGold(), gem = Data.GetGem();
 		Tap(Bag + "/goGrid/Item_21/goCollider");
 		Use(bag);
-		Assert.Equal(0u, data.GetItemCount((WZLZGameItemType)21));
-		int opened = (data.GetGold() == gold + 100 ? 1 : 0) + (data.GetGem() == gem + 5 ? 1 : 0)
-			+ (int)data.GetItemCount(WZLZGameItemType.Bomb1);
+		Assert.Equal(0u, Data.GetItemCount((WZLZGameItemType)21));
+		int opened = (Data.GetGold() == gold + 100 ? 1 : 0) + (Data.GetGem() == gem + 5 ? 1 : 0)
+			+ (int)Data.GetItemCount(WZLZGameItemType.Bomb1);
 		Assert.Equal(2, opened);
 		Assert.Equal(2, Dialog<DialogRewardPanel>().goGrid.transform.childCount);
 	}
@@ -108,6 +108,8 @@ public class BagLabAchievementTests : OnMapTestBase
 		Tap(Hud + "/btnResearchItem");
 		Assert.Contains(WZLZDefine.OpenLab.ToString(), Dialog<DialogAlert>().lblBody.text);
 		Assert.Null(GameObject.Find(Lab));
+		// The alert closes by itself.
+		Engine.Run(1.5f);
 
 		WinStages(1);
 		Tap(Hud + "/btnResearchItem");
@@ -121,14 +123,14 @@ public class BagLabAchievementTests : OnMapTestBase
 		Assert.Equal(WZLZResearchLabItemState.Idle, hammer.GetResearchItemState());
 
 		// Paid for: the build runs (a build-tools achievement step), and gold skips the wait into the tool.
-		data.AddGameItem(WZLZGameItemType.GreenGem, 2);
+		Data.AddGameItem(WZLZGameItemType.GreenGem, 2);
 		Tap(GameObject.Find(Hammer).GetComponent<ResearchLabItem>().goBuild);
-		Assert.Equal(1u, data.GetItemCount(WZLZGameItemType.GreenGem));
+		Assert.Equal(1u, Data.GetItemCount(WZLZGameItemType.GreenGem));
 		Assert.Equal(WZLZResearchLabItemState.Work, hammer.GetResearchItemState());
 		Assert.Equal(1, AchievementManager.Instance().GetAchievementProgress((int)AchievementID.BuildTools));
 		Tap(GameObject.Find(Hammer).GetComponent<ResearchLabItem>().goDoneBtn);
-		Assert.Equal(999u, data.GetGold());
-		Assert.Equal(1u, data.GetItemCount(WZLZGameItemType.Bomb1));
+		Assert.Equal(999u, Data.GetGold());
+		Assert.Equal(1u, Data.GetItemCount(WZLZGameItemType.Bomb1));
 		Assert.Equal(WZLZResearchLabItemState.Idle, hammer.GetResearchItemState());
 
 		// A build whose time has passed (its start saved ten seconds back) is claimed for nothing.
@@ -136,8 +138,8 @@ public class BagLabAchievementTests : OnMapTestBase
 		hammer.SetStartTime(DateTime.Now.AddSeconds(-hammer._itemConfig._researchTime).Ticks);
 		Engine.RunFrame();
 		Tap(GameObject.Find(Hammer).GetComponent<ResearchLabItem>().goGetRewardBtn);
-		Assert.Equal(2u, data.GetItemCount(WZLZGameItemType.Bomb1));
-		Assert.Equal(999u, data.GetGold());
+		Assert.Equal(2u, Data.GetItemCount(WZLZGameItemType.Bomb1));
+		Assert.Equal(999u, Data.GetGold());
 	}
 
 	[Fact]
@@ -146,7 +148,7 @@ public class BagLabAchievementTests : OnMapTestBase
 		OnMap();
 		StartAndQuitStageOne();
 		Assert.Equal(5, AchievementManager.Instance().GetAchievementProgress((int)AchievementID.CostStamina));
-		data.ConsumeGem(10);
+		Data.ConsumeGem(10);
 		Assert.Equal(10, AchievementManager.Instance().GetAchievementProgress((int)AchievementID.CostGem));
 		DialogAchievemenInform inform = Dialog<DialogAchievemenInform>();
 		Assert.EndsWith(" I", inform.lblTitle.text);
@@ -165,8 +167,8 @@ public class BagLabAchievementTests : OnMapTestBase
 		}
 		Tap(row.btnTakeReward);
 		Assert.Equal(2, AchievementManager.Instance().GetAchievementLevel((int)AchievementID.CostGem));
-		Assert.Equal(1100u, data.GetGold());
-		Assert.Equal(91u, data.GetGem());
+		Assert.Equal(1100u, Data.GetGold());
+		Assert.Equal(91u, Data.GetGem());
 		Engine.Run(0.5f);
 		Assert.True(Dialog<DialogAchievementComplete>().goNewBadge.activeSelf);
 		Assert.Equal("10/20", row.barProgress.lblRemainNum.text);

@@ -49,7 +49,7 @@ public class BoardRulesTests : GameTestBase
 		return cfg;
 	}
 
-	static GameLogic Map((int x, int y)[] open, params (string layer, int x, int y, int id)[][] parts)
+	static GameLogic Logic((int x, int y)[] open, params (string layer, int x, int y, int id)[][] parts)
 	{
 		return new GameLogic().initWithConfig(MapConfig(open, parts));
 	}
@@ -88,7 +88,7 @@ public class BoardRulesTests : GameTestBase
 	[InlineData(1, -1)]
 	public void FiveInALineClearInEachDirection(int dx, int dy)
 	{
-		GameLogic logic = Map(null, Line(Red, 4 - 2 * dx, 4 - 2 * dy, dx, dy, 4), Ball(8, 7, Red));
+		GameLogic logic = Logic(null, Line(Red, 4 - 2 * dx, 4 - 2 * dy, dx, dy, 4), Ball(8, 7, Red));
 		Board board = logic._board;
 		BallTile mover = board.GetBallTile(8, 7);
 		TileBase target = Cell(4 + 2 * dx, 4 + 2 * dy);
@@ -106,7 +106,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void FourInALineStay()
 	{
-		GameLogic logic = Map(null, Line(Red, 1, 4, 1, 0, 3), Ball(8, 7, Red));
+		GameLogic logic = Logic(null, Line(Red, 1, 4, 1, 0, 3), Ball(8, 7, Red));
 		Board board = logic._board;
 		BallTile mover = board.GetBallTile(8, 7);
 
@@ -123,7 +123,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void RainbowCompletesTheLinesOfBothColoursBesideIt()
 	{
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), Line(Blue, 5, 4, 1, 0, 4), Ball(8, 8, 61));
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), Line(Blue, 5, 4, 1, 0, 4), Ball(8, 8, 61));
 		Board board = logic._board;
 
 		StepResult sr = logic.StepBall(board.GetBallTile(8, 8), Cell(4, 4));
@@ -136,7 +136,7 @@ public class BoardRulesTests : GameTestBase
 	public void CloudKeepsItsBallOutOfLinesAndLeavesWithAClearBeside()
 	{
 		// Row 4 and column 0 both hold five reds once the mover is in, but (0,5) is under a cloud.
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), Line(Red, 0, 5, 0, 1, 4), At("covered", 0, 5, 63), Ball(8, 8, Red));
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), Line(Red, 0, 5, 0, 1, 4), At("covered", 0, 5, 63), Ball(8, 8, Red));
 		Board board = logic._board;
 		BallTile clouded = board.GetBallTile(0, 5);
 		Assert.False(board.BallCanOperate(clouded));
@@ -147,13 +147,13 @@ public class BoardRulesTests : GameTestBase
 		Assert.Equal(CoveredTileType.Cloud, Assert.Single(sr.clearResult.lstCoveredTile).GetTileType());
 		Assert.Null(board.GetCoveredTile(0, 5));
 		Assert.True(board.BallCanOperate(clouded));
-		Assert.False(Map(null, Ball(0, 0, Red), At("covered", 0, 0, 63)).HasBallToOperate());
+		Assert.False(Logic(null, Ball(0, 0, Red), At("covered", 0, 0, 63)).HasBallToOperate());
 	}
 
 	[Fact]
 	public void KnotHoldsItsBallThroughAClearAndIsUsedUp()
 	{
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), At("covered", 1, 4, 71), Ball(8, 8, Red));
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), At("covered", 1, 4, 71), Ball(8, 8, Red));
 		Board board = logic._board;
 		Assert.False(board.BallCanOperate(board.GetBallTile(1, 4)));
 
@@ -170,7 +170,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void WalledInBallHasNoMove()
 	{
-		GameLogic logic = Map(null, Ball(4, 4, Red), At("board", 3, 4, 13), At("board", 5, 4, 13), At("board", 4, 3, 13), At("board", 4, 5, 13));
+		GameLogic logic = Logic(null, Ball(4, 4, Red), At("board", 3, 4, 13), At("board", 5, 4, 13), At("board", 4, 3, 13), At("board", 4, 5, 13));
 		BallTile ball = logic._board.GetBallTile(4, 4);
 
 		Assert.Empty(logic.PreStep(ball, Cell(0, 0)).lstPathSegment);
@@ -184,7 +184,7 @@ public class BoardRulesTests : GameTestBase
 	{
 		// Two strips of row 4, x 0..2 and 6..8, joined only by the gateway pair on (2,4) and (6,4);
 		// a clapboard closes the right side of (7,4).
-		GameLogic logic = Map(new[] { (1, 4), (2, 4), (6, 4), (7, 4), (8, 4) }, Ball(0, 4, Red),
+		GameLogic logic = Logic(new[] { (1, 4), (2, 4), (6, 4), (7, 4), (8, 4) }, Ball(0, 4, Red),
 			At("spacetile", 2, 4, 211), At("spacetile", 6, 4, 211), At("gateway_pair", 2, 4, 221), At("gateway_pair", 6, 4, 221),
 			At("spacetile", 7, 4, 204));
 		BallTile ball = logic._board.GetBallTile(0, 4);
@@ -226,7 +226,7 @@ public class BoardRulesTests : GameTestBase
 				}
 			}
 		}
-		GameLogic logic = Map(null, cells.ToArray());
+		GameLogic logic = Logic(null, cells.ToArray());
 		Board board = logic._board;
 
 		StepResult sr = logic.StepSpecialTile(board.GetBomb(4, 4), Cell(4, 5));
@@ -253,7 +253,7 @@ public class BoardRulesTests : GameTestBase
 	{
 		// The move to (4,4) clears row 4: its bomb ball (0,4) blasts column 0, the 3x3 bomb over (2,4) goes
 		// off, and the row bomb at (1,6) inside that blast clears row 6.
-		GameLogic logic = Map(null, Ball(0, 4, 102), Line(Red, 1, 4, 1, 0, 3), Ball(8, 8, Red),
+		GameLogic logic = Logic(null, Ball(0, 4, 102), Line(Red, 1, 4, 1, 0, 3), Ball(8, 8, Red),
 			At("special", 2, 5, 35), At("special", 1, 6, 31), Ball(0, 0, Green), Ball(3, 6, Green), Ball(8, 6, Blue));
 		Board board = logic._board;
 
@@ -268,7 +268,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void ClearBesideAWallTakesALevelOffButNotOffAShieldedOne()
 	{
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), Ball(8, 8, Red), At("board", 0, 5, 13), At("board", 1, 5, 16), At("board", 2, 5, 18));
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), Ball(8, 8, Red), At("board", 0, 5, 13), At("board", 1, 5, 16), At("board", 2, 5, 18));
 		Board board = logic._board;
 
 		StepResult sr = logic.StepBall(board.GetBallTile(8, 8), Cell(4, 4));
@@ -284,7 +284,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void BombLineStopsAtAShieldedWallAndStripsTheShield()
 	{
-		GameLogic logic = Map(null, At("special", 0, 2, 31), Ball(2, 2, Red), At("board", 4, 2, 19), Ball(6, 2, Blue));
+		GameLogic logic = Logic(null, At("special", 0, 2, 31), Ball(2, 2, Red), At("board", 4, 2, 19), Ball(6, 2, Blue));
 		Board board = logic._board;
 
 		logic.StepSpecialTile(board.GetBomb(0, 2), Cell(0, 3));
@@ -351,7 +351,7 @@ public class BoardRulesTests : GameTestBase
 	public void BoardFilledWithoutALineIsLost()
 	{
 		// Open cells (1..3, 0) beside the ball: after the move three cells are left for the three new balls.
-		GameLogic logic = Map(new[] { (1, 0), (2, 0), (3, 0) }, Ball(0, 0, Red));
+		GameLogic logic = Logic(new[] { (1, 0), (2, 0), (3, 0) }, Ball(0, 0, Red));
 
 		StepResult sr = logic.StepBall(logic._board.GetBallTile(0, 0), Cell(1, 0));
 		Assert.Equal(WZLZGameStatus.InProgress, sr.gameStatus);
@@ -365,7 +365,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void UndoPutsBackTheBoardAndGoalsOfTheLastStep()
 	{
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), Ball(8, 8, Red), At("jelly", 0, 4, 14), At("board", 4, 5, 13),
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), Ball(8, 8, Red), At("jelly", 0, 4, 14), At("board", 4, 5, 13),
 			At("special", 3, 5, 91), At("special", 8, 0, 62));
 		List<SpecialTile> bottles = new List<SpecialTile>();
 		Assert.NotNull(logic.generateAllInk(ref bottles));
@@ -386,7 +386,7 @@ public class BoardRulesTests : GameTestBase
 	{
 		// Column 4 clears with the move to (4,4): the row space bomb under (4,2) blasts row 2, and the
 		// special ball on (4,1) leaves a space bomb across its line where it stood.
-		GameLogic logic = Map(null, Ball(4, 0, Red), Ball(4, 1, 21), Ball(4, 2, Red), Ball(4, 3, Red), Ball(8, 8, Red),
+		GameLogic logic = Logic(null, Ball(4, 0, Red), Ball(4, 1, 21), Ball(4, 2, Red), Ball(4, 3, Red), Ball(8, 8, Red),
 			At("special", 4, 2, 41), Ball(8, 2, Blue));
 		Board board = logic._board;
 
@@ -404,7 +404,7 @@ public class BoardRulesTests : GameTestBase
 	[InlineData(true)] // six in a row
 	public void MoveClearingTwoLinesOrSixBallsLeavesAStickGrenade(bool six)
 	{
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), six ? Ball(5, 4, Red) : Line(Red, 4, 0, 0, 1, 4), Ball(8, 8, Red));
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), six ? Ball(5, 4, Red) : Line(Red, 4, 0, 0, 1, 4), Ball(8, 8, Red));
 		Board board = logic._board;
 
 		StepResult sr = logic.StepBall(board.GetBallTile(8, 8), Cell(4, 4));
@@ -420,7 +420,7 @@ public class BoardRulesTests : GameTestBase
 	public void NewBallMakingTwoLinesLeavesAStickGrenade()
 	{
 		// Only (4,4) is free, where a rosy brown row and column meet: the first new ball falls there.
-		GameLogic logic = Map(new[] { (4, 4) }, Line(RosyBrown, 0, 4, 1, 0, 4), Line(RosyBrown, 4, 0, 0, 1, 4));
+		GameLogic logic = Logic(new[] { (4, 4) }, Line(RosyBrown, 0, 4, 1, 0, 4), Line(RosyBrown, 4, 0, 0, 1, 4));
 
 		StepResult after = logic.AfterStep();
 
@@ -433,7 +433,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void StickGrenadeThrownOntoATileClearsWhatIsThere()
 	{
-		GameLogic logic = Map(null, At("special", 0, 0, 38), At("special", 6, 6, 31), Ball(0, 6, Blue), Ball(5, 5, Red));
+		GameLogic logic = Logic(null, At("special", 0, 0, 38), At("special", 6, 6, 31), Ball(0, 6, Blue), Ball(5, 5, Red));
 		Board board = logic._board;
 		SpecialTile grenade = board.GetStickGrenade(Cell(0, 0));
 
@@ -453,7 +453,7 @@ public class BoardRulesTests : GameTestBase
 	public void InkBottleSpreadsToTheNearestFreeCellAndSkipsOnceWhenHit()
 	{
 		// Bottle on (0,0), free cells (1,0), (2,0); red balls over it on row 1 wait for the mover at (4,2).
-		GameLogic logic = Map(new[] { (1, 0), (2, 0), (4, 1) }, At("special", 0, 0, 62), Line(Red, 0, 1, 1, 0, 4), Ball(4, 2, Red));
+		GameLogic logic = Logic(new[] { (1, 0), (2, 0), (4, 1) }, At("special", 0, 0, 62), Line(Red, 0, 1, 1, 0, 4), Ball(4, 2, Red));
 		Board board = logic._board;
 		SpecialTile bottle = board.GetInkBottle(0, 0);
 		List<SpecialTile> bottles = new List<SpecialTile>();
@@ -483,7 +483,7 @@ public class BoardRulesTests : GameTestBase
 	{
 		// The windmill at one edge blowing across the board; a wall at the other edge.
 		int x0 = 4 - 4 * dx, y0 = 4 - 4 * dy;
-		GameLogic logic = Map(null, At("special", x0, y0, id), Ball(x0 + 2 * dx, y0 + 2 * dy, Red), Ball(x0 + 5 * dx, y0 + 5 * dy, Blue),
+		GameLogic logic = Logic(null, At("special", x0, y0, id), Ball(x0 + 2 * dx, y0 + 2 * dy, Red), Ball(x0 + 5 * dx, y0 + 5 * dy, Blue),
 			At("board", x0 + 8 * dx, y0 + 8 * dy, 13));
 		Board board = logic._board;
 
@@ -499,7 +499,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void CloudBlownOntoAKnottedBallCoversItTooAndAHitTakesOneCover()
 	{
-		GameLogic logic = Map(null, At("special", 0, 4, 67), At("covered", 1, 4, 63), Ball(8, 4, Red), At("covered", 8, 4, 71), At("special", 8, 2, 32));
+		GameLogic logic = Logic(null, At("special", 0, 4, 67), At("covered", 1, 4, 63), Ball(8, 4, Red), At("covered", 8, 4, 71), At("special", 8, 2, 32));
 		Board board = logic._board;
 
 		logic.WindStep();
@@ -520,7 +520,7 @@ public class BoardRulesTests : GameTestBase
 	public void ConveyorsCarryTheirPiecesOneCellAlong()
 	{
 		// A loop (0,0) right, (1,0) up, (1,1) left, (0,1) down, carrying a ball, a bomb and a space bomb.
-		GameLogic logic = Map(null, At("floor", 0, 0, 75), At("floor", 1, 0, 72), At("floor", 1, 1, 74), At("floor", 0, 1, 73),
+		GameLogic logic = Logic(null, At("floor", 0, 0, 75), At("floor", 1, 0, 72), At("floor", 1, 1, 74), At("floor", 0, 1, 73),
 			Ball(0, 0, Red), At("special", 1, 0, 31), At("special", 0, 1, 41));
 		Board board = logic._board;
 
@@ -540,7 +540,7 @@ public class BoardRulesTests : GameTestBase
 	{
 		// The caterpillar on (4,4) has one free neighbour, (4,5); the fly bug on (0,0) none, but once the
 		// caterpillar has gone (4,4) is free; the cloud on (7,8) has one ball beside it.
-		GameLogic logic = Map(new[] { (4, 5) }, At("living", 4, 4, 84), At("living", 0, 0, 82), Ball(8, 8, Red), At("covered", 7, 8, 63));
+		GameLogic logic = Logic(new[] { (4, 5) }, At("living", 4, 4, 84), At("living", 0, 0, 82), Ball(8, 8, Red), At("covered", 7, 8, 63));
 		Board board = logic._board;
 
 		logic.AutoStep();
@@ -556,7 +556,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void BigGuyStepsToTheOnlySideWithRoom()
 	{
-		GameLogic logic = Map(new[] { (2, 0), (2, 1) }, At("living", 0, 0, 83));
+		GameLogic logic = Logic(new[] { (2, 0), (2, 1) }, At("living", 0, 0, 83));
 		Board board = logic._board;
 
 		logic.AutoStep();
@@ -594,7 +594,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void ComboCountsClearingStepsUntilNewBallsFall()
 	{
-		GameLogic logic = Map(null, Line(Red, 0, 4, 1, 0, 4), Ball(4, 8, Red), Line(Blue, 0, 6, 1, 0, 4), Ball(8, 6, Blue));
+		GameLogic logic = Logic(null, Line(Red, 0, 4, 1, 0, 4), Ball(4, 8, Red), Line(Blue, 0, 6, 1, 0, 4), Ball(8, 6, Blue));
 		Board board = logic._board;
 
 		logic.AddScore(logic.StepBall(board.GetBallTile(4, 8), Cell(4, 4)));
@@ -610,7 +610,7 @@ public class BoardRulesTests : GameTestBase
 	[Fact]
 	public void BoxesTakeAHitPerClearBesideThemAndCountWhenOpened()
 	{
-		GameLogic logic = Map(null, Line(Red, 4, 7, 1, 0, 4), Ball(8, 0, Red), At("special", 5, 8, 91), At("special", 6, 8, 92), At("special", 7, 8, 93));
+		GameLogic logic = Logic(null, Line(Red, 4, 7, 1, 0, 4), Ball(8, 0, Red), At("special", 5, 8, 91), At("special", 6, 8, 92), At("special", 7, 8, 93));
 		Board board = logic._board;
 
 		StepResult sr = logic.StepBall(board.GetBallTile(8, 0), Cell(8, 7));

@@ -6,29 +6,11 @@ using Xunit;
 // Endless mode and branch stages, from the map through the game screen and back.
 public class EndlessBranchTests : GameTestBase
 {
-	static PlayerMapSceneControllerNew Map()
-	{
-		return WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>();
-	}
-
-	static WZLZGameSceneController Game()
-	{
-		return WZLZSceneManager.SharedSceneManager().goGameScene.GetComponent<WZLZGameSceneController>();
-	}
-
-	// A tap as the host gives it: press, release, click.
-	static void Tap(GameObject go)
-	{
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	// Taps the ball at `from`, then the empty cell `to` (twice when the option asks for a double tap),
 	// on their sprites' colliders, and lets the move play out.
 	static void Move(int fx, int fy, int tx, int ty)
 	{
-		WZLZGameSceneController game = Game();
+		WZLZGameSceneController game = Game;
 		Board board = game.GetLogic()._board;
 		Tap(game.GetBallByTile(board.GetBallTile(fx, fy)).GetComponent<SpriteTile>().goCollider);
 		GameObject cell = game.GetBoardTileSpriteByTile(new TileBase(tx, ty)).GetComponent<SpriteTile>().goCollider;
@@ -63,31 +45,48 @@ public class EndlessBranchTests : GameTestBase
 		return null;
 	}
 
+	// A drag on the map's first chapter, past half a chapter to the left, as the host gives it: on release
+	// the view centres chapter 2, where the branch sits.
+	static void DragToChapter2()
+	{
+		GameObject bg = GameObject.Find("Chapter1(Clone)/goBGCollider");
+		bg.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		bg.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+		bg.SendMessage("OnDrag", new Vector2(-1000f, 0f), SendMessageOptions.DontRequireReceiver);
+		bg.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+		bg.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(1f);
+	}
+
+	// The endless dialog opened from the map with that many stages won: its stages.
+	static ItemInDialogEndlessMode[] OpenEndless(int stagesWon)
+	{
+		Data.SetLastStageId(stagesWon + 1);
+		MapScreen.OnBtnEndlessModeClick();
+		Engine.Run(1f);
+		return GameObject.Find("prefabDialogEndlessMode(Clone)").GetComponentsInChildren<ItemInDialogEndlessMode>();
+	}
+
 	// With five stages won, the endless dialog's second stage (stage 1 is random, stage 2 a set board).
 	static void EnterEndlessStage2()
 	{
-		WZLZDataManager.Instance().SetLastStageId(6);
-		Map().OnBtnEndlessModeClick();
-		Engine.Run(1f);
-		ItemInDialogEndlessMode[] items = GameObject.Find("prefabDialogEndlessMode(Clone)").GetComponentsInChildren<ItemInDialogEndlessMode>();
-		items[1].OnBtnEnterClick();
+		OpenEndless(5)[1].OnBtnEnterClick();
 		Engine.Run(1f);
 	}
 
 	[Fact]
-	public void EndlessRunRisesALevelByScoreAndEndsWithBestScoreAndBoxesOpened()
+	public void EndlessRunRisesALevelByScoreAndEndsWithBestScoreRankedAndBoxesOpened()
 	{
 		GuestToMap();
 		UnityEngine.Random.InitState(3);
 		EnterEndlessStage2();
-		WZLZDataManager data = WZLZDataManager.Instance();
-		uint gem = data.GetGem();
+		uint gem = Data.GetGem();
 		GameObject.Find("prefabDialogEndlessStageStart(Clone)").GetComponent<DialogEndlessStageStart>().StartWithGem();
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 10f);
 		Engine.Run(3f);
-		Assert.Equal(gem - 1, data.GetGem());
+		Assert.Equal(gem - 1, Data.GetGem());
 
-		WZLZGameSceneController game = Game();
+		WZLZGameSceneController game = Game;
 		Assert.Equal(1, game.GetLogic().GetCurrentEndlessModeConfig().Level);
 		Move(4, 6, 4, 4);
 		int score = game.GetLogic().GetScore();
@@ -105,14 +104,18 @@ public class EndlessBranchTests : GameTestBase
 		DialogEndlessModeFinish finish = GameObject.Find("prefabDialogEndlessModeFinish(Clone)").GetComponent<DialogEndlessModeFinish>();
 		score = game.GetLogic().GetScore();
 		Assert.Equal("" + score, finish.lblScore.text);
-		Assert.Equal(score, data.GetEndlessScore(2));
+		Assert.Equal(score, Data.GetEndlessScore(2));
 		Assert.Equal("X 1", finish.lblSilverBoxCount.text);
+		// The new best went to the server; its answer, the player's rank there, counts up in the rank-up dialog.
+		RunUntil(() => GameObject.Find("GameScene/prefabDialogRankUp(Clone)") != null, 3f);
+		Engine.Run(1f);
+		Assert.Equal("1", GameObject.Find("GameScene/prefabDialogRankUp(Clone)").GetComponent<DialogRankUp>().animNum.lblNum.text);
 
-		uint gold = data.GetGold();
-		uint green = data.GetItemCount(WZLZGameItemType.GreenGem);
+		uint gold = Data.GetGold();
+		uint green = Data.GetItemCount(WZLZGameItemType.GreenGem);
 		finish.BtnOpenBoxClick();
 		Engine.Run(2f);
-		Assert.True(data.GetGold() == gold + 50 || data.GetItemCount(WZLZGameItemType.GreenGem) == green + 1);
+		Assert.True(Data.GetGold() == gold + 50 || Data.GetItemCount(WZLZGameItemType.GreenGem) == green + 1);
 		DialogOpenBox open = GameObject.Find("prefabDialogOpenBox(Clone)").GetComponent<DialogOpenBox>();
 		Assert.True(open.btnContinue.activeSelf);
 		open.btnOkClick(null);
@@ -129,27 +132,24 @@ public class EndlessBranchTests : GameTestBase
 	public void BranchStageOnTheNextChapterIsPlayedWonAndItsStarBoxClaimed()
 	{
 		GuestToMap();
-		WZLZDataManager data = WZLZDataManager.Instance();
-		data.SetLastStageId(4);
-		// The view on chapter 2, where the branch sits, as a drag there leaves it.
-		Map()._bigMap.ShowMapToStage(16);
-		Engine.Run(1f);
+		Data.SetLastStageId(4);
+		DragToChapter2();
 		GameObject icon = GameObject.Find("Chapter2(Clone)/levelBranchPos").GetComponentInChildren<StageIcon2D>().gameObject;
 		Tap(icon);
 		Engine.Run(1f);
 		DialogNewBranchStart start = GameObject.Find("prefabDialogNewBranchStart(Clone)").GetComponent<DialogNewBranchStart>();
 		BranchConditionItem[] items = start.nodeBranchItem.GetComponentsInChildren<BranchConditionItem>();
 		Assert.Equal(new string[] { "3/3", "0/1", "0/1" }, System.Array.ConvertAll(items, i => i.lblCount.text));
-		uint stamina = data.GetStamina();
+		uint stamina = Data.GetStamina();
 		start.btnOkClick(null);
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 10f);
 		Engine.Run(3f);
-		Assert.Equal(stamina - 5, data.GetStamina());
-		Assert.Equal(1021, Game().GetStageConfig().id);
+		Assert.Equal(stamina - 5, Data.GetStamina());
+		Assert.Equal(1021, Game.GetStageConfig().id);
 
 		Move(8, 8, 4, 4);
 		RunUntil(() => GameObject.Find("prefabDialogBranchWin(Clone)") != null, 5f);
-		Assert.NotNull(data.GetStageRecord(1021));
+		Assert.NotNull(Data.GetStageRecord(1021));
 		GameObject.Find("prefabDialogBranchWin(Clone)").GetComponent<DialogBranchWin>().btnLevelClick(null);
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 5f);
 		Engine.Run(5f);
@@ -158,14 +158,14 @@ public class EndlessBranchTests : GameTestBase
 		Engine.Run(1f);
 		start = GameObject.Find("prefabDialogNewBranchStart(Clone)").GetComponent<DialogNewBranchStart>();
 		items = start.nodeBranchItem.GetComponentsInChildren<BranchConditionItem>();
-		uint gold = data.GetGold();
+		uint gold = Data.GetGold();
 		Tap(items[0].btnReward);
-		Assert.Equal(gold + 200, data.GetGold());
-		Assert.Equal(1100, data.GetStageRecord(1021).bestScore);
+		Assert.Equal(gold + 200, Data.GetGold());
+		Assert.Equal(1100, Data.GetStageRecord(1021).bestScore);
 		Assert.True(items[0].goComplete.activeSelf);
 		// No rainbow yet: the rainbow box stays shut.
 		Tap(items[1].btnReward);
-		Assert.Equal(1100, data.GetStageRecord(1021).bestScore);
+		Assert.Equal(1100, Data.GetStageRecord(1021).bestScore);
 	}
 
 	[Fact]
@@ -173,17 +173,14 @@ public class EndlessBranchTests : GameTestBase
 	{
 		GuestToMap();
 		// Four stages to win before endless mode opens.
-		WZLZDataManager.Instance().SetLastStageId(4);
-		Map().OnBtnEndlessModeClick();
+		Data.SetLastStageId(4);
+		MapScreen.OnBtnEndlessModeClick();
 		Engine.Run(1f);
 		Assert.NotNull(GameObject.Find("prefabDialogAlert(Clone)"));
 		Assert.Null(GameObject.Find("prefabDialogEndlessMode(Clone)"));
 
 		// Open, but its stage 2 asks for five stages won.
-		WZLZDataManager.Instance().SetLastStageId(5);
-		Map().OnBtnEndlessModeClick();
-		Engine.Run(1f);
-		ItemInDialogEndlessMode[] items = GameObject.Find("prefabDialogEndlessMode(Clone)").GetComponentsInChildren<ItemInDialogEndlessMode>();
+		ItemInDialogEndlessMode[] items = OpenEndless(4);
 		Assert.True(items[0].btnEnter.gameObject.activeSelf);
 		Assert.False(items[1].btnEnter.gameObject.activeSelf);
 		items[1].OnBtnEnterClick();
@@ -195,15 +192,14 @@ public class EndlessBranchTests : GameTestBase
 	public void EndlessStartIsRefusedWithoutItsPrice()
 	{
 		GuestToMap();
-		WZLZDataManager data = WZLZDataManager.Instance();
-		data.ConsumeGold(data.GetGold() - 99);
-		data.ConsumeGem(data.GetGem());
+		Data.ConsumeGold(Data.GetGold() - 99);
+		Data.ConsumeGem(Data.GetGem());
 		EnterEndlessStage2();
 		DialogEndlessStageStart start = GameObject.Find("prefabDialogEndlessStageStart(Clone)").GetComponent<DialogEndlessStageStart>();
 
 		start.StartWithGold();
 		Engine.Run(1f);
-		Assert.Equal(99u, data.GetGold());
+		Assert.Equal(99u, Data.GetGold());
 		Assert.NotNull(GameObject.Find("prefabDialogAlert(Clone)"));
 		start.StartWithGem();
 		Engine.Run(2f);
@@ -215,9 +211,8 @@ public class EndlessBranchTests : GameTestBase
 	public void BranchIsLockedUntilItsStagesAreWon()
 	{
 		GuestToMap();
-		WZLZDataManager.Instance().SetLastStageId(3);
-		Map()._bigMap.ShowMapToStage(16);
-		Engine.Run(1f);
+		Data.SetLastStageId(3);
+		DragToChapter2();
 		Tap(GameObject.Find("Chapter2(Clone)/levelBranchPos").GetComponentInChildren<StageIcon2D>().gameObject);
 		Engine.Run(1f);
 		Assert.NotNull(GameObject.Find("prefabDialogAlert(Clone)"));

@@ -6,25 +6,25 @@ using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 // Each test starts as a new run of the program would: the game's statics back at their first values,
 // the engine anew with the repository's src/ as the data folder and a fresh persistent folder, the game
 // server stand-in on 127.0.0.1 with no state, and the host's scenes registered.
 public abstract class GameTestBase : IDisposable
 {
+	protected const string Panel = "UI Root (2D)/Camera/Anchor/Panel";
+	protected const string Map = Panel + "/PlayerMapSceneNew";
+	protected const string Hud = Map + "/NodeHudInfo";
+	protected const string Chapter1 = Map + "/BigMap/goChapterNode/Chapter1(Clone)/nodeLevel/";
+
 	protected readonly string persistent;
 
 	protected GameTestBase()
 	{
 		persistent = Path.Combine(Path.GetTempPath(), "wzlz-test-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset();
-		ResetStatics(typeof(WZLZSceneManager).Assembly);
-		Engine.SetPaths(FindSrc(), persistent);
-		Engine.Reset();
 		GameServer.Server.Reset();
-		ApiDefine.url = GameServer.Server.Start();
-		ApiDefine.ResetUrl();
-		Scenes.RegisterAll();
+		Restart();
 	}
 
 	// The game started again on the same device: a new process with the same persistent folder and server.
@@ -69,9 +69,72 @@ public abstract class GameTestBase : IDisposable
 		Engine.Run(2f);
 	}
 
+	// The same device's guest back on the map in a new run of the game (the login of a returning guest).
+	protected void ReturnToMap()
+	{
+		Restart();
+		BootToLogin();
+		WZLZSceneManager.SharedSceneManager().goLoginScene.GetComponent<LoginSceneController>().OnBtnLoginClick(null);
+		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 10f);
+	}
+
 	protected static GameObject CurrentScene()
 	{
 		return ttpSceneManager.sharedSceneManager().GetCurrentScene();
+	}
+
+	protected static WZLZDataManager Data
+	{
+		get { return WZLZDataManager.Instance(); }
+	}
+
+	protected static PlayerMapSceneControllerNew MapScreen
+	{
+		get { return WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>(); }
+	}
+
+	protected static WZLZGameSceneController Game
+	{
+		get { return WZLZSceneManager.SharedSceneManager().goGameScene.GetComponent<WZLZGameSceneController>(); }
+	}
+
+	// A tap as the host gives it (NGUI's camera): where the object is, the press, the release, then the
+	// click; then a frame.
+	protected static void Tap(GameObject go)
+	{
+		Assert.True(go.activeInHierarchy, go.name + " is not shown");
+		UICamera.lastWorldPosition = go.transform.position;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Engine.RunFrame();
+	}
+
+	protected static void Tap(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, "no active object " + path);
+		Tap(go);
+	}
+
+	protected static string Label(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// The last shown component of that type (the dialog opened last).
+	protected static T Dialog<T>() where T : Component
+	{
+		T found = null;
+		foreach (GameObject root in Engine.Roots())
+		{
+			foreach (T c in root.GetComponentsInChildren<T>())
+			{
+				found = c;
+			}
+		}
+		Assert.True(found != null, "no " + typeof(T).Name);
+		return found;
 	}
 
 	// Runs frames until the condition holds, for at most that much game time.

@@ -6,36 +6,17 @@ using Xunit;
 // tool dialogs, each from where the game opens it.
 public class GuideTests : GameTestBase
 {
-	static PlayerMapSceneControllerNew Map()
-	{
-		return WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>();
-	}
-
-	static WZLZGameSceneController Game()
-	{
-		return WZLZSceneManager.SharedSceneManager().goGameScene.GetComponent<WZLZGameSceneController>();
-	}
-
 	static string Text(int id)
 	{
 		return LocalTextManager.SharedTextManager().GetText(id);
 	}
 
-	// A tap as the host gives it: press, release, click.
-	static void Tap(GameObject go)
-	{
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	// A Normal stage entered as the stage dialog leaves it once the loading is done.
 	static void PlayStage(int stageId)
 	{
-		WZLZDataManager data = WZLZDataManager.Instance();
-		data.FirstComplete = false;
-		data.SelectedStage = stageId;
-		data.SelectedStageDifficult = WZLZStageDifficulty.Normal;
+		Data.FirstComplete = false;
+		Data.SelectedStage = stageId;
+		Data.SelectedStageDifficult = WZLZStageDifficulty.Normal;
 		WZLZSceneManager.SharedSceneManager().PushGameScene(stageId);
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 5f);
 		Engine.Run(3f);
@@ -68,9 +49,9 @@ public class GuideTests : GameTestBase
 	public void MapGuideStartsOnItsStageAndEndsOnItsTalk()
 	{
 		GuestToMap();
-		Assert.False(Map().CheckGuideTrigger());
-		WZLZDataManager.Instance().SetLastStageId(2);
-		Assert.True(Map().CheckGuideTrigger());
+		Assert.False(MapScreen.CheckGuideTrigger());
+		Data.SetLastStageId(2);
+		Assert.True(MapScreen.CheckGuideTrigger());
 		DialogGuide guide = GameObject.Find("prefabDialogGuide(Clone)").GetComponent<DialogGuide>();
 		Assert.Equal(Text(9201), guide.lblMessage.text);
 
@@ -78,14 +59,14 @@ public class GuideTests : GameTestBase
 		Engine.Run(1f);
 		Assert.Null(GameObject.Find("prefabDialogGuide(Clone)"));
 		Assert.True(GuideManager.SharedGuideManager().CheckGuideIsComplete(1));
-		Assert.False(Map().CheckGuideTrigger());
+		Assert.False(MapScreen.CheckGuideTrigger());
 	}
 
 	[Fact]
 	public void GameGuideRunsOnTheFirstPlayOfItsStageAndEndsOnAPress()
 	{
 		GuestToMap();
-		WZLZDataManager.Instance().SetLastStageId(2);
+		Data.SetLastStageId(2);
 		PlayStage(2);
 		RunUntil(() => GameObject.Find("prefabDialogGameGuide(Clone)") != null, 5f);
 		DialogGameGuide guide = GameObject.Find("prefabDialogGameGuide(Clone)").GetComponent<DialogGameGuide>();
@@ -101,6 +82,8 @@ public class GuideTests : GameTestBase
 	public void HelpPagesTurnForwardAndBackAndCloseAfterTheLast()
 	{
 		GuestToMap();
+		// No screen reaches the help pages: only DialogBranchStart opens them, and nothing creates that dialog
+		// (the map opens DialogNewBranchStart). Started here as its help button would.
 		GameHelpManager.SharedGameHelpManager().BeginNewHelp(WZLZDefine.StageResourcesHelpID);
 		DialogGameHelp help = GameObject.Find("prefabDialogHelp(Clone)").GetComponent<DialogGameHelp>();
 		Assert.Equal("1/2", help.lblPage.text);
@@ -136,11 +119,11 @@ public class GuideTests : GameTestBase
 	public void SelectingAToolExplainsIt()
 	{
 		GuestToMap();
-		WZLZDataManager.Instance().AddGameItem(WZLZGameItemType.Bomb1);
+		Data.AddGameItem(WZLZGameItemType.Bomb1);
 		PlayStage(1);
-		GameToolBase hammer = Game().gridNodeItem.GetComponentInChildren<SpriteHammer>();
+		GameToolBase hammer = Game.gridNodeItem.GetComponentInChildren<SpriteHammer>();
 		Tap(hammer.gameObject);
-		DialogToolsExplain explain = Game()._gameTools.goDialogExplain;
+		DialogToolsExplain explain = Game._gameTools.goDialogExplain;
 		Assert.True(explain.gameObject.activeSelf);
 		Assert.Equal(Text(9101), explain.lblMessage.text);
 	}

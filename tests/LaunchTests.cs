@@ -17,6 +17,6 @@ public class LaunchTests : GameTestBase
 
 		Engine.Run(2f);
 		Assert.NotNull(WZLZSceneManager.SharedSceneManager());
-		Assert.Same(GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/LoginScene"), ttpSceneManager.sharedSceneManager().GetCurrentScene());
+		Assert.Same(GameObject.Find(Panel + "/LoginScene"), ttpSceneManager.sharedSceneManager().GetCurrentScene());
 	}
 }

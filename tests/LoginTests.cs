@@ -41,11 +41,6 @@ public class LoginTests : GameTestBase
 		Engine.Run(1f);
 	}
 
-	static string Hud(string label)
-	{
-		return GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/PlayerMapSceneNew/NodeHudInfo/" + label).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void StartLoadsTheDataAndShowsTheFirstInstallPanelThenTheReturningPlayersInfo()
 	{
@@ -54,7 +49,7 @@ public class LoginTests : GameTestBase
 		Assert.False(Login().loginPlayerInfo.gameObject.activeSelf);
 		Assert.Equal("第7关", LocalTextManager.SharedTextManager().GetText(65, "7"));
 		Assert.Equal(3, BoardSkinManager.Instance().GetAllSkinCfg().Count);
-		Assert.True(WZLZDataManager.Instance().OptionData.GetMusicSwitch());
+		Assert.True(Data.OptionData.GetMusicSwitch());
 
 		Restart();
 		GuestToMap(false);
@@ -71,31 +66,31 @@ public class LoginTests : GameTestBase
 		GuestToMap(false);
 		Assert.Same(WZLZSceneManager.SharedSceneManager().goPlayerMapScene, CurrentScene());
 		Assert.False(Login().gameObject.activeSelf);
-		Assert.Equal(NetworkMode.Offline, WZLZDataManager.Instance().OptionData.GetNetworkMode());
-		Assert.Equal(SystemInfo.deviceName, WZLZDataManager.Instance().AccountData.GetUserInfo().Name);
-		Assert.Equal("1000", Hud("lblMoney"));
-		Assert.Equal("100", Hud("lblGem"));
-		Assert.Equal("30/30", Hud("lblStep"));
-		Assert.NotNull(GameObject.Find("PlayerMapSceneNew/BigMap/goChapterNode/Chapter1(Clone)/nodeLevel/ItemLevel1/goSword"));
+		Assert.Equal(NetworkMode.Offline, Data.OptionData.GetNetworkMode());
+		Assert.Equal(SystemInfo.deviceName, Data.AccountData.GetUserInfo().Name);
+		Assert.Equal("1000", Label(Hud + "/lblMoney"));
+		Assert.Equal("100", Label(Hud + "/lblGem"));
+		Assert.Equal("30/30", Label(Hud + "/lblStep"));
+		Assert.NotNull(GameObject.Find(Chapter1 + "ItemLevel1/goSword"));
 	}
 
 	[Fact]
 	public void ReturningGuestUploadsTheOfflineSaveAndPlaysOnline()
 	{
 		GuestToMap(false);
-		WZLZDataManager.Instance().AddGold(234);
+		Data.AddGold(234);
 		Restart();
 		BootToLogin();
 		TapGuestToMap();
 		Assert.Same(WZLZSceneManager.SharedSceneManager().goPlayerMapScene, CurrentScene());
-		Assert.Equal(NetworkMode.Online, WZLZDataManager.Instance().OptionData.GetNetworkMode());
-		Assert.Equal("1", WZLZDataManager.Instance().AccountData.GetUserInfo().Id);
+		Assert.Equal(NetworkMode.Online, Data.OptionData.GetNetworkMode());
+		Assert.Equal("1", Data.AccountData.GetUserInfo().Id);
 
 		// The next start logs in from the server's copy of the save.
 		Restart();
 		BootToLogin();
 		TapGuestToMap();
-		Assert.Equal("1234", Hud("lblMoney"));
+		Assert.Equal("1234", Label(Hud + "/lblMoney"));
 	}
 
 	[Fact]
@@ -135,8 +130,8 @@ public class LoginTests : GameTestBase
 		dialog.lblInput.text = "Hello Five";
 		dialog.OnConfirmClick();
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 10f);
-		Assert.Equal("Hello Five", WZLZDataManager.Instance().AccountData.GetUserInfo().Name);
-		Assert.Equal(NetworkMode.Online, WZLZDataManager.Instance().OptionData.GetNetworkMode());
+		Assert.Equal("Hello Five", Data.AccountData.GetUserInfo().Name);
+		Assert.Equal(NetworkMode.Online, Data.OptionData.GetNetworkMode());
 	}
 
 	[Fact]

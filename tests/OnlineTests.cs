@@ -12,8 +12,6 @@ using Xunit;
 // Other players are made through the stand-in's own HTTP API, as another device's client would.
 public class OnlineTests : GameScreenTestBase
 {
-	const string Map = Panel + "/PlayerMapSceneNew";
-	const string Hud = Map + "/NodeHudInfo";
 	const string FriendDialog = Map + "/prefabDialogFriend(Clone)";
 	const string MailDialog = Map + "/prefabDialogMail(Clone)";
 
@@ -80,13 +78,13 @@ public class OnlineTests : GameScreenTestBase
 		Assert.Same(WZLZSceneManager.SharedSceneManager().goPlayerMapScene, CurrentScene());
 	}
 
-	// The same device's guest back on the map in a new run of the game (the login of a returning guest).
-	void ReturnToMap()
+	// A new guest on the map, asked to be friends by Alice (another player); Alice returned.
+	(string token, int id) AliceAsksToBeFriends()
 	{
-		Restart();
-		BootToLogin();
-		Login.OnBtnLoginClick(null);
-		RunToMap();
+		GuestToMap();
+		(string token, int id) alice = Player("Alice");
+		Api("friends/sendFriendRequest", new { token = alice.token, requestId = 1, reason = "" });
+		return alice;
 	}
 
 	static void TapAndWait(string path, float seconds = 1f)
@@ -143,6 +141,7 @@ public class OnlineTests : GameScreenTestBase
 		GuestToMap(false);
 		Data.AddGold(234);
 		ReturnToMap();
+		RunToMap();
 		Assert.Equal(NetworkMode.Online, Data.OptionData.GetNetworkMode());
 		Assert.Equal(1234, Account().GetProperty("gold").GetInt32());
 	}
@@ -222,9 +221,7 @@ public class OnlineTests : GameScreenTestBase
 	[Fact]
 	public void FriendRequestApprovedThenStaminaSentThenFriendRemoved()
 	{
-		GuestToMap();
-		(string token, int id) alice = Player("Alice");
-		Api("friends/sendFriendRequest", new { token = alice.token, requestId = 1, reason = "" });
+		(string token, int id) alice = AliceAsksToBeFriends();
 
 		// No friends yet: the dialog opens on adding friends, with the recommendations.
 		TapAndWait(Hud + "/btnFriends", 2f);
@@ -236,7 +233,7 @@ public class OnlineTests : GameScreenTestBase
 		TapAndWait(FriendDialog + "/uiGridFriendMail/prefabMailItem(Clone)/btnAgree");
 		TapAndWait(FriendDialog + "/btnAllFriendTag");
 		string row = FriendDialog + "/uiGridFriends/prefabFriendItem(Clone)";
-		Assert.Equal("Alice", GameObject.Find(row + "/lblName").GetComponent<UILabel>().text);
+		Assert.Equal("Alice", Label(row + "/lblName"));
 
 		TapAndWait(row + "/btnSend");
 		Assert.False(GameObject.Find(row + "/btnSend") != null);
@@ -255,9 +252,7 @@ public class OnlineTests : GameScreenTestBase
 	[Fact]
 	public void DeclinedRequestMakesNoFriend()
 	{
-		GuestToMap();
-		(string token, int id) alice = Player("Alice");
-		Api("friends/sendFriendRequest", new { token = alice.token, requestId = 1, reason = "" });
+		AliceAsksToBeFriends();
 		TapAndWait(Hud + "/btnFriends", 2f);
 		TapAndWait(FriendDialog + "/btnFriendMail");
 		TapAndWait(FriendDialog + "/uiGridFriendMail/prefabMailItem(Clone)/btnRefuse");
@@ -270,6 +265,7 @@ public class OnlineTests : GameScreenTestBase
 	{
 		GuestToMap();
 		ReturnToMap();
+		RunToMap();
 		(string token, int id) bob = Player("Bob");
 		TapAndWait(Hud + "/btnFriends", 2f);
 		GameObject.Find(FriendDialog).GetComponent<DialogFriend>().OnAddFriendClick(null);
@@ -314,6 +310,7 @@ public class OnlineTests : GameScreenTestBase
 		SaveOnServer(alice.token, "Alice", 0, 3);
 		BefriendOnServer(alice);
 		ReturnToMap();
+		RunToMap();
 		Assert.Contains("Alice", Labels(Map + "/NodeFriendsAvater"));
 	}
 
@@ -386,7 +383,7 @@ public class OnlineTests : GameScreenTestBase
 		string dialog = Map + "/prefabDialogRankList(Clone)";
 		List<string> country = Labels(dialog + "/uiCountryGrid");
 		Assert.True(country.IndexOf("Alice") < country.IndexOf("Bob"));
-		Assert.EndsWith("2", GameObject.Find(dialog + "/lblMyRankInCountry").GetComponent<UILabel>().text);
+		Assert.EndsWith("2", Label(dialog + "/lblMyRankInCountry"));
 		TapAndWait(dialog + "/btnFriendsRank");
 		List<string> friends = Labels(dialog + "/uiFriendGrid");
 		Assert.Contains("Alice", friends);
@@ -400,7 +397,7 @@ public class OnlineTests : GameScreenTestBase
 		Api("stage/setEndlessStageRecord", new { token = Player("Bob").token, stageId = 1, score = 300 });
 		Api("stage/setEndlessStageRecord", new { token = Player("Alice").token, stageId = 1, score = 500 });
 		Data.SetLastStageId(6);
-		GameObject.Find(Map).GetComponent<PlayerMapSceneControllerNew>().OnBtnEndlessModeClick();
+		MapScreen.OnBtnEndlessModeClick();
 		Engine.Run(1f);
 		GameObject.Find(Map + "/prefabDialogEndlessMode(Clone)").GetComponentsInChildren<ItemInDialogEndlessMode>()[0].OnBtnEnterClick();
 		Engine.Run(1f);

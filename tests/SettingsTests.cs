@@ -5,23 +5,9 @@ using Xunit;
 // The settings on the map and in game: music and sound, language, hide guides.
 public class SettingsTests : GameTestBase
 {
-	static PlayerMapSceneControllerNew Map()
-	{
-		return WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>();
-	}
-
 	static OptionData Options()
 	{
-		return WZLZDataManager.Instance().OptionData;
-	}
-
-	// A returning guest from the start to the map.
-	void ReturnToMap()
-	{
-		Restart();
-		BootToLogin();
-		WZLZSceneManager.SharedSceneManager().goLoginScene.GetComponent<LoginSceneController>().OnBtnLoginClick(null);
-		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 10f);
+		return Data.OptionData;
 	}
 
 	[Fact]
@@ -32,15 +18,15 @@ public class SettingsTests : GameTestBase
 		Assert.True(music.isPlaying);
 		Assert.Equal("MapBGSong", music.clip.name);
 
-		Map().OnBtnMusicChange();
-		Map().OnBtnSoundChange();
+		MapScreen.OnBtnMusicChange();
+		MapScreen.OnBtnSoundChange();
 		Assert.False(music.isPlaying);
-		Assert.Equal("CloseButtonBg", Map().spMusic.spriteName);
-		Assert.Equal("CloseButtonBg", Map().spSound.spriteName);
+		Assert.Equal("CloseButtonBg", MapScreen.spMusic.spriteName);
+		Assert.Equal("CloseButtonBg", MapScreen.spSound.spriteName);
 		Assert.False(Options().GetSoundSwitch());
 
 		// The game screen keeps the map's music off, and its menu shows both switches off.
-		WZLZDataManager.Instance().SelectedStage = 1;
+		Data.SelectedStage = 1;
 		WZLZSceneManager.SharedSceneManager().PushGameScene(1);
 		Engine.Run(1f);
 		Assert.Equal("MapBGSong", music.clip.name);
@@ -57,7 +43,7 @@ public class SettingsTests : GameTestBase
 		Assert.Null(music.clip);
 		Assert.False(Options().GetMusicSwitch());
 		Assert.False(Options().GetSoundSwitch());
-		Map().OnBtnMusicChange();
+		MapScreen.OnBtnMusicChange();
 		Assert.True(Options().GetMusicSwitch());
 		BackGroundMusicManager.sharedMusicManager().PlayBGMusic("GameBgSong", 0.3f);
 		Assert.True(music.isPlaying);
@@ -68,18 +54,18 @@ public class SettingsTests : GameTestBase
 	public void LanguageSwitchRelabelsTheScreenAndIsKept()
 	{
 		GuestToMap();
-		UILabel label = Map().gameObject.AddComponent<UILabel>();
+		UILabel label = MapScreen.gameObject.AddComponent<UILabel>();
 		label.gameObject.AddComponent<UILocalization>().textId = 741;
 		Engine.RunFrame();
 		Assert.Equal("玩家信息", label.text);
 
-		Map().popupListLanguager.value = "English";
+		MapScreen.popupListLanguager.value = "English";
 		Assert.Equal("Player info", label.text);
 		Assert.Equal(LanguageType.English, Options().GetLanguageType());
 		Assert.Equal("Stage 3", LocalTextManager.SharedTextManager().GetText(65, "3"));
 
 		ReturnToMap();
-		Assert.Equal("English", Map().popupListLanguager.value);
+		Assert.Equal("English", MapScreen.popupListLanguager.value);
 		Assert.Equal(LanguageType.English, Options().GetLanguageType());
 	}
 
@@ -87,12 +73,12 @@ public class SettingsTests : GameTestBase
 	public void HiddenGuidesDoNotStartOnTheMap()
 	{
 		GuestToMap();
-		WZLZDataManager.Instance().SetLastStageId(2);
-		Map().transform.Find("ToggleHideGuide").gameObject.SendMessage("OnClick");
+		Data.SetLastStageId(2);
+		MapScreen.transform.Find("ToggleHideGuide").gameObject.SendMessage("OnClick");
 		Assert.Equal(1, PlayerPrefs.GetInt("IsCloseGuide"));
 
 		ReturnToMap();
-		Assert.Equal(2, WZLZDataManager.Instance().GetLastStageId());
+		Assert.Equal(2, Data.GetLastStageId());
 		Assert.False(GuideManager.SharedGuideManager().HasGuideRunning());
 	}
 }

@@ -8,36 +8,6 @@ using Xunit;
 // the board, and taps on the board's sprites as NGUI sends them.
 public abstract class GameScreenTestBase : GameTestBase
 {
-	protected const string Panel = "UI Root (2D)/Camera/Anchor/Panel";
-	protected const string Chapter1 = Panel + "/PlayerMapSceneNew/BigMap/goChapterNode/Chapter1(Clone)/nodeLevel/";
-
-	protected static WZLZGameSceneController Game
-	{
-		get { return GameObject.Find(Panel + "/GameScene").GetComponent<WZLZGameSceneController>(); }
-	}
-
-	protected static WZLZDataManager Data
-	{
-		get { return WZLZDataManager.Instance(); }
-	}
-
-	// A tap as NGUI's camera sends it: the press, the release, then the click, where the object is.
-	protected static void Tap(GameObject go)
-	{
-		UICamera.lastWorldPosition = go.transform.position;
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		Engine.RunFrame();
-	}
-
-	protected static void Tap(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, "no active object " + path);
-		Tap(go);
-	}
-
 	// From the map: the stage icon, then OK on the stage-start dialog, until the board takes input.
 	protected static void StartStage(int stageId)
 	{
@@ -87,10 +57,27 @@ public abstract class GameScreenTestBase : GameTestBase
 	{
 		StartStage(stageId);
 		Move(moverX, moverY, 4, 4);
-		RunUntil(() => GameObject.Find("prefabDialogGameWin(Clone)") != null, 5f);
+		LeaveWonStage();
+	}
+
+	// A won game left through the win dialog's level button, back on the map. (A win by random new balls
+	// may set off a chain of bombs before the dialog.)
+	protected static void LeaveWonStage()
+	{
+		RunUntil(() => GameObject.Find("prefabDialogGameWin(Clone)") != null, 15f);
 		GameObject.Find("prefabDialogGameWin(Clone)").GetComponent<DialogGameWin>().btnLevelClick();
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 5f);
 		Engine.Run(6f);
+	}
+
+	// Stages 1 to count won in turn, each with its mover (the data's: (8,0), (8,8), (8,8), (8,0)).
+	protected static void WinFirstStages(int count)
+	{
+		int[,] movers = { { 8, 0 }, { 8, 8 }, { 8, 8 }, { 8, 0 } };
+		for (int stage = 1; stage <= count; stage++)
+		{
+			WinStage(stage, movers[stage - 1, 0], movers[stage - 1, 1]);
+		}
 	}
 }
 
@@ -116,6 +103,43 @@ public class StageTests : GameScreenTestBase
 		Assert.Equal("第1关", Game.stageGoalsPanel.lblStageTitle.text);
 		Assert.NotNull(PieceAt(8, 0));
 		Assert.NotNull(PieceAt(0, 4));
+	}
+
+	// The start dialog's preview: the board of the selected difficulty, tile by tile, and the stage's goals.
+	[Fact]
+	public void StartDialogPreviewsTheBoardAndGoalsOfTheSelectedDifficulty()
+	{
+		GuestToMap();
+		WinStage(1, 8, 0);
+		// All 15 stages won (the player's star count): Hard opens on stage 1 and is selected first.
+		Data.SetLastStageId(16);
+		Tap(Chapter1 + "ItemLevel1");
+		Engine.Run(1f);
+		DialogStageStart dialog = GameObject.Find("prefabDialogStageStart(Clone)").GetComponent<DialogStageStart>();
+		StagePreviewItem goal = dialog.nodeGridGoal.GetComponentInChildren<StagePreviewItem>();
+		Assert.Equal("x5", goal.goNumber.text);
+		Assert.Equal(BallColor.Red, goal.GetComponentInChildren<SpriteBall>().GetBall().GetColor());
+		Assert.Equal(5, previewOf<SpriteConveyorTile>(dialog).Count);
+
+		// Normal: the same cells and balls, without Hard's conveyors.
+		Tap(dialog.goBtnNoraml);
+		Assert.Empty(previewOf<SpriteConveyorTile>(dialog));
+		Assert.Equal(81, previewOf<SpriteTile>(dialog).FindAll(t => t is BoardTile).Count);
+		List<TileBase> balls = previewOf<SpriteBall>(dialog);
+		Assert.Equal(8, balls.Count);
+		Assert.Contains(balls, b => b.GetX() == 8 && b.GetY() == 0 && ((BallTile)b).GetColor() == BallColor.Red);
+		Assert.Single(dialog.nodeGridGoal.GetComponentsInChildren<StagePreviewItem>());
+	}
+
+	// The tiles the preview board shows with sprites of kind T.
+	static List<TileBase> previewOf<T>(DialogStageStart dialog) where T : SpriteTile
+	{
+		List<TileBase> tiles = new List<TileBase>();
+		foreach (T sprite in dialog.nodeBoard.GetComponentsInChildren<T>())
+		{
+			tiles.Add(sprite.GetTile());
+		}
+		return tiles;
 	}
 
 	[Fact]
@@ -150,8 +174,7 @@ public class StageTests : GameScreenTestBase
 	public void FullBoardOffersTheSkillThenGivingUpShowsTheLoseDialog()
 	{
 		GuestToMap();
-		WinStage(1, 8, 0);
-		WinStage(2, 8, 8);
+		WinFirstStages(2);
 		// Moves that clear nothing, until the board is full. Now and then the random new balls line
 		// up a clear that meets the goal: that game is won, and the next stage is played so.
 		int stage = 3;
@@ -167,10 +190,7 @@ public class StageTests : GameScreenTestBase
 				break;
 			}
 			Assert.True(stage < 12, "every game won");
-			RunUntil(() => GameObject.Find("prefabDialogGameWin(Clone)") != null, 5f);
-			GameObject.Find("prefabDialogGameWin(Clone)").GetComponent<DialogGameWin>().btnLevelClick();
-			RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 5f);
-			Engine.Run(6f);
+			LeaveWonStage();
 			// Stage 5 runs against the clock: it is won with its move.
 			stage++;
 			if (stage == 5)
@@ -182,7 +202,9 @@ public class StageTests : GameScreenTestBase
 		Assert.Empty(Game.GetLogic()._board.GetEmptyTiles());
 		RunUntil(() => GameObject.Find("prefabDialogBuySkilll(Clone)") != null, 3f);
 		DialogUseSkill offer = GameObject.Find("prefabDialogBuySkilll(Clone)").GetComponent<DialogUseSkill>();
-		Assert.True(offer.btnBuySkill.activeSelf);
+		// To buy the skill; to use it when the clears of this game have charged it.
+		Assert.Equal(!Game._gameSkill.SkillIsFill(), offer.btnBuySkill.activeSelf);
+		Assert.Equal(Game._gameSkill.SkillIsFill(), offer.btnUseSkill.activeSelf);
 		Assert.Null(GameObject.Find("prefabDialogGameLose(Clone)"));
 
 		Tap(offer.btnClose.gameObject);
@@ -195,6 +217,102 @@ public class StageTests : GameScreenTestBase
 		lose.btnRepeatClick();
 		RunUntil(() => GameObject.Find("prefabDialogStageStart(Clone)") != null, 8f);
 		Assert.Equal("第" + stage + "关", GameObject.Find("prefabDialogStageStart(Clone)").GetComponent<DialogStageStart>().lblStage.text);
+	}
+
+	// Stage 5 runs against the clock (any five balls win it). With the skill charged, the full board
+	// offers to use it: its hammer on a corner frees four cells, too few to win, and play goes on, the
+	// clock too (the logic stopped it on the full board), until the time is up: then the lose dialog.
+	[Fact]
+	public void FullBoardUsesTheChargedSkillThenPlayAndClockGoOnUntilTimeUp()
+	{
+		GuestToMap();
+		WinFirstStages(4);
+		TileBase corner = playUntilFullBoard(5, () =>
+		{
+			Game._gameSkill.goCollider.SendMessage("OnPress", true);
+			Engine.Run(0.5f);
+			GameObject.Find("prefabDialogFillSkill(Clone)").GetComponent<DialogFillSkill>().btnOkClick(null);
+			Engine.Run(0.5f);
+		});
+		DialogUseSkill offer = GameObject.Find("prefabDialogBuySkilll(Clone)").GetComponent<DialogUseSkill>();
+		Assert.True(offer.btnUseSkill.activeSelf);
+		Assert.False(offer.btnBuySkill.activeSelf);
+		string clock = Game.lblRemainTime.text;
+		Engine.Run(2f);
+		Assert.Equal(clock, Game.lblRemainTime.text);
+
+		Tap(offer.btnUseSkill);
+		TapSprite(PieceAt(corner.GetX(), corner.GetY()));
+		RunUntil(() => !Game.goCollider.activeSelf, 5f);
+		Assert.Equal(WZLZGameStatus.InProgress, Game.GetLogic().getGameStatus());
+		Assert.Equal(4, Game.GetLogic()._board.GetEmptyTiles().Count);
+		Assert.False(Game._gameSkill.SkillIsFill());
+		Assert.Null(GameObject.Find("prefabDialogGameLose(Clone)"));
+		Engine.Run(2f);
+		Assert.NotEqual(clock, Game.lblRemainTime.text);
+
+		RunUntil(() => GameObject.Find("prefabDialogGameLose(Clone)") != null, 121f);
+		Assert.NotNull(GameObject.Find("prefabDialogGameLose(Clone)"));
+		Assert.Equal("00:00", Game.lblRemainTime.text);
+		Assert.Null(GameObject.Find("prefabDialogBuySkilll(Clone)"));
+	}
+
+	// Plays the stage from the map (prepare runs once it has started) with moves that clear nothing,
+	// until the board is full with a corner of four plain balls (no bomb ball), more than four still
+	// wanted by each goal, and the skill offer up. Other ends (a game the random new balls win, time
+	// up) are played again.
+	static TileBase playUntilFullBoard(int stage, Action prepare)
+	{
+		for (int game = 0; game < 8; game++)
+		{
+			Data.AddStamina(5);
+			StartStage(stage);
+			prepare();
+			while (Game.GetLogic().getGameStatus() == WZLZGameStatus.InProgress && GameObject.Find("prefabDialogGameLose(Clone)") == null)
+			{
+				Assert.True(quietMove());
+			}
+			// Time up ends a game as it stands (the lose dialog is up).
+			bool timeUp = GameObject.Find("prefabDialogGameLose(Clone)") != null;
+			if (!timeUp && Game.GetLogic().getGameStatus() == WZLZGameStatus.Lose)
+			{
+				RunUntil(() => GameObject.Find("prefabDialogBuySkilll(Clone)") != null, 3f);
+				TileBase corner = Array.Find(new[] { new TileBase(8, 8), new TileBase(0, 8), new TileBase(8, 0), new TileBase(0, 0) }, plainCorner);
+				if (corner != null && Game.GetLogic()._stageGoal.lstClearGoal.TrueForAll(g => g.value > 4))
+				{
+					return corner;
+				}
+				Tap(GameObject.Find("prefabDialogBuySkilll(Clone)").GetComponent<DialogUseSkill>().btnClose.gameObject);
+			}
+			if (!timeUp && Game.GetLogic().getGameStatus() == WZLZGameStatus.Win)
+			{
+				LeaveWonStage();
+				continue;
+			}
+			RunUntil(() => GameObject.Find("prefabDialogGameLose(Clone)") != null, 3f);
+			GameObject.Find("prefabDialogGameLose(Clone)").GetComponent<DialogGameLose>().btnLevelClick();
+			RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 5f);
+			Engine.Run(6f);
+		}
+		throw new Exception("no full board with a plain corner in 8 games");
+	}
+
+	// The corner's 2x2 cells each hold one ball alone, none a bomb ball.
+	static bool plainCorner(TileBase corner)
+	{
+		Board board = Game.GetLogic()._board;
+		for (int x = Math.Max(corner.GetX() - 1, 0); x <= Math.Min(corner.GetX() + 1, 8); x++)
+		{
+			for (int y = Math.Max(corner.GetY() - 1, 0); y <= Math.Min(corner.GetY() + 1, 8); y++)
+			{
+				List<TileBase> tiles = board.GetAllTileAt(new TileBase(x, y));
+				if (tiles.Count != 1 || !(tiles[0] is BallTile) || ((BallTile)tiles[0]).IsBombBall())
+				{
+					return false;
+				}
+			}
+		}
+		return true;
 	}
 
 	// A ball to an empty cell it reaches where it lines up nothing (any move when every one clears).
@@ -247,14 +365,14 @@ public class StageTests : GameScreenTestBase
 	public void LockedStageOpensTheConditionInsteadOfTheStartDialog()
 	{
 		GuestToMap();
-		// Stage 2 asks for a rainbow the player has not won.
-		WZLZConfigManager.sharedConfigManager().getStageConfigEx(2, WZLZStageDifficulty.Normal).rainbowNeed = 1;
-		Tap(Chapter1 + "ItemLevel2");
+		// Stage 7 opens when six stages are won.
+		Tap(Chapter1 + "ItemLevel7");
 		Engine.Run(0.5f);
 
 		DialogStageCondition condition = GameObject.Find("prefabDialogStageCondition(Clone)").GetComponent<DialogStageCondition>();
-		Assert.True(condition.nodeRainbow.activeSelf);
-		Assert.Equal("x1", condition.lblRainbow.text);
+		Assert.True(condition.nodeStar.activeSelf);
+		Assert.Equal("x6", condition.lblStar.text);
+		Assert.False(condition.nodeRainbow.activeSelf);
 		Assert.Null(GameObject.Find("prefabDialogStageStart(Clone)"));
 	}
 }

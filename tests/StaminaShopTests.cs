@@ -2,24 +2,17 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// A guest on the map, and the taps of the host: the base of the map's jobs in this file and in
-// BagLabAchievementTests.
+// A guest on the map: the base of the map's jobs in this file and in BagLabAchievementTests.
 public abstract class OnMapTestBase : GameTestBase
 {
-	protected const string Map = "UI Root (2D)/Camera/Anchor/Panel/PlayerMapSceneNew";
-	protected const string Hud = Map + "/NodeHudInfo";
-
-	protected WZLZDataManager data;
-
 	// A new guest on the map (1000 gold, 100 gems, 30/30 stamina), having spent some stamina as a
 	// stage start does.
 	protected void OnMap(uint spentStamina = 0)
 	{
 		GuestToMap();
-		data = WZLZDataManager.Instance();
 		if (spentStamina > 0)
 		{
-			data.ConsumeStamina(spentStamina);
+			Data.ConsumeStamina(spentStamina);
 			Engine.RunFrame();
 		}
 	}
@@ -27,47 +20,13 @@ public abstract class OnMapTestBase : GameTestBase
 	// Stage 1 started from its icon (its 5 stamina paid) and given up, back on the map.
 	protected static void StartAndQuitStageOne()
 	{
-		Tap(Map + "/BigMap/goChapterNode/Chapter1(Clone)/nodeLevel/ItemLevel1");
+		Tap(Chapter1 + "ItemLevel1");
 		Tap(Dialog<DialogStageStart>().btnOk.gameObject);
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 5f);
 		Engine.Run(2f);
-		GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/GameScene").GetComponent<WZLZGameSceneController>().QuitGame();
+		Game.QuitGame();
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 5f);
 		Engine.Run(1f);
-	}
-
-	protected static void Tap(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, "no active object " + path);
-		Tap(go);
-	}
-
-	protected static void Tap(GameObject go)
-	{
-		Assert.True(go.activeInHierarchy, go.name + " is not shown");
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		Engine.Run(0.5f);
-	}
-
-	protected static string Label(string path)
-	{
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
-	// The last shown component of that type (the dialog opened last).
-	protected static T Dialog<T>() where T : Component
-	{
-		T found = null;
-		foreach (GameObject root in Engine.Roots())
-		{
-			foreach (T c in root.GetComponentsInChildren<T>())
-			{
-				found = c;
-			}
-		}
-		Assert.True(found != null, "no " + typeof(T).Name);
-		return found;
 	}
 }
 
@@ -87,7 +46,7 @@ public class StaminaShopTests : OnMapTestBase
 		Assert.Matches(@"^\[0[45]:[0-5]\d\]$", Label(Hud + "/lblRecoverRemain"));
 
 		// Ten minutes and a second later (the clock is the real one): two points back, the third counting.
-		data.SetLastStaminaTime(DateTime.Now.AddSeconds(-2 * WZLZDefine.StaminaRecoverSpeed - 1).Ticks);
+		Data.SetLastStaminaTime(DateTime.Now.AddSeconds(-2 * WZLZDefine.StaminaRecoverSpeed - 1).Ticks);
 		Engine.RunFrame();
 		Engine.RunFrame();
 		Assert.Equal("27/30", Label(Hud + "/lblStep"));
@@ -103,19 +62,19 @@ public class StaminaShopTests : OnMapTestBase
 		Assert.Equal("50", dialog.lblCostGem.text);
 
 		Tap(dialog.btnFillStamina);
-		Assert.Equal(30u, data.GetStamina());
-		Assert.Equal(50u, data.GetGem());
+		Assert.Equal(30u, Data.GetStamina());
+		Assert.Equal(50u, Data.GetGem());
 
 		// No small bottle yet: the tap offers one for 5 gems; once bought, the next tap (when short) drinks it.
-		data.ConsumeStamina(1);
+		Data.ConsumeStamina(1);
 		Tap(dialog.btnStaminaBottleLv1);
 		Tap(Dialog<DialogBuyInfo>().btnOk.gameObject);
-		Assert.Equal(45u, data.GetGem());
-		Assert.Equal(1u, data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
+		Assert.Equal(45u, Data.GetGem());
+		Assert.Equal(1u, Data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
 		Tap(dialog.btnStaminaBottleLv1);
-		Assert.Equal(0u, data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
-		Assert.Equal(30u, data.GetStamina());
-		Assert.Equal(45u, data.GetGem());
+		Assert.Equal(0u, Data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
+		Assert.Equal(30u, Data.GetStamina());
+		Assert.Equal(45u, Data.GetGem());
 	}
 
 	[Fact]
@@ -124,8 +83,8 @@ public class StaminaShopTests : OnMapTestBase
 		OnMap(30);
 		Tap(Hud + "/btnBuyStamina");
 		Tap(Dialog<DialogBuyStamina>().btnFillStamina);
-		Assert.Equal(0u, data.GetStamina());
-		Assert.Equal(100u, data.GetGem());
+		Assert.Equal(0u, Data.GetStamina());
+		Assert.Equal(100u, Data.GetGem());
 
 		Tap(Dialog<DialogNotEnoughGem>().btnBuyGem);
 		DialogGameShop shop = Dialog<DialogGameShop>();
@@ -141,8 +100,8 @@ public class StaminaShopTests : OnMapTestBase
 		Tap(ShopItems + "/goGridFuctionItem/Item_201/goCollider");
 		Assert.Equal("5", panel.lblNum.text);
 		Tap(panel.btnBuy);
-		Assert.Equal(95u, data.GetGem());
-		Assert.Equal(1u, data.GetItemCount((WZLZGameItemType)201));
+		Assert.Equal(95u, Data.GetGem());
+		Assert.Equal(1u, Data.GetItemCount((WZLZGameItemType)201));
 		Dialog<DialogRewardPanel>();
 
 		// A skin opens its preview stage; bought from there, it is owned and worn.
@@ -152,7 +111,7 @@ public class StaminaShopTests : OnMapTestBase
 		Assert.NotEmpty(preview.nodeBoard.GetComponentsInChildren<WuZiLianZhu.SpriteTile>());
 		Assert.Equal(0, BoardSkinManager.Instance().GetCurrentSkinIndex());
 		Tap(preview.btnBuy);
-		Assert.Equal(65u, data.GetGem());
+		Assert.Equal(65u, Data.GetGem());
 		Assert.True(GameItemManager.SharedGameItemManager().HasOwnSkin((WZLZGameItemType)92));
 		Assert.Equal(2, BoardSkinManager.Instance().GetCurrentSkinIndex());
 		Assert.True(GameObject.Find(ShopItems + "/goGridSkin/Item_92/goAlreadyBuy").activeSelf);
@@ -162,11 +121,11 @@ public class StaminaShopTests : OnMapTestBase
 	public void TooFewGemsInTheShopLeadsToItsGemTab()
 	{
 		OnMap();
-		data.ConsumeGem(98);
+		Data.ConsumeGem(98);
 		Tap(Hud + "/btnShop");
 		Tap(ShopItems + "/goGridFuctionItem/Item_201/btnBuy");
-		Assert.Equal(2u, data.GetGem());
-		Assert.Equal(0u, data.GetItemCount((WZLZGameItemType)201));
+		Assert.Equal(2u, Data.GetGem());
+		Assert.Equal(0u, Data.GetItemCount((WZLZGameItemType)201));
 
 		Tap(Dialog<DialogNotEnoughGem>().btnBuyGem);
 		Assert.True(GameObject.Find(Shop + "/goChargePanel") != null);
@@ -179,11 +138,11 @@ public class StaminaShopTests : OnMapTestBase
 		OnMap();
 		Tap(Hud + "/btnChargeableGem");
 		Tap(Shop + "/goChargePanel/btncChargeA");
-		Assert.Equal(100u, data.GetGem());
+		Assert.Equal(100u, Data.GetGem());
 
 		AndroidChannelPluginManager.Instance().TestPays = true;
 		Tap(Shop + "/goChargePanel/btncChargeB");
-		Assert.Equal(100u + WZLZDefine.ChargeGem2, data.GetGem());
+		Assert.Equal(100u + WZLZDefine.ChargeGem2, Data.GetGem());
 		Dialog<DialogRewardPanel>();
 	}
 
@@ -194,15 +153,15 @@ public class StaminaShopTests : OnMapTestBase
 		Tap(Hud + "/btnFirstGiftBox");
 		GiftBoxPanel box = Dialog<GiftBoxPanel>();
 		Tap(box.btnBuy);
-		Assert.Equal(0u, data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
+		Assert.Equal(0u, Data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
 		Assert.True(box.btnBuy.activeSelf);
 
 		AndroidChannelPluginManager.Instance().TestPays = true;
 		Tap(box.btnBuy);
 		Assert.True(GameItemManager.SharedGameItemManager().HasOwnSkin(WZLZGameItemType.RainbowSkin));
-		Assert.Equal(4u, data.GetItemCount((WZLZGameItemType)WZLZDefine.GiftBoxReward2));
-		Assert.Equal(5u, data.GetItemCount(WZLZGameItemType.StaminaBottleLv2));
-		Assert.Equal(10u, data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
+		Assert.Equal(4u, Data.GetItemCount((WZLZGameItemType)WZLZDefine.GiftBoxReward2));
+		Assert.Equal(5u, Data.GetItemCount(WZLZGameItemType.StaminaBottleLv2));
+		Assert.Equal(10u, Data.GetItemCount(WZLZGameItemType.StaminaBottleLv1));
 		Assert.False(box.btnBuy.activeSelf);
 		Assert.True(box.nodeBuyOver.activeSelf);
 	}

@@ -36,12 +36,78 @@ public class ToolsTests : GameScreenTestBase
 		Assert.False(hammer.IsSelected());
 	}
 
+	// The other tools of the bar on stage 1 (red line (0..3,4) and (8,0), blue (6,6) and (7,2), green (2,7)):
+	// the tool's button, then the board where it wants a tap; each uses up the one the player has.
+	[Theory]
+	[InlineData(GameToolBase.ToolType.Wand)]
+	[InlineData(GameToolBase.ToolType.BigBang)]
+	[InlineData(GameToolBase.ToolType.ChangePlace)]
+	[InlineData(GameToolBase.ToolType.TimeMachine)]
+	[InlineData(GameToolBase.ToolType.Stopper)]
+	public void ToolOfTheBarDoesItsEffectOnTheBoardAndCountsDown(GameToolBase.ToolType type)
+	{
+		GuestToMap();
+		Data.AddTool(type, 1);
+		StartStage(1);
+		Board board = Game.GetLogic()._board;
+		GameToolBase tool = Array.Find(Game.gridNodeItem.GetComponentsInChildren<GameToolBase>(), t => t.itemtype == type);
+		if (type == GameToolBase.ToolType.TimeMachine)
+		{
+			Move(0, 4, 0, 5);
+			Assert.Equal(11, board._lstBalls.Count);
+		}
+
+		Tap(tool.gameObject);
+		TapSprite(type == GameToolBase.ToolType.ChangePlace || type == GameToolBase.ToolType.Wand ? PieceAt(6, 6) : CellAt(4, 6));
+		if (type == GameToolBase.ToolType.ChangePlace)
+		{
+			TapSprite(PieceAt(2, 7));
+		}
+		Engine.Run(3f);
+		RunUntil(() => !Game.goCollider.activeSelf, 5f);
+		Assert.Equal(0, Data.GetToolNum(type));
+		Assert.Equal("0", tool.labelCount.text);
+
+		switch (type)
+		{
+		case GameToolBase.ToolType.Wand:
+			// Every ball of the tapped one's colour.
+			Assert.Null(board.GetBallTile(6, 6));
+			Assert.Null(board.GetBallTile(7, 2));
+			Assert.Null(PieceAt(7, 2));
+			Assert.Equal(6, board._lstBalls.Count);
+			break;
+		case GameToolBase.ToolType.BigBang:
+			// Three balls anywhere (no tool brings new balls).
+			Assert.Equal(5, board._lstBalls.Count);
+			Assert.Equal(5, Array.FindAll(Game.goNodeBall.GetComponentsInChildren<SpriteBall>(), b => !b.IsDestory()).Length);
+			break;
+		case GameToolBase.ToolType.ChangePlace:
+			Assert.Equal(BallColor.Green, board.GetBallTile(6, 6).GetColor());
+			Assert.Equal(BallColor.Blue, board.GetBallTile(2, 7).GetColor());
+			Assert.Equal(BallColor.Green, PieceAt(6, 6).GetComponent<SpriteBall>().GetBall().GetColor());
+			break;
+		case GameToolBase.ToolType.TimeMachine:
+			// The move and the balls it brought are undone.
+			Assert.Equal(8, board._lstBalls.Count);
+			Assert.NotNull(board.GetBallTile(0, 4));
+			Assert.NotNull(PieceAt(0, 4));
+			Assert.Null(PieceAt(0, 5));
+			break;
+		case GameToolBase.ToolType.Stopper:
+			// The next move that clears nothing brings no new balls.
+			Move(8, 0, 8, 1);
+			Assert.Equal(8, board._lstBalls.Count);
+			Assert.False(Game.GetStopperBlock());
+			break;
+		}
+	}
+
 	[Fact]
 	public void SkillBoughtWithGemsBreaksTheTappedBallAndEmptiesTheCharge()
 	{
 		GuestToMap();
-		WinStage(1, 8, 0);
-		WinStage(2, 8, 8);
+		WinFirstStages(2);
 		StartStage(3);
 		WZLZGameSkillController skill = Game._gameSkill;
 		Assert.False(skill.SkillIsFill());
@@ -101,5 +167,32 @@ public class ToolsTests : GameScreenTestBase
 		Assert.Same(WZLZSceneManager.SharedSceneManager().goPlayerMapScene, CurrentScene());
 		Assert.Null(Data.GetStageRecord(1));
 		Assert.Equal(20u, Data.GetStamina());
+	}
+
+	[Fact]
+	public void MenuSkinListPutsTheChosenSkinOnTheBoard()
+	{
+		GuestToMap();
+		WinFirstStages(2);
+		Data.AddGameItem(WZLZGameItemType.RainbowSkin, 1);
+		StartStage(3);
+		UISprite cell = CellAt(2, 1).GetComponent<SpriteTile>().goSprite.GetComponent<UISprite>();
+		Assert.NotEqual("BoardTile1", cell.spriteName);
+
+		InGameMenu menu = Game.transform.Find("InGameMenu").GetComponent<InGameMenu>();
+		menu.Show();
+		menu.OnBtnSkinClick();
+		Engine.Run(0.5f);
+		Assert.False(menu.gameObject.activeSelf);
+		DialogWareHouse skins = GameObject.Find(Panel + "/GameScene/prefabDialogSkin(Clone)").GetComponent<DialogWareHouse>();
+		Tap(Panel + "/GameScene/prefabDialogSkin(Clone)/goGrid/Item_91/goCollider");
+		skins.UseItem();
+		Engine.Run(0.5f);
+
+		// The pink skin: two tiles alternating, from its atlas.
+		Assert.Equal(1, BoardSkinManager.Instance().GetCurrentSkinIndex());
+		Assert.Equal("BoardTile1", cell.spriteName);
+		Assert.Equal("BoardTile2", CellAt(3, 1).GetComponent<SpriteTile>().goSprite.GetComponent<UISprite>().spriteName);
+		Assert.Same(WZLZSpriteFactory.sharedPrefabManager().GoAtlasBoardSkinPink.GetComponent<UIAtlas>(), cell.atlas);
 	}
 }

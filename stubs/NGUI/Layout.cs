@@ -189,13 +189,22 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A press on the content (from UIDragScrollView).
+	/// A press on the content (from UIDragScrollView). The release after a drag lets a
+	/// UICenterOnChild in the content centre the child nearest the middle, as NGUI does.
 	/// </summary>
 	public void Press(bool pressed)
 	{
 		if (pressed)
 		{
 			mDragStarted = false;
+		}
+		else if (mDragStarted)
+		{
+			UICenterOnChild[] centers = GetComponentsInChildren<UICenterOnChild>();
+			if (centers.Length > 0)
+			{
+				centers[0].Recenter();
+			}
 		}
 	}
 
@@ -230,7 +239,8 @@ public class UIDragScrollView : MonoBehaviour
 
 	void Start()
 	{
-		if (scrollView == null)
+		// None set (in a prefab, the engine's blank placeholder stands where NGUI keeps none): the one above.
+		if (scrollView == null || scrollView.gameObject.blank)
 		{
 			scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
 		}
@@ -356,7 +366,7 @@ public class UIWrapContent : MonoBehaviour
 
 /// <summary>
 /// Centers the scroll view above it on a child: CenterOn moves the content so that the child sits
-/// at the panel's center, then calls onCenter with it.
+/// at the panel's center, then calls onCenter with it; a released drag centres the nearest child.
 /// </summary>
 public class UICenterOnChild : MonoBehaviour
 {
@@ -365,6 +375,40 @@ public class UICenterOnChild : MonoBehaviour
 	public OnCenterCallback onCenter;
 
 	GameObject mCenteredObject;
+
+	/// <summary>
+	/// Centres the active child nearest the panel's centre (after a drag is released).
+	/// </summary>
+	internal void Recenter()
+	{
+		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
+		if (sv == null)
+		{
+			return;
+		}
+		UIPanel[] panels = sv.GetComponents<UIPanel>();
+		Vector2 center = panels.Length > 0 ? panels[0].clipOffset : Vector2.zero;
+		Transform closest = null;
+		float best = float.MaxValue;
+		foreach (Transform child in transform)
+		{
+			if (!child.gameObject.activeInHierarchy)
+			{
+				continue;
+			}
+			Vector3 local = sv.transform.InverseTransformPoint(child.position);
+			float distance = Vector2.Distance(new Vector2(local.x, local.y), center);
+			if (distance < best)
+			{
+				best = distance;
+				closest = child;
+			}
+		}
+		if (closest != null)
+		{
+			CenterOn(closest);
+		}
+	}
 
 	public void CenterOn(Transform target)
 	{

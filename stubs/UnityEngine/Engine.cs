@@ -450,7 +450,32 @@ namespace UnityEngine
 			{
 				return null;
 			}
+			// A blank object holding a game component of a sibling kind (another subclass of one game class,
+			// as SpriteBomb is when SpriteInkBottle is asked for) is of that kind: its prefab holds no other.
+			foreach (Component held in go.components)
+			{
+				if (!held.destroyed && SiblingKinds(held.GetType(), type))
+				{
+					return null;
+				}
+			}
 			return AddComponent(go, type, go.fillChain ?? new List<Type>());
+		}
+
+		static bool SiblingKinds(Type held, Type asked)
+		{
+			if (held.IsAssignableFrom(asked) || asked.IsAssignableFrom(held))
+			{
+				return false;
+			}
+			for (Type b = held.BaseType; b != null && b.Assembly != typeof(Engine).Assembly; b = b.BaseType)
+			{
+				if (b.IsAssignableFrom(asked))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		// Awake (once) and OnEnable when the object is active in the hierarchy.
