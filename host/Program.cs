@@ -4,6 +4,7 @@
 //   click <path> [Method] a tap (the messages OnPress(true), OnPress(false), OnClick) on that object, or a call of Method as the button wired to it
 //   wait <seconds>       runs the frames for that much game time
 //   drag <path> <dx> <dy> a drag on that object by so many pixels (OnPress(true), OnDragStart, OnDrag(delta), OnDragEnd, OnPress(false))
+//   type <path> <text>   the keyboard: sets the text (one word) of that input field or of the label showing it
 // A path part "name#N" names the N-th active child of that name (e.g. the second item of a list).
 using System;
 using System.Collections.Generic;
@@ -82,9 +83,32 @@ public static class Program
 			{
 				Engine.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
 			}
+			else if (parts[0] == "type" && parts.Length > 2)
+			{
+				// The path, then the last word: the text the keyboard enters into that input field, or into
+				// the label that shows an input's text (the dialogs read their input's label).
+				int last = rest.LastIndexOf(' ');
+				GameObject go = Find(rest.Substring(0, last));
+				// Looked up without adding one to a blank placeholder.
+				UIInput[] input = go != null ? go.GetComponents<UIInput>() : new UIInput[0];
+				UILabel[] label = go != null ? go.GetComponents<UILabel>() : new UILabel[0];
+				if (input.Length > 0)
+				{
+					input[0].value = rest.Substring(last + 1);
+				}
+				else if (label.Length > 0)
+				{
+					label[0].text = rest.Substring(last + 1);
+				}
+				else
+				{
+					Console.WriteLine("no input field " + rest.Substring(0, last));
+					continue;
+				}
+			}
 			else
 			{
-				Console.WriteLine("commands: tree [path] | click <path> [Method] | drag <path> <dx> <dy> | wait <seconds>");
+				Console.WriteLine("commands: tree [path] | click <path> [Method] | drag <path> <dx> <dy> | type <path> <text> | wait <seconds>");
 				continue;
 			}
 			for (int i = 0; i < FramesAfterCommand; i++)

@@ -451,9 +451,9 @@ public class OnlineTests : GameScreenTestBase
 
 	[Theory]
 	[InlineData("GOLD1000", false, 2000, 0)]
-	[InlineData("NOSUCHCODE", false, 1000, 731)]
-	[InlineData("GOLD1000", true, 2000, 732)]
-	[InlineData("OLDGIFT", false, 1000, 733)]
+	[InlineData("NOSUCHCODE", false, 1000, 733)]
+	[InlineData("GOLD1000", true, 2000, 731)]
+	[InlineData("OLDGIFT", false, 1000, 732)]
 	[InlineData("", false, 1000, 727)]
 	public void RedeemCodeGivesItsRewardOrSaysWhyNot(string code, bool twice, uint gold, int message)
 	{

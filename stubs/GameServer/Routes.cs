@@ -114,9 +114,10 @@ namespace GameServer
 			{ "OLDGIFT", new GiftCode { Number = 3, Name = "Old pack", Reward = "1_100", Expires = new DateTime(2000, 1, 1) } },
 		};
 
-		const int GiftCodeUnknown = 200;
-		const int GiftCodeUsed = 201;
-		const int GiftCodeExpired = 202;
+		// As the game's messages for them read (texts 731, 732, 733).
+		const int GiftCodeUsed = 200;
+		const int GiftCodeExpired = 201;
+		const int GiftCodeUnknown = 202;
 
 		static Dictionary<int, Account> _accounts = new Dictionary<int, Account>();
 		static Dictionary<string, int> _bindings = new Dictionary<string, int>(); // "bindingType:bindingId" -> account
