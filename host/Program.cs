@@ -41,8 +41,9 @@ public static class Program
 		ApiDefine.ResetUrl();
 
 		Scenes.RegisterAll();
+		// The launch scene comes up and starts loading the game scene; `wait` lets the load go on.
 		SceneManager.LoadScene(Scenes.Launch);
-		Engine.Run(2f);
+		Engine.RunFrame();
 
 		string line;
 		while ((line = Console.ReadLine()) != null)
