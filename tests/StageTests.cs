@@ -181,9 +181,15 @@ public class StageTests : GameScreenTestBase
 		while (true)
 		{
 			StartStage(stage);
-			for (int turn = 0; turn < 60 && Game.GetLogic().getGameStatus() == WZLZGameStatus.InProgress; turn++)
+			bool stuck = false;
+			for (int turn = 0; turn < 60 && !stuck && Game.GetLogic().getGameStatus() == WZLZGameStatus.InProgress; turn++)
 			{
-				Assert.True(quietMove(), "no move on turn " + turn);
+				stuck = !quietMove();
+			}
+			if (stuck)
+			{
+				quitStuckGame();
+				continue;
 			}
 			if (Game.GetLogic().getGameStatus() == WZLZGameStatus.Lose)
 			{
@@ -260,7 +266,7 @@ public class StageTests : GameScreenTestBase
 	// Plays the stage from the map (prepare runs once it has started) with moves that clear nothing,
 	// until the board is full with a corner of four plain balls (no bomb ball), more than four still
 	// wanted by each goal, and the skill offer up. Other ends (a game the random new balls win, time
-	// up) are played again.
+	// up, no move left) are played again.
 	static TileBase playUntilFullBoard(int stage, Action prepare)
 	{
 		for (int game = 0; game < 8; game++)
@@ -268,9 +274,15 @@ public class StageTests : GameScreenTestBase
 			Data.AddStamina(5);
 			StartStage(stage);
 			prepare();
-			while (Game.GetLogic().getGameStatus() == WZLZGameStatus.InProgress && GameObject.Find("prefabDialogGameLose(Clone)") == null)
+			bool stuck = false;
+			while (!stuck && Game.GetLogic().getGameStatus() == WZLZGameStatus.InProgress && GameObject.Find("prefabDialogGameLose(Clone)") == null)
 			{
-				Assert.True(quietMove());
+				stuck = !quietMove();
+			}
+			if (stuck)
+			{
+				quitStuckGame();
+				continue;
 			}
 			// Time up ends a game as it stands (the lose dialog is up).
 			bool timeUp = GameObject.Find("prefabDialogGameLose(Clone)") != null;
@@ -295,6 +307,16 @@ public class StageTests : GameScreenTestBase
 			Engine.Run(6f);
 		}
 		throw new Exception("no full board with a plain corner in 8 games");
+	}
+
+	// The random new balls can wall every ball off from the empty cells: that game is quit (its
+	// stamina given back) and played again.
+	static void quitStuckGame()
+	{
+		Game.QuitGame();
+		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 5f);
+		Engine.Run(6f);
+		Data.AddStamina(5);
 	}
 
 	// The corner's 2x2 cells each hold one ball alone, none a bomb ball.
