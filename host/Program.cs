@@ -126,7 +126,7 @@ public static class Program
 	}
 
 	// The src/ folder of the repository above the given folder.
-	static string FindSrc(string dir)
+	public static string FindSrc(string dir)
 	{
 		for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
 		{

@@ -32,8 +32,7 @@ public abstract class GameTestBase : IDisposable
 	{
 		Engine.Reset();
 		ResetStatics(typeof(WZLZSceneManager).Assembly);
-		Engine.SetPaths(FindSrc(), persistent);
-		Engine.Reset();
+		Engine.SetPaths(Program.FindSrc(AppContext.BaseDirectory), persistent);
 		ApiDefine.url = GameServer.Server.Start();
 		ApiDefine.ResetUrl();
 		Scenes.RegisterAll();
@@ -182,18 +181,6 @@ public abstract class GameTestBase : IDisposable
 				rerun.Invoke(null, null);
 			}
 		}
-	}
-
-	static string FindSrc()
-	{
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-		{
-			if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
-			{
-				return Path.Combine(d.FullName, "src");
-			}
-		}
-		throw new InvalidOperationException("src/ not found");
 	}
 
 	public void Dispose()
