@@ -4,7 +4,7 @@
 //   click <path> [Method] a tap (the messages OnPress(true), OnPress(false), OnClick) on that object, or a call of Method as the button wired to it
 //   wait <seconds>       runs the frames for that much game time
 //   drag <path> <dx> <dy> a drag on that object by so many pixels (OnPress(true), OnDragStart, OnDrag(delta), OnDragEnd, OnPress(false))
-//   type <path> <text>   the keyboard: sets the text (one word) of that input field or of the label showing it
+//   type <path> <text>   the keyboard: sets the text (one word) of that input field or of the label showing it, or picks that item of a popup list
 // A path part "name#N" names the N-th active child of that name (e.g. the second item of a list).
 using System;
 using System.Collections.Generic;
@@ -37,8 +37,7 @@ public static class Program
 		{
 			server = GameServer.Server.Start();
 		}
-		ApiDefine.url = server;
-		ApiDefine.ResetUrl();
+		PointAt(server);
 
 		Scenes.RegisterAll();
 		// The launch scene comes up and starts loading the game scene; `wait` lets the load go on.
@@ -87,15 +86,21 @@ public static class Program
 			else if (parts[0] == "type" && parts.Length > 2)
 			{
 				// The path, then the last word: the text the keyboard enters into that input field, or into
-				// the label that shows an input's text (the dialogs read their input's label).
+				// the label that shows an input's text (the dialogs read their input's label), or the item
+				// tapped in that popup list.
 				int last = rest.LastIndexOf(' ');
 				GameObject go = Find(rest.Substring(0, last));
 				// Looked up without adding one to a blank placeholder.
 				UIInput[] input = go != null ? go.GetComponents<UIInput>() : new UIInput[0];
 				UILabel[] label = go != null ? go.GetComponents<UILabel>() : new UILabel[0];
+				UIPopupList[] list = go != null ? go.GetComponents<UIPopupList>() : new UIPopupList[0];
 				if (input.Length > 0)
 				{
 					input[0].value = rest.Substring(last + 1);
+				}
+				else if (list.Length > 0 && list[0].items.Contains(rest.Substring(last + 1)))
+				{
+					list[0].value = rest.Substring(last + 1);
 				}
 				else if (label.Length > 0)
 				{
@@ -123,6 +128,16 @@ public static class Program
 			GameServer.Server.Stop();
 		}
 		return 0;
+	}
+
+	// The game talks to that server, whichever of its addresses the debug panel picks; no run calls the
+	// addresses that ApiDefine names.
+	public static void PointAt(string server)
+	{
+		ApiDefine.TestUrl = server;
+		ApiDefine.OfficialUrl = server;
+		ApiDefine.url = server;
+		ApiDefine.ResetUrl();
 	}
 
 	// The src/ folder of the repository above the given folder.
@@ -343,6 +358,10 @@ public static class Scenes
 		// Its two dialogs are prefabs (assets, not objects of the scene).
 		login.goDlgChangePlayerInfo = Engine.Prefab("goDlgChangePlayerInfo");
 		login.prefabDlgDataChoose = Engine.Prefab("prefabDlgDataChoose");
+		// Its two toggles choose the side whose data is kept.
+		DialogBindingDataChoose choose = login.prefabDlgDataChoose.AddComponent<DialogBindingDataChoose>();
+		Child<UIToggle>(login.prefabDlgDataChoose, "ToggleLocal").onChange.Add(new EventDelegate(choose.ToggleLocal));
+		Child<UIToggle>(login.prefabDlgDataChoose, "ToggleServer").onChange.Add(new EventDelegate(choose.ToggleServer));
 		// The debug panel that the login screen opens after its taps: the tester, its menu and the storage toggles.
 		LoginSceneTester tester = Child<LoginSceneTester>(login.gameObject, "NodeDebug");
 		login.goNodeDebug = tester.gameObject;
@@ -353,12 +372,16 @@ public static class Scenes
 		tester.ToggleServer.onChange.Add(new EventDelegate(tester.OnToggleServer));
 		tester.ToggleForceLocal = Child<UIToggle>(tester.goDebugMenu, "ToggleForceLocal");
 		tester.ToggleForceLocal.onChange.Add(new EventDelegate(tester.OnToggleForceLocal));
+		// Its two server switches.
+		Child<UIToggle>(tester.goDebugMenu, "ToggleTestServerUrl").onChange.Add(new EventDelegate(tester.OnToggleTestServerUrl));
+		Child<UIToggle>(tester.goDebugMenu, "ToggleOfficialServerUrl").onChange.Add(new EventDelegate(tester.OnToggleOfficialServerUrl));
 		PlayerMapSceneControllerNew map = Child<PlayerMapSceneControllerNew>(panel, "PlayerMapSceneNew");
-		map.gameObject.AddComponent<StagePlayerAvatarManager>();
+		StagePlayerAvatarManager avatars = map.gameObject.AddComponent<StagePlayerAvatarManager>();
 		map._hudInfo = Child<UIHudInfo>(map.gameObject, "NodeHudInfo");
 		// The big map: a chapter prefab for each open chapter and the next one, each with its stages'
 		// positions under "NodeLevelPos", and an earth face for each.
 		map._bigMap = Child<BigMap>(map.gameObject, "BigMap");
+		map._bigMap.stagePlayerAvatarManager = avatars;
 		// The map scrolls sideways (a clipped panel); its chapter node centres the nearest chapter when a drag ends.
 		map._bigMap.scrollView = map._bigMap.gameObject.AddComponent<UIScrollView>();
 		map._bigMap.scrollView.movement = UIScrollView.Movement.Horizontal;
@@ -384,6 +407,11 @@ public static class Scenes
 		map.popupListLanguager = Child<UIPopupList>(map.gameObject, "PopupListLanguage");
 		map.popupListLanguager.items = new List<string> { "中文", "English", "繁體中文" };
 		map.popupListLanguager.onChange.Add(new EventDelegate(map.OnLanguageSwitch));
+		// The debug game speed list beside it, in the order the handler reads it: 1, 1.5, 2 and 3 times.
+		map.nodeGameSpeed = Node(map.gameObject, "nodeGameSpeed");
+		map.popupListSpeed = Child<UIPopupList>(map.nodeGameSpeed, "PopupListSpeed");
+		map.popupListSpeed.items = new List<string> { "x1", "x1.5", "x2", "x3" };
+		map.popupListSpeed.onChange.Add(new EventDelegate(map.OnGameSpeedSwitch));
 		// Its hide-guides switch.
 		Child<UIToggle>(map.gameObject, "ToggleHideGuide").onChange.Add(new EventDelegate(map.OnHideGuide));
 		manager.goPlayerMapScene = map.gameObject;
@@ -408,6 +436,7 @@ public static class Scenes
 		inGameMenu.SetActive(false);
 		// The screen's menu button opens it; its two operation toggles tell it when they change.
 		WuZiLianZhu.InGameMenu menu = inGameMenu.GetComponent<WuZiLianZhu.InGameMenu>();
+		menu._contrller = game;
 		Child<UIButton>(game.gameObject, "btnMenu").onClick.Add(new EventDelegate(menu.Show));
 		menu.toggleOptionDoubleCheck = Child<UIToggle>(inGameMenu, "toggleOptionDoubleCheck");
 		menu.toggleOptionDoubleCheck.onChange.Add(new EventDelegate(menu.OnToggleChangeToDoubleCheck));

@@ -503,7 +503,13 @@ public class BoardSpriteAnimManager : MonoBehaviour
 		{
 			return;
 		}
-		IEnumerator enumerator = this._sceneController.goNodeJellyTile.transform.GetEnumerator();
+		// A copy of the children: a jelly that flies to the goal leaves the node while the walk goes on.
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in this._sceneController.goNodeJellyTile.transform)
+		{
+			children.Add(child);
+		}
+		IEnumerator enumerator = children.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{

@@ -52,17 +52,8 @@ public class BoxProbHelper
                 };
             }
         }
-        // The random value can reach the summed Prob of all matching entries: the last one takes it.
-        // Null only when the table has no entry for the box type.
-        if (lstCfg.Count == 0)
-        {
-            return null;
-        }
-        BoxProbConfig last = lstCfg[lstCfg.Count - 1];
-        return new WZLZRewardItemData()
-        {
-            _type = (WZLZGameItemType)last.ItemId,
-            _count = last.Num,
-        };
+        // Reached when the list is empty or the random value is at or above the summed Prob of all
+        // matching entries.
+        return null;
     }
 }

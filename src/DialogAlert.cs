@@ -7,7 +7,7 @@ using NorvaLin;
 public class DialogAlert : TTPDialogBase {
 	float _openDuration = 1.3f;
 	
-	public void Show(string strTittle, string strBody,TTPTools.commonCallback callbackOk = null, TTPTools.commonCallback callbackClose = null, bool isAnmation = false,float duration = 1.3f) {
+	public void Show(string strTittle, string strBody,TTPTools.commonCallback callbackOk, TTPTools.commonCallback callbackClose, bool isAnmation = false,float duration = 1.3f) {
 		if (strTittle != null && lblTitle != null)
         {
             lblTitle.text = strTittle;

@@ -8,7 +8,7 @@ public class DialogRankUp : NORDETIADialogBase
 	private string _stageName;
 	
 	/// <summary>
-	/// Both buttons stay disabled here, and the rank count-up starts after 0.3 s. The rank is
+	/// Both buttons stay disabled until the rank count-up starts after 0.3 s. The rank is
 	/// stored only when lblBody exists, so the share text uses it.
 	/// </summary>
 	public void Show(int rank, int score,string stageName, NorvaLin.NORDETIATools.commonCallback callbackOk, NorvaLin.NORDETIATools.commonCallback callbackClose, bool isAnmation = false)
@@ -34,6 +34,10 @@ public class DialogRankUp : NORDETIADialogBase
 	private void showRankAnim()
 	{
 		animNum.setAnimNum(_rank, 0.38f);
+		if (btnOk != null)
+			btnOk.isEnabled = true;
+		if (btnClose != null)
+			btnClose.isEnabled = true;
 	}
 	
 	protected override void doShowDialog()

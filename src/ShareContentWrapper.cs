@@ -1,3 +1,5 @@
+// The share service is not rebuilt: this wrapper answers through its editor path alone, which logs what
+// it shares and reports success, as the Weibo and WeChat wrappers answer for their sign-in.
 using UnityEngine;
 using System.Collections;
 using System.IO;
@@ -34,6 +36,8 @@ public class ShareContentWrapper : MonoBehaviour
     /// </summary>
     public void ShareExceedFriend(int stageId, NorvaLin.TTPTools.commonCallback cbShareSuccess = null)
     {
+        _cbShareSuccess = cbShareSuccess;
+        shareInEditor("stage " + stageId);
     }
 
     /// <summary>
@@ -41,6 +45,18 @@ public class ShareContentWrapper : MonoBehaviour
     /// </summary>
     public void ShowShareView(string shareText, NorvaLin.TTPTools.commonCallback cbShareSuccess = null)
     {
+        _cbShareSuccess = cbShareSuccess;
+        shareInEditor(shareText);
+    }
+
+    // The editor has no share service: what would be shared is logged and the share succeeds.
+    void shareInEditor(string content)
+    {
+        Debug.Log("share: " + content);
+        if (_cbShareSuccess != null)
+        {
+            _cbShareSuccess();
+        }
     }
 
 	public void SaveShareImage(string originalName,string savePath)

@@ -47,7 +47,8 @@ public class TTPDialogBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A message dialog: cbOk runs on OK, cbClose after it closes. A null text keeps the label's.
+	/// A message dialog: cbOk runs after it closes, whichever button closed it (as DialogAlert and
+	/// DialogNotice store theirs), then cbClose. A null text keeps the label's.
 	/// </summary>
 	public void Show(string title, string body, TTPTools.commonCallback cbOk = null, TTPTools.commonCallback cbClose = null, bool isAnimation = false)
 	{
@@ -59,8 +60,8 @@ public class TTPDialogBase : MonoBehaviour
 		{
 			lblBody.text = body;
 		}
-		hr = cbOk;
-		hs = cbClose;
+		hs = cbOk;
+		_cbClose = cbClose;
 		_isAnimShow = isAnimation;
 		doShowDialog();
 	}

@@ -37,6 +37,7 @@ public class TouristFirstTimeLogin : LoginBase
             string userId = result.UserId;
             if (result.IsNewUser)
             {
+                WZLZDataManager.Instance().AccountData.SetUserId(userId);
                 _controller.ShowCreateUserDialog(userId, SetUserInfo);
             }
             else
@@ -56,8 +57,6 @@ public class TouristFirstTimeLogin : LoginBase
         UserInfo localData = WZLZDataManager.Instance().AccountData.GetUserInfo();
         if( localData!=null )
         {
-            // Clears the stored Id before saving the chosen name and avatar.
-            localData.Id = string.Empty;
             localData.Name = name;
             localData.AvatarData = avatarData;
 

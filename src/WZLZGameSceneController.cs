@@ -215,8 +215,8 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 			GameLogicTimer.sharedGameLogicTimer().StartCountDown(_stageConfig.para1Value, onTimeUpdate, onTimeOver);
 		}
 
-		// A stage's guide runs on its first play in Normal difficulty only.
-		if(_difficulty == WZLZStageDifficulty.Normal && _dataMgr.GetStageRecord(_stageConfig.id) == null)
+		// A stage's guide runs on its first play in Normal difficulty only, unless the settings hide the guides.
+		if(_difficulty == WZLZStageDifficulty.Normal && _dataMgr.GetStageRecord(_stageConfig.id) == null && PlayerPrefs.GetInt("IsCloseGuide") != 1)
 		{
 			GameGuideManager guideMng = GameGuideManager.SharedGameGuideManagerManager();
 			int guideId = guideMng.GetGameGuideID(_stageConfig.id);

@@ -173,5 +173,8 @@ public class BagLabAchievementTests : OnMapTestBase
 		Assert.True(Dialog<DialogAchievementComplete>().goNewBadge.activeSelf);
 		Assert.Equal("10/20", row.barProgress.lblRemainNum.text);
 		Assert.False(row.btnTakeReward.activeSelf);
+		// Sharing it pays two gems.
+		Tap(Dialog<DialogAchievementComplete>().btnOk.gameObject);
+		Assert.Equal(93u, Data.GetGem());
 	}
 }

@@ -109,13 +109,18 @@ public class EndlessBranchTests : GameTestBase
 		// The new best went to the server; its answer, the player's rank there, counts up in the rank-up dialog.
 		RunUntil(() => GameObject.Find("GameScene/prefabDialogRankUp(Clone)") != null, 3f);
 		Engine.Run(1f);
-		Assert.Equal("1", GameObject.Find("GameScene/prefabDialogRankUp(Clone)").GetComponent<DialogRankUp>().animNum.lblNum.text);
+		DialogRankUp rankUp = GameObject.Find("GameScene/prefabDialogRankUp(Clone)").GetComponent<DialogRankUp>();
+		Assert.Equal("1", rankUp.animNum.lblNum.text);
+		Tap(rankUp.btnClose.gameObject);
+		Engine.Run(1f);
+		Assert.True(rankUp == null);
 
-		uint gold = Data.GetGold();
+		// The silver box holds a bag item: a stamina bottle or a green gem.
+		uint bottles = Data.GetItemCount(WZLZGameItemType.StaminaBottleLv1);
 		uint green = Data.GetItemCount(WZLZGameItemType.GreenGem);
 		finish.BtnOpenBoxClick();
 		Engine.Run(2f);
-		Assert.True(Data.GetGold() == gold + 50 || Data.GetItemCount(WZLZGameItemType.GreenGem) == green + 1);
+		Assert.True(Data.GetItemCount(WZLZGameItemType.StaminaBottleLv1) == bottles + 1 || Data.GetItemCount(WZLZGameItemType.GreenGem) == green + 1);
 		DialogOpenBox open = GameObject.Find("prefabDialogOpenBox(Clone)").GetComponent<DialogOpenBox>();
 		Assert.True(open.btnContinue.activeSelf);
 		open.btnOkClick(null);

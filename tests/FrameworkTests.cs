@@ -124,14 +124,14 @@ public class FrameworkTests : GameTestBase
 		Assert.Equal(new[] { "ok", "closed" }, log);
 		Assert.True(message == null);
 
-		// The close button gives up: only the close callback; the animated dialog goes after its shrink.
+		// The close button runs both as well; the animated dialog goes after its shrink.
 		log.Clear();
 		message = Blank("Message").GetComponent<DialogMessage>();
 		message.Show("Title", "Body", () => log.Add("ok"), () => log.Add("closed"), true);
 		Engine.Run(0.5f);
 		message.btnClose.gameObject.SendMessage("OnClick");
 		Engine.RunFrame();
-		Assert.Equal(new[] { "closed" }, log);
+		Assert.Equal(new[] { "ok", "closed" }, log);
 		Assert.False(message == null);
 		Engine.Run(0.5f);
 		Assert.True(message == null);

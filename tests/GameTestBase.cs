@@ -33,8 +33,7 @@ public abstract class GameTestBase : IDisposable
 		Engine.Reset();
 		ResetStatics(typeof(WZLZSceneManager).Assembly);
 		Engine.SetPaths(Program.FindSrc(AppContext.BaseDirectory), persistent);
-		ApiDefine.url = GameServer.Server.Start();
-		ApiDefine.ResetUrl();
+		Program.PointAt(GameServer.Server.Start());
 		Scenes.RegisterAll();
 	}
 
@@ -75,6 +74,17 @@ public abstract class GameTestBase : IDisposable
 		BootToLogin();
 		WZLZSceneManager.SharedSceneManager().goLoginScene.GetComponent<LoginSceneController>().OnBtnLoginClick(null);
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 10f);
+	}
+
+	// A Normal stage entered as the stage dialog leaves it once the loading is done.
+	protected static void PlayStage(int stageId)
+	{
+		Data.FirstComplete = false;
+		Data.SelectedStage = stageId;
+		Data.SelectedStageDifficult = WZLZStageDifficulty.Normal;
+		WZLZSceneManager.SharedSceneManager().PushGameScene(stageId);
+		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 5f);
+		Engine.Run(3f);
 	}
 
 	protected static GameObject CurrentScene()

@@ -11,17 +11,6 @@ public class GuideTests : GameTestBase
 		return LocalTextManager.SharedTextManager().GetText(id);
 	}
 
-	// A Normal stage entered as the stage dialog leaves it once the loading is done.
-	static void PlayStage(int stageId)
-	{
-		Data.FirstComplete = false;
-		Data.SelectedStage = stageId;
-		Data.SelectedStageDifficult = WZLZStageDifficulty.Normal;
-		WZLZSceneManager.SharedSceneManager().PushGameScene(stageId);
-		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 5f);
-		Engine.Run(3f);
-	}
-
 	[Fact]
 	public void PrologueOpensOnTheFirstMapEntryOnlyAndClosesOnTheTapAfterItsLastStep()
 	{

@@ -121,7 +121,8 @@ public class LoginTests : GameTestBase
 			DialogMessage message = Find(Login().gameObject, "prefabDialgMessage(Clone)").GetComponent<DialogMessage>();
 			Assert.Equal(bad[1], message.lblTitle.text);
 			Assert.Contains(bad[2], message.lblBody.text);
-			message.btnOk.gameObject.SendMessage("OnClick");
+			// Either button closes the message and brings the dialog back.
+			(bad[0] == "abc" ? message.btnOk : message.btnClose).gameObject.SendMessage("OnClick");
 			Engine.Run(0.5f);
 			Assert.True(go.activeSelf);
 			Assert.Null(Find(Login().gameObject, "prefabDialgMessage(Clone)"));
@@ -137,10 +138,8 @@ public class LoginTests : GameTestBase
 	[Fact]
 	public void PlayerInfoShowsThePlayerAndLogoutResetsTheDataBackToLogin()
 	{
+		// A new guest has its id from the first session on.
 		GuestToMap();
-		Restart();
-		BootToLogin();
-		TapGuestToMap();
 		PlayerMapSceneControllerNew map = WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>();
 		map.OnBtnUserInfoClick();
 		Engine.Run(0.5f);
@@ -148,8 +147,8 @@ public class LoginTests : GameTestBase
 		Assert.Equal("Player1", info.lblUserName.text);
 		Assert.Equal(LocalTextManager.SharedTextManager().GetText(742, "1"), info.lblUserID.text);
 		Assert.Equal("0", info.lblStarNum.text);
-		// The logout button is for the Android build only.
-		Assert.False(info.goBtnQuit.activeSelf);
+		// The logout button shows while the channel sign-in holds.
+		Assert.True(info.goBtnQuit.activeSelf);
 
 		info.OnBtnQuitClick();
 		Engine.Run(0.5f);
@@ -191,5 +190,7 @@ public class LoginTests : GameTestBase
 		Find(Login().gameObject, "goDlgChangePlayerInfo(Clone)").GetComponent<DialogChangePlayerInfo>().OnConfirmClick();
 		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goPlayerMapScene, 10f);
 		Assert.True(WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>().goDebug.activeSelf);
+		MapScreen.popupListSpeed.value = "x2";
+		Assert.Equal(2f, Time.timeScale);
 	}
 }

@@ -203,11 +203,9 @@ public class OnlineTests : GameScreenTestBase
 		Assert.Equal("4", dialog.lblServerStarCount.text);
 		if (!keepLocal)
 		{
-			UIToggle.current = new GameObject("toggle").AddComponent<UIToggle>();
-			UIToggle.current.value = true;
-			dialog.ToggleServer();
+			Tap(dialog.transform.Find("ToggleServer").gameObject);
 		}
-		dialog.btnOkClick(null);
+		Tap(dialog.btnOk.gameObject);
 		RunToMap();
 
 		Assert.Equal(keepLocal ? 1 : 5, Data.GetLastStageId());

@@ -70,7 +70,7 @@ public class SettingsTests : GameTestBase
 	}
 
 	[Fact]
-	public void HiddenGuidesDoNotStartOnTheMap()
+	public void HiddenGuidesDoNotStartOnTheMapNorInGame()
 	{
 		GuestToMap();
 		Data.SetLastStageId(2);
@@ -80,5 +80,7 @@ public class SettingsTests : GameTestBase
 		ReturnToMap();
 		Assert.Equal(2, Data.GetLastStageId());
 		Assert.False(GuideManager.SharedGuideManager().HasGuideRunning());
+		PlayStage(2);
+		Assert.False(GameGuideManager.SharedGameGuideManagerManager().IsRunning());
 	}
 }

@@ -103,6 +103,8 @@ public class StageTests : GameScreenTestBase
 		Assert.Equal("第1关", Game.stageGoalsPanel.lblStageTitle.text);
 		Assert.NotNull(PieceAt(8, 0));
 		Assert.NotNull(PieceAt(0, 4));
+		// The menu waits for its button.
+		Assert.False(Game.transform.Find("InGameMenu").gameObject.activeSelf);
 	}
 
 	// The start dialog's preview: the board of the selected difficulty, tile by tile, and the stage's goals.
@@ -168,6 +170,18 @@ public class StageTests : GameScreenTestBase
 		Tap(Chapter1 + "ItemLevel2");
 		Engine.Run(1f);
 		Assert.Equal("第2关", GameObject.Find("prefabDialogStageStart(Clone)").GetComponent<DialogStageStart>().lblStage.text);
+	}
+
+	[Fact]
+	public void ClearedJelliesLeaveTheBoard()
+	{
+		GuestToMap();
+		Data.SetLastStageId(2);
+		PlayStage(2);
+		Move(8, 8, 4, 4);
+		RunUntil(() => GameObject.Find("prefabDialogGameWin(Clone)") != null, 5f);
+		// The five under the line are gone; the two elsewhere stay.
+		Assert.Equal(2, Game.goNodeJellyTile.GetComponentsInChildren<SpriteJellyTile>().Length);
 	}
 
 	[Fact]

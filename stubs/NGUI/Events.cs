@@ -10,8 +10,9 @@ using UnityEngine;
 
 /// <summary>
 /// A call to make when something happens: a C# callback, or a method named on a behaviour (the
-/// form a scene stores).
+/// form a scene stores, and a prefab's clone keeps, pointed at the clone's behaviour).
 /// </summary>
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

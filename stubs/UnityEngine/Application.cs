@@ -36,7 +36,7 @@ namespace UnityEngine
 		}
 
 		// An editor the code names, so its editor branches read the data from dataPath.
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.OSXEditor; } }
 
 		public static string dataPath { get { return Engine.dataPath; } }
 		public static string streamingAssetsPath { get { return Engine.dataPath + "/StreamingAssets"; } }

@@ -1047,8 +1047,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				sceneComponents = new List<Component>(loadCreated);
-				foreach (Component c in sceneComponents)
+				foreach (Component c in new List<Component>(loadCreated))
 				{
 					if (!c.destroyed)
 					{
@@ -1058,7 +1057,6 @@ namespace UnityEngine
 			}
 			finally
 			{
-				sceneComponents = null;
 				loading = false;
 				loadCreated = null;
 			}
@@ -1073,7 +1071,6 @@ namespace UnityEngine
 
 		// ---- blank placeholders ----
 
-		static List<Component> sceneComponents;
 		const int MaxFillDepth = 8;
 
 		static bool IsSerialized(FieldInfo f)
@@ -1154,26 +1151,6 @@ namespace UnityEngine
 			}
 			if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
-				if (sceneComponents != null && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly
-					&& !parent.transform.root.gameObject.isAsset)
-				{
-					// A scene's own object of that type (the one the builder made): the scene wires it. A prefab
-					// can't refer to the scene's objects.
-					Component own = null;
-					int count = 0;
-					foreach (Component sc in sceneComponents)
-					{
-						if (sc.GetType() == ft)
-						{
-							own = sc;
-							count++;
-						}
-					}
-					if (count == 1)
-					{
-						return own;
-					}
-				}
 				GameObject child = new GameObject(name);
 				child.transform.SetParent(parent.transform, false);
 				child.blank = true;
