@@ -484,4 +484,16 @@ public class OnlineTests : GameScreenTestBase
 		Assert.True(record.GetProperty("star").GetInt32() > 0);
 		Assert.True(record.GetProperty("bestscore").GetInt32() > 0);
 	}
+
+	[Fact]
+	public void StageWonOnlineIsOpenOnAFreshDevice()
+	{
+		GuestToMap();
+		WinStage(1, 8, 0);
+		Restart();
+		PlayerPrefs.DeleteAll();
+		GuestToMap();
+		Assert.Equal(2, Data.GetLastStageId());
+		Assert.Equal(1, Data.AccountData.GetUserInfo().StarCount);
+	}
 }

@@ -181,7 +181,9 @@ namespace GameServer
 			{ "building/getBuildingDataByPlayerIdAndType", Auth((r, a) => Ok(new List<object>())) },
 
 			// stages and ranks
-			{ "stage/addNewStageData", Auth(setStageData) },
+			// The game opens the next stage itself and sends only this: a win of the account's last stage opens
+			// the next here too (branch stages, also sent here, have ids past the map's).
+			{ "stage/addNewStageData", Auth((r, a) => { if (r.Int("stageid") == a.LastStageId) a.LastStageId++; return setStageData(r, a); }) },
 			{ "stage/updateStageData", Auth(setStageData) },
 			{ "stageLog/addNewStageLog", Auth((r, a) => { a.StageLogs.Add(r.Int("stageid") + ":" + r.Int("status")); return Ok(); }) },
 			{ "stage/getStageData", Auth(getStageData) },
