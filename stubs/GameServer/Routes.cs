@@ -1,8 +1,10 @@
 // Stand-in for the game's server: the state it keeps in memory and the routing table (one entry per path
-// that ApiDefine names, keyed by the part after /api/ or /apiV3/, case ignored). Replies carry the fields
-// WZLZServer's parsers read. Reward strings are "type_count;type_count" with the game's item type numbers
-// (1 gold, 2 gem, 3 stamina). Rewards are not added here: the game adds them itself and then sends the new
-// totals (setPlayerGold, setStamina, ...).
+// that ApiDefine.ResetUrl names and the game calls, keyed by the part after /api/ or /apiV3/, case ignored;
+// the host and the tests call ResetUrl, so paths that only ApiDefine's first values name, as
+// GameLogic/setPlayerGold, are not served). Replies carry the fields WZLZServer's parsers read. Reward
+// strings are "type_count;type_count" with the game's item type numbers (1 gold, 2 gem, 3 stamina).
+// Rewards are not added here: the game adds them itself and then sends the new totals (setPlayerGold,
+// setStamina, ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -154,19 +156,12 @@ namespace GameServer
 			{ "GameLogic/buyStamina", Auth(buyStamina) },
 			{ "GameLogic/cosumeStamina", Auth((r, a) => { a.Stamina = Math.Max(0, a.Stamina - r.Int("stamina")); return Ok(); }) },
 			{ "GameLogic/setStaminaFull", Auth((r, a) => { a.Stamina = Math.Max(a.Stamina, a.StaminaMax); return Ok(); }) },
-			{ "GameLogic/setPlayerGold", Auth(setGold) },
 			{ "gameData/setPlayerGold", Auth(setGold) },
-			{ "GameLogic/setPlayerGem", Auth(setGem) },
 			{ "gameData/setPlayerGem", Auth(setGem) },
-			{ "GameLogic/setPlayerGameItem", Auth(setGameItem) },
 			{ "gameData/setPlayerGameItem", Auth(setGameItem) },
-			{ "GameLogic/setPlayerLastCollectTime", Auth(setLastCollectTime) },
 			{ "gameData/setPlayerLastCollectTime", Auth(setLastCollectTime) },
-			{ "GameLogic/getPlayerLastCollectTime", Auth(getLastCollectTime) },
 			{ "gameData/getPlayerLastCollectTime", Auth(getLastCollectTime) },
-			{ "GameLogic/setPlayerLastStageId", Auth(setLastStageId) },
 			{ "gameData/setPlayerLastStageId", Auth(setLastStageId) },
-			{ "GameLogic/setLabItem", Auth(setLabItem) },
 			{ "gameData/setResearchLabItem", Auth(setLabItem) },
 			{ "GameLogic/resetGameData", Auth(resetGameData) },
 			{ "GameLogic/setAchievement", Auth((r, a) => { a.Achievement = r.Str("achievement"); a.Gold = r.Int("gold"); a.Gem = r.Int("gem"); return Ok(); }) },
@@ -175,10 +170,6 @@ namespace GameServer
 			{ "guild/getGuildData", Auth((r, a) => Ok(new Obj { { "guildId", a.GuildId }, { "inGuild", a.InGuild } })) },
 			{ "Charge/addCharge", Auth((r, a) => { a.Charges.Add(r.Int("productId") + "x" + r.Int("number")); return Ok(); }) },
 			{ "Announcement/getAnnouncement", r => Ok(new Obj { { "title", AnnouncementTitle }, { "content", AnnouncementContent } }) },
-
-			// buildings: this game has none
-			{ "building/getBuildingDataById", Auth((r, a) => Ok(new List<object>())) },
-			{ "building/getBuildingDataByPlayerIdAndType", Auth((r, a) => Ok(new List<object>())) },
 
 			// stages and ranks
 			// The game opens the next stage itself and sends only this: a win of the account's last stage opens
