@@ -45,7 +45,7 @@ public class BallDissppearEffectMono : MonoBehaviour
 		// nothing but still self-destroys.
 		switch (color) 
 		{
-		case BallColor.Red:
+		case BallColor.Black:
 		{
 			createEffect("disappear_angry");
 			break;

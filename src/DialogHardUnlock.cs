@@ -29,14 +29,17 @@ public class DialogHardUnlock : TTPDialogBase
         int openIndex = chapter * WZLZDefine.ChapterLevelCount;
         int openID = BoardSkinManager.Instance().GetItemID(openIndex);
 
-        // The skin line is filled only when a skin unlocks at this level.
-        if (openID != 0)
+        // When no skin unlocks at this level, the method returns before doShowDialog, so the
+        // dialog is never shown.
+        if (openID == 0)
         {
-            WZLZGameItem itemConfig = WZLZConfigManager.sharedConfigManager().GetGameItemConfig((WZLZGameItemType)openID);
-            string itemName = LocalTextManager.SharedTextManager().GetItemName((WZLZGameItemType)openID);
-            lblOpenSkin.text = LocalTextManager.SharedTextManager().GetText(693, itemName);
-            spSkin.spriteName = itemConfig._spriteName;
+            return;
         }
+
+        WZLZGameItem itemConfig = WZLZConfigManager.sharedConfigManager().GetGameItemConfig((WZLZGameItemType)openID);
+        string itemName = LocalTextManager.SharedTextManager().GetItemName((WZLZGameItemType)openID);
+        lblOpenSkin.text = LocalTextManager.SharedTextManager().GetText(693, itemName);
+        spSkin.spriteName = itemConfig._spriteName;
 
         doShowDialog();
     }

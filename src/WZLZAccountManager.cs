@@ -43,7 +43,6 @@ public class WZLZAccountManager : MonoBehaviour
 	void Awake()
 	{
 		mInst = this;
-		initTreasureRecord();
 	}
 
 	/// <summary>

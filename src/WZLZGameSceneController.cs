@@ -1100,12 +1100,12 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 	private void removeChangedSprites(ChangeResult cr)
 	{
 		List<TileBase> lstClear = new List<TileBase>();
-		lstClear.AddRange(cr.lstClearWallTile.ConvertAll(x => (TileBase)x));
-		lstClear.AddRange(cr.lstClearBall.ConvertAll(x => (TileBase)x));
-		lstClear.AddRange(cr.lstClearJelly.ConvertAll(x => (TileBase)x));
-		lstClear.AddRange(cr.lstClearBomb.ConvertAll(x => (TileBase)x));
-		lstClear.AddRange(cr.lstClearCovered.ConvertAll(x => (TileBase)x));
-		lstClear.AddRange(cr.lstClearLiving.ConvertAll(x => (TileBase)x));
+		lstClear.AddRange(cr.lstClearWallTile);
+		lstClear.AddRange(cr.lstClearBall);
+		lstClear.AddRange(cr.lstClearJelly);
+		lstClear.AddRange(cr.lstClearBomb);
+		lstClear.AddRange(cr.lstClearCovered);
+		lstClear.AddRange(cr.lstClearLiving);
 		// Looked up all before any is removed, since lookups skip removed sprites anyway.
 		List<GameObject> lstSprite = new List<GameObject>();
 		foreach(TileBase tb in lstClear)
@@ -1121,12 +1121,12 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 	private void createChangedSprites(ChangeResult cr)
 	{
 		List<TileBase> lstNew = new List<TileBase>();
-		lstNew.AddRange(cr.lstNewWallTile.ConvertAll(x => (TileBase)x));
-		lstNew.AddRange(cr.lstNewBall.ConvertAll(x => (TileBase)x));
-		lstNew.AddRange(cr.lstNewJelly.ConvertAll(x => (TileBase)x));
-		lstNew.AddRange(cr.lstNewBomb.ConvertAll(x => (TileBase)x));
-		lstNew.AddRange(cr.lstNewCovered.ConvertAll(x => (TileBase)x));
-		lstNew.AddRange(cr.lstNewLiving.ConvertAll(x => (TileBase)x));
+		lstNew.AddRange(cr.lstNewWallTile);
+		lstNew.AddRange(cr.lstNewBall);
+		lstNew.AddRange(cr.lstNewJelly);
+		lstNew.AddRange(cr.lstNewBomb);
+		lstNew.AddRange(cr.lstNewCovered);
+		lstNew.AddRange(cr.lstNewLiving);
 		foreach(TileBase tb in lstNew)
 		{
 			GameObject go = createTileSprite(tb);

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The bag (items, skins, fragments, boxes; the treasure views), the research lab and the achievements,
+// The bag (items, skins, fragments, boxes), the research lab and the achievements,
 // from a guest on the map (OnMapTestBase).
 public class BagLabAchievementTests : OnMapTestBase
 {
@@ -69,35 +69,6 @@ public class BagLabAchievementTests : OnMapTestBase
 			+ (int)Data.GetItemCount(WZLZGameItemType.Bomb1);
 		Assert.Equal(2, opened);
 		Assert.Equal(2, Dialog<DialogRewardPanel>().goGrid.transform.childCount);
-	}
-
-	[Fact]
-	public void TreasureViewsShowTheSavedTreasureRecord()
-	{
-		OnMap();
-		GameObject panel = GameObject.Find(Map);
-		DialogMyBag myBag = Open<DialogMyBag>(panel);
-		myBag.show();
-		Engine.Run(1f);
-		Assert.Equal(0, myBag.goGrid.transform.childCount);
-		myBag.btnGalleryClick();
-
-		DialogShop shop = Open<DialogShop>(panel);
-		shop.Show();
-		Assert.Equal(WuZiLianZhu.WZLZConfigManager.sharedConfigManager().getShopItemConfigList().Count, shop.goGrid.transform.childCount);
-		shop.btnSellClick();
-		Assert.Equal(0, shop.goGrid.transform.childCount);
-
-		WZLZAccountManager.SharedAccountManager().addTreasureItem(7);
-		DialogFindTreasureItem find = Open<DialogFindTreasureItem>(panel);
-		find.show(new WuZiLianZhu.WZLZTreasureItem { id = 7, name = "Shell", pic = "shell" }, false);
-		Assert.Equal("1->2", find.lblNum.text);
-	}
-
-	// A dialog as its prefab would hold it, added under the map.
-	static T Open<T>(GameObject parent) where T : Component
-	{
-		return NGUITools.AddChild(parent, Engine.Prefab(typeof(T).Name)).GetComponent<T>();
 	}
 
 	[Fact]

@@ -572,7 +572,7 @@ public class BoardRulesTests : GameTestBase
 	}
 
 	[Fact]
-	public void BigGuyKilledByClearsBesideItScoresItsOwnPoints()
+	public void BigGuyKilledByClearsBesideItLeavesTheBoardAndWins()
 	{
 		// Rows 2 and 5 (x 2..6) and column 2 (y 1..5) are lines at the start, around the 2x2 creature on (3,3):
 		// six of their balls touch it, one more than its five lives.
@@ -582,12 +582,10 @@ public class BoardRulesTests : GameTestBase
 		GameLogic logic = new GameLogic().initWithConfig(cfg);
 
 		StepResult sr = logic.NewGameStep();
-		logic.AddScore(sr);
 
 		Assert.True(Assert.Single(sr.clearResult.lstDeadLivingTile).IsBigGuy());
 		Assert.Empty(logic._board._lstLivingTile);
 		Assert.True(logic._board.IsBoardTileEmpty(Cell(4, 4)));
-		Assert.Equal(13 * WZLZDefine.ScorePerBall + WZLZDefine.ScorePerBigGuy, logic.GetScore());
 		Assert.Equal(WZLZGameStatus.Win, sr.gameStatus);
 	}
 

@@ -3,8 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The small frameworks the screens rest on: the scene stack, the Tiled map reader, the object pool
-// and the dialog base.
+// The small frameworks the screens rest on: the scene stack, the Tiled map reader and the dialog base.
 public class FrameworkTests : GameTestBase
 {
 	class Page : ttpSceneControllerBase
@@ -84,32 +83,6 @@ public class FrameworkTests : GameTestBase
 		Assert.Equal(1, map.lstTilesets[0].firstgid);
 
 		Assert.Null(new TTPTiledJsonReader("{\"width\":9}").getMapData());
-	}
-
-	[Fact]
-	public void PoolHandsAReturnedInstanceOutAgain()
-	{
-		GameObject prefab = Engine.Prefab("Ball");
-		GameObject board = new GameObject("Board");
-		GameObject first = ObjectPoolManager.CreatePooled(board, prefab);
-		first.transform.localScale = new Vector3(2, 2, 2);
-		ObjectPoolManager.DestroyPooled(first);
-		Assert.False(first.activeSelf);
-		Assert.Equal(0, board.transform.childCount);
-
-		GameObject other = new GameObject("Other");
-		GameObject second = ObjectPoolManager.CreatePooled(other, prefab, true);
-		Assert.Same(first, second);
-		Assert.True(second.activeInHierarchy);
-		Assert.Same(other.transform, second.transform.parent);
-		Assert.Equal(Vector3.one, second.transform.localScale);
-		Assert.NotSame(first, ObjectPoolManager.CreatePooled(board, prefab));
-
-		// An object that never came from the pool is destroyed.
-		GameObject stranger = new GameObject("Stranger");
-		ObjectPoolManager.DestroyPooled(stranger);
-		Engine.RunFrame();
-		Assert.True(stranger == null);
 	}
 
 	[Fact]

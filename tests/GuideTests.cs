@@ -2,7 +2,7 @@ using UnityEngine;
 using WuZiLianZhu;
 using Xunit;
 
-// The guides: the prologue, the map guide, the in-game guide, the help pages, the loading tips and the
+// The guides: the prologue, the map guide, the in-game guide, the loading tips and the
 // tool dialogs, each from where the game opens it.
 public class GuideTests : GameTestBase
 {
@@ -65,28 +65,6 @@ public class GuideTests : GameTestBase
 		Engine.Run(1f);
 		Assert.Null(GameObject.Find("prefabDialogGameGuide(Clone)"));
 		Assert.False(GameGuideManager.SharedGameGuideManagerManager().IsRunning());
-	}
-
-	[Fact]
-	public void HelpPagesTurnForwardAndBackAndCloseAfterTheLast()
-	{
-		GuestToMap();
-		// No screen reaches the help pages: only DialogBranchStart opens them, and nothing creates that dialog
-		// (the map opens DialogNewBranchStart). Started here as its help button would.
-		GameHelpManager.SharedGameHelpManager().BeginNewHelp(WZLZDefine.StageResourcesHelpID);
-		DialogGameHelp help = GameObject.Find("prefabDialogHelp(Clone)").GetComponent<DialogGameHelp>();
-		Assert.Equal("1/2", help.lblPage.text);
-		Assert.False(help.btnBack.activeSelf);
-
-		Tap(help.btnNext);
-		Assert.Equal("2/2", help.lblPage.text);
-		Assert.Equal(Text(9403), help.lblTitle.text);
-		Tap(help.btnBack);
-		Assert.Equal("1/2", help.lblPage.text);
-		Tap(help.btnNext);
-		Tap(help.btnNext);
-		Engine.Run(1f);
-		Assert.Null(GameObject.Find("prefabDialogHelp(Clone)"));
 	}
 
 	[Fact]

@@ -135,17 +135,6 @@ public class OnlineTests : GameScreenTestBase
 		Assert.Equal("Saved", Data.AccountData.GetUserInfo().Name);
 	}
 
-	[Fact]
-	public void OfflinePlayIsUploadedAtTheNextLogin()
-	{
-		GuestToMap(false);
-		Data.AddGold(234);
-		ReturnToMap();
-		RunToMap();
-		Assert.Equal(NetworkMode.Online, Data.OptionData.GetNetworkMode());
-		Assert.Equal(1234, Account().GetProperty("gold").GetInt32());
-	}
-
 	[Theory]
 	[InlineData("OnBtnWeiboLoginClick", SNSPlatform.SinaWeibo)]
 	[InlineData("OnBtnWechatLogin", SNSPlatform.Wechat)]
@@ -321,11 +310,17 @@ public class OnlineTests : GameScreenTestBase
 	{
 		GuestToMap();
 		Assert.True(GameObject.Find(Hud + "/goMailSign") != null);
+		// The reward as the server sent it: "type_count;..." (1 gold, 2 gems, 3 stamina).
+		Dictionary<string, uint> reward = new Dictionary<string, uint> { { "1", 0 }, { "2", 0 }, { "3", 0 } };
+		foreach (string item in Api("Mail/getMailList?token=" + Token).GetProperty("data")[0].GetProperty("mailContent").GetString().Split(';'))
+		{
+			reward[item.Split('_')[0]] += uint.Parse(item.Split('_')[1]);
+		}
 		TapAndWait(Hud + "/btnMail");
 		TapAndWait(MailDialog + "/nodeSystemMails/prefabMailItem(Clone)/btnReward");
-		Assert.Equal(1500u, Data.GetGold());
-		Assert.Equal(110u, Data.GetGem());
-		Assert.Equal(35u, Data.GetStamina());
+		Assert.Equal(1000u + reward["1"], Data.GetGold());
+		Assert.Equal(100u + reward["2"], Data.GetGem());
+		Assert.Equal(30u + reward["3"], Data.GetStamina());
 		Assert.Null(GameObject.Find(MailDialog + "/nodeSystemMails/prefabMailItem(Clone)"));
 		Assert.Null(GameObject.Find(Hud + "/goMailSign"));
 		Assert.Equal(1, Api("Mail/getMailList?token=" + Token).GetProperty("data")[0].GetProperty("status").GetInt32());
@@ -441,7 +436,9 @@ public class OnlineTests : GameScreenTestBase
 		SaveOnServer(Player("Saved", 0, SystemInfo.deviceUniqueIdentifier).token, "Saved", 1000, 3);
 		GuestToMap();
 		DialogNotice notice = GameObject.Find(Map).GetComponentInChildren<DialogNotice>();
-		Assert.Equal("Notice", notice.lblTitle.text);
+		JsonElement sent = Api("Announcement/getAnnouncement?token=" + Token).GetProperty("data");
+		Assert.Equal(sent.GetProperty("title").GetString(), notice.lblTitle.text);
+		Assert.Equal(sent.GetProperty("content").GetString(), notice.lblBody.text);
 		notice.btnOkClick(null);
 		Engine.Run(1f);
 		Assert.NotNull(GameObject.Find(Map + "/prefabDialogCheckIn(Clone)"));

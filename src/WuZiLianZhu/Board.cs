@@ -369,10 +369,9 @@ namespace WuZiLianZhu
                                 break;
                         }
 
-                        if (st != null)
-                        {
-                            cfg.lstSpecialTile.Add(st);
-                        }
+                        // An unsupported id leaves st null, and the null is still added to
+                        // lstSpecialTile.
+                        cfg.lstSpecialTile.Add(st);
                     }
                 }
                 else if(layer.name == "floor")

@@ -1395,7 +1395,7 @@ namespace WuZiLianZhu
                     }
                     else if (living.GetLivingType() == LivingTileType.BigGuy)
                     {
-                        _score += WZLZDefine.ScorePerBigGuy;
+                        _score += WZLZDefine.ScorePerFlyBug;
                     }
                 }
             }

@@ -94,8 +94,6 @@ public class WZLZConfigManager {
 		loadGameGuideStepConfig ();
 
 		loadToolsExplainConfig ();
-		loadGameHelpConfig ();
-		loadGameHelpStepConfig ();
 
 		loadShopItemConfig ();
 		loadGameItemConfig ();
@@ -1505,6 +1503,10 @@ public class WZLZConfigManager {
     /// </summary>
     private List<WZLZGameHelpConfig> lstGameHelpConfig;
     private List<WZLZGameHelpStepConfig> lstGameHelpStepConfig;
+    /// <summary>
+    /// Not called from Init, nor is loadGameHelpStepConfig, so the help lookups below stay on null
+    /// lists unless these are loaded somewhere else.
+    /// </summary>
     private void loadGameHelpConfig()
     {
         int rowi = 0;

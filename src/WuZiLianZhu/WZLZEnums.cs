@@ -2,7 +2,7 @@ namespace WuZiLianZhu
 {
 	/// <summary>
 	/// Ball colours. Map codes 1-7 give colour code - 1, and stage colour lists are 1-based.
-	/// Black is another name for Red (its disappear effect is Red's "angry").
+	/// Black, after the seven, is named only by the disappear effect.
 	/// </summary>
 	public enum BallColor
 	{
@@ -13,6 +13,7 @@ namespace WuZiLianZhu
 		CadetBlue = 4,
 		Salmon = 5,
 		RosyBrown = 6,
+		Black = 7,
 	}
 
 	public enum BallType
