@@ -98,9 +98,16 @@ public static class Program
 				{
 					input[0].value = rest.Substring(last + 1);
 				}
-				else if (list.Length > 0 && list[0].items.Contains(rest.Substring(last + 1)))
+				else if (list.Length > 0)
 				{
-					list[0].value = rest.Substring(last + 1);
+					if (list[0].items.Contains(rest.Substring(last + 1)))
+					{
+						list[0].value = rest.Substring(last + 1);
+					}
+					else
+					{
+						Console.WriteLine("no item " + rest.Substring(last + 1) + " in " + rest.Substring(0, last));
+					}
 				}
 				else if (label.Length > 0)
 				{
