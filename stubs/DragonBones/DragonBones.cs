@@ -1,6 +1,6 @@
 // Stand-in for the DragonBones skeletal animation runtime for Unity (a renderer). The factory keeps
 // the names of the skeleton and atlas data it is asked to load (the art is not here) and builds
-// empty armature objects; an armature's animation accepts Play and Stop and tells what it plays.
+// empty armature objects; an armature's animation accepts Play and Stop.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -119,16 +119,10 @@ namespace DragonBones
 	}
 
 	/// <summary>
-	/// The animation player of an armature: the animation last asked for, and whether it plays.
+	/// The animation player of an armature.
 	/// </summary>
 	public class Animation
 	{
-		string _lastAnimationName;
-		bool _isPlaying;
-
-		public string lastAnimationName { get { return _lastAnimationName; } }
-		public bool isPlaying { get { return _isPlaying; } }
-
 		/// <summary>
 		/// The art that would list the animations is not here: any named animation is taken.
 		/// </summary>
@@ -138,27 +132,18 @@ namespace DragonBones
 		}
 
 		/// <summary>
-		/// Plays the named animation (playTimes times, 0 or less for ever: the art that would time
-		/// it is not here, so it plays until stopped); no name plays the last one again.
+		/// Would play the named animation (playTimes times, 0 or less for ever; no name: the last one
+		/// again). The art is not here, so nothing plays.
 		/// </summary>
 		public void Play(string animationName = null, int playTimes = -1)
 		{
-			if (!string.IsNullOrEmpty(animationName))
-			{
-				_lastAnimationName = animationName;
-			}
-			_isPlaying = !string.IsNullOrEmpty(_lastAnimationName);
 		}
 
 		/// <summary>
-		/// Stops the named animation, or any with no name.
+		/// Would stop the named animation, or any with no name.
 		/// </summary>
 		public void Stop(string animationName = null)
 		{
-			if (animationName == null || animationName == _lastAnimationName)
-			{
-				_isPlaying = false;
-			}
 		}
 	}
 

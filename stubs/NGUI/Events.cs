@@ -3,57 +3,31 @@
 // press OnPress(bool), a drag OnDragStart then OnDrag(Vector2)); each of these components answers
 // the messages as NGUI's do. A button switched off with UIButton.isEnabled = false has no collider
 // in NGUI, so its object gets no taps: the components here ignore them.
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A call to make when something happens: a C# callback, or a method named on a behaviour (the
-/// form a scene stores).
+/// A call to make when something happens: a C# callback.
 /// </summary>
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	MonoBehaviour mTarget;
-	string mMethodName;
 	Callback mCachedCallback;
 
 	public EventDelegate(Callback call)
 	{
 		mCachedCallback = call;
-		mTarget = call != null ? call.Target as MonoBehaviour : null;
-		mMethodName = call != null ? call.Method.Name : null;
-	}
-
-	public EventDelegate(MonoBehaviour target, string methodName)
-	{
-		mTarget = target;
-		mMethodName = methodName;
 	}
 
 	/// <summary>
-	/// Runs the callback, or the named method of the target (public or not, no parameters).
-	/// Returns whether there was something to run.
+	/// Runs the callback. Returns whether there was something to run.
 	/// </summary>
 	public bool Execute()
 	{
 		if (mCachedCallback != null)
 		{
 			mCachedCallback();
-			return true;
-		}
-		if (mTarget != null && !string.IsNullOrEmpty(mMethodName))
-		{
-			MethodInfo method = mTarget.GetType().GetMethod(mMethodName,
-				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			if (method == null)
-			{
-				Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
-				return false;
-			}
-			method.Invoke(mTarget, null);
 			return true;
 		}
 		return false;
@@ -85,43 +59,6 @@ public class EventDelegate
 			}
 			++i;
 		}
-	}
-
-	/// <summary>
-	/// Adds the callback to the list unless it is already there.
-	/// </summary>
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return null;
-		}
-		for (int i = 0; i < list.Count; ++i)
-		{
-			EventDelegate del = list[i];
-			if (del != null && del.mCachedCallback == callback)
-			{
-				return del;
-			}
-		}
-		EventDelegate ed = new EventDelegate(callback);
-		list.Add(ed);
-		return ed;
-	}
-
-	/// <summary>
-	/// Makes the callback the only delegate of the list.
-	/// </summary>
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return null;
-		}
-		EventDelegate del = new EventDelegate(callback);
-		list.Clear();
-		list.Add(del);
-		return del;
 	}
 }
 
@@ -372,19 +309,13 @@ public class UIInput : MonoBehaviour
 }
 
 /// <summary>
-/// A scroll bar: value from 0 to 1; Set with notify runs onChange.
+/// A scroll bar: Set takes a value from 0 to 1, and with notify runs onChange.
 /// </summary>
 public class UIScrollBar : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] float mValue = 0f;
-
-	public float value
-	{
-		get { return mValue; }
-		set { Set(value, true); }
-	}
 
 	public void Set(float val, bool notify)
 	{

@@ -5,18 +5,11 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Lays its active children out in cells, row by row (or column by column), maxPerLine to a line
-/// (0: one line), from the top left.
+/// Lays its active children out in cells, row by row, maxPerLine to a row (0: one row), from the
+/// top left.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -55,10 +48,7 @@ public class UIGrid : MonoBehaviour
 		{
 			Transform t = list[i];
 			float depth = t.localPosition.z;
-			Vector3 pos = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, depth) :
-				new Vector3(cellWidth * y, -cellHeight * x, depth);
-			t.localPosition = pos;
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
 
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{

@@ -166,11 +166,6 @@ public abstract class UITweener : MonoBehaviour
 		Play(true);
 	}
 
-	public void PlayReverse()
-	{
-		Play(false);
-	}
-
 	/// <summary>
 	/// Plays towards `to` (forward) or back towards `from`, from where the tween stands now.
 	/// </summary>

@@ -19,15 +19,9 @@ public class UIWidget : UIRect
 {
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
-		Center,
-		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
+		Left = 3,
+		Center = 4,
+		Right = 5,
 	}
 
 	[SerializeField] protected Color mColor = Color.white;
@@ -103,8 +97,6 @@ public abstract class UIBasicSprite : UIWidget
 	{
 		Nothing,
 		Horizontally,
-		Vertically,
-		Both,
 	}
 
 	[SerializeField] protected Flip mFlip = Flip.Nothing;

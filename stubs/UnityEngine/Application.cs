@@ -15,7 +15,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
@@ -40,7 +39,6 @@ namespace UnityEngine
 
 		public static string dataPath { get { return Engine.dataPath; } }
 		public static string streamingAssetsPath { get { return Engine.dataPath + "/StreamingAssets"; } }
-		public static string persistentDataPath { get { return Engine.persistentDataPath; } }
 
 		public static string version { get { return "1.0"; } }
 

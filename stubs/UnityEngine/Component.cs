@@ -1,5 +1,4 @@
 // Stands in for UnityEngine.Component, Behaviour and MonoBehaviour (coroutines, Invoke by name, messages).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -33,41 +32,14 @@ namespace UnityEngine
 			return (T)(object)m_GameObject.GetComponentFor(typeof(T), Assembly.GetCallingAssembly());
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponentFor(type, Assembly.GetCallingAssembly());
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Component GetComponent(string type)
-		{
-			return m_GameObject.GetComponentFor(type, Assembly.GetCallingAssembly());
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return m_GameObject.GetComponents<T>();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return m_GameObject.GetComponents(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return m_GameObject.GetComponentInChildren<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return m_GameObject.GetComponentInChildren(type);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -78,26 +50,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_GameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_GameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
@@ -135,7 +87,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -152,27 +104,12 @@ namespace UnityEngine
 				return null;
 			}
 			IEnumerator routine = (IEnumerator)m.Invoke(this, value != null ? new object[] { value } : null);
-			return Engine.StartCoroutine(this, routine, methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, routine, null, null);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutines(this, null, routine, null);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, null, null, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public void StopAllCoroutines()
 		{
-			Engine.StopCoroutines(this, null, null, null);
+			Engine.StopCoroutines(this);
 		}
 
 		public void Invoke(string methodName, float time)
@@ -188,16 +125,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Engine.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
 		}
 
 	}

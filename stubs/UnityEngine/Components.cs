@@ -113,21 +113,17 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		bool m_Playing;
 		LimitVelocityOverLifetimeModule m_Limit = new LimitVelocityOverLifetimeModule(new MinMaxCurve(1f));
 
-		public bool isPlaying { get { return m_Playing; } }
 		public float startLifetime { get; set; } = 5f;
 		public LimitVelocityOverLifetimeModule limitVelocityOverLifetime { get { return m_Limit; } }
 
 		public void Play()
 		{
-			m_Playing = true;
 		}
 
 		public void Stop()
 		{
-			m_Playing = false;
 		}
 
 		public struct MinMaxCurve

@@ -279,9 +279,9 @@ namespace UnityEngine
 			return result;
 		}
 
-		internal static Component ComponentInChildren(GameObject go, Type type, bool includeInactive)
+		internal static Component ComponentInChildren(GameObject go, Type type)
 		{
-			if (!includeInactive && !go.activeInHierarchy)
+			if (!go.activeInHierarchy)
 			{
 				return null;
 			}
@@ -292,7 +292,7 @@ namespace UnityEngine
 			}
 			foreach (Transform t in go.transform.children)
 			{
-				c = ComponentInChildren(t.gameObject, type, includeInactive);
+				c = ComponentInChildren(t.gameObject, type);
 				if ((object)c != null)
 				{
 					return c;
@@ -378,7 +378,7 @@ namespace UnityEngine
 				IEnumerator routine = r as IEnumerator;
 				if (routine != null && (object)mb.m_GameObject != null)
 				{
-					StartCoroutine(mb, routine, m.Name);
+					StartCoroutine(mb, routine);
 				}
 				return r;
 			}
@@ -569,7 +569,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null)
 				{
-					StopCoroutines(mb, null, null, null);
+					StopCoroutines(mb);
 					Deactivate(mb);
 				}
 			}
@@ -646,7 +646,7 @@ namespace UnityEngine
 
 		// ---- coroutines and invokes ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -661,7 +661,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.owner = owner;
 			co.routine = routine;
-			co.methodName = methodName;
 			coroutines.Add(co);
 			Step(co);
 			return co;
@@ -767,27 +766,14 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done || c.owner.destroyed);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, string methodName)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
 			{
-				if ((object)co.owner != (object)owner)
+				if ((object)co.owner == (object)owner)
 				{
-					continue;
+					co.done = true;
 				}
-				if (routine != null && co.routine != routine)
-				{
-					continue;
-				}
-				if ((object)coroutine != null && (object)co != (object)coroutine)
-				{
-					continue;
-				}
-				if (methodName != null && co.methodName != methodName)
-				{
-					continue;
-				}
-				co.done = true;
 			}
 		}
 
@@ -810,18 +796,6 @@ namespace UnityEngine
 				}
 			}
 			invokes.RemoveAll(e => e.cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeEntry e in invokes)
-			{
-				if (!e.cancelled && (object)e.owner == (object)owner && (methodName == null || e.methodName == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static void RunInvokes()
@@ -969,7 +943,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null)
 				{
-					StopCoroutines(mb, null, null, null);
+					StopCoroutines(mb);
 					Deactivate(mb);
 					DestroyCallback(mb);
 				}
@@ -991,7 +965,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null)
 				{
-					StopCoroutines(mb, null, null, null);
+					StopCoroutines(mb);
 					DestroyCallback(mb);
 				}
 				c.destroyed = true;

@@ -121,12 +121,6 @@ namespace UnityEngine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Component GetComponent(Type type)
-		{
-			return GetComponentFor(type, Assembly.GetCallingAssembly());
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Component GetComponent(string type)
 		{
 			return GetComponentFor(type, Assembly.GetCallingAssembly());
@@ -185,13 +179,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			CollectComponents(type, result);
-			return result.ToArray();
-		}
-
 		internal void CollectComponents<T>(Type type, List<T> result)
 		{
 			for (int i = 0; i < components.Count; i++)
@@ -206,17 +193,7 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)Engine.ComponentInChildren(this, typeof(T), false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)Engine.ComponentInChildren(this, typeof(T), includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return Engine.ComponentInChildren(this, type, false);
+			return (T)(object)Engine.ComponentInChildren(this, typeof(T));
 		}
 
 		public T[] GetComponentsInChildren<T>()

@@ -146,11 +146,6 @@ namespace UnityEngine
 			return Engine.Clone(original, null, false, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Engine.Clone(original, parent, false, null);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object clone = Engine.Clone(original, null, false, null);

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.PlayerPrefs: values kept in PlayerPrefs.json in Application.persistentDataPath.
+// Stands in for UnityEngine.PlayerPrefs: values kept in PlayerPrefs.json in Engine.persistentDataPath (the host sets it).
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -77,17 +77,6 @@ namespace UnityEngine
 			return GetInt(key, 0);
 		}
 
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float v;
-			return store.floats.TryGetValue(key, out v) ? v : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
 		public static string GetString(string key, string defaultValue)
 		{
 			string v;
@@ -97,17 +86,6 @@ namespace UnityEngine
 		public static string GetString(string key)
 		{
 			return GetString(key, string.Empty);
-		}
-
-		public static bool HasKey(string key)
-		{
-			return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Remove(key);
-			Save();
 		}
 
 		public static void DeleteAll()

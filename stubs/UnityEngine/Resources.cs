@@ -39,11 +39,6 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
-		}
-
 		// TextAsset (or no type): the file, null when there is none. Any other type is art
 		// that is not in the repository: a blank placeholder (a blank prefab for GameObject).
 		public static Object Load(string path, Type systemTypeInstance)
@@ -89,20 +84,10 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this(new byte[0])
-		{
-		}
-
-		public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text))
-		{
-		}
-
 		internal TextAsset(byte[] bytes)
 		{
 			m_Bytes = bytes;
 		}
-
-		public byte[] bytes { get { return m_Bytes; } }
 
 		// UTF-8, without a leading byte order mark.
 		public string text

@@ -104,11 +104,6 @@ public class iTween : MonoBehaviour
 		return hashTable;
 	}
 
-	public static void MoveTo(GameObject target, Vector3 position, float time)
-	{
-		MoveTo(target, Hash("position", position, "time", time));
-	}
-
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		args = CleanArgs(args);
