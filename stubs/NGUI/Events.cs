@@ -9,8 +9,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A call to make when something happens: a C# callback, or a method named on a behaviour (the
-/// form a scene stores, and a prefab's clone keeps, pointed at the clone's behaviour).
+/// A call to make when something happens: a C# callback, or, in a prefab's clone, the same method named
+/// on the clone's behaviour (the form a scene stores).
 /// </summary>
 [Serializable]
 public class EventDelegate
@@ -26,12 +26,6 @@ public class EventDelegate
 		mCachedCallback = call;
 		mTarget = call != null ? call.Target as MonoBehaviour : null;
 		mMethodName = call != null ? call.Method.Name : null;
-	}
-
-	public EventDelegate(MonoBehaviour target, string methodName)
-	{
-		mTarget = target;
-		mMethodName = methodName;
 	}
 
 	/// <summary>
@@ -86,43 +80,6 @@ public class EventDelegate
 			}
 			++i;
 		}
-	}
-
-	/// <summary>
-	/// Adds the callback to the list unless it is already there.
-	/// </summary>
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return null;
-		}
-		for (int i = 0; i < list.Count; ++i)
-		{
-			EventDelegate del = list[i];
-			if (del != null && del.mCachedCallback == callback)
-			{
-				return del;
-			}
-		}
-		EventDelegate ed = new EventDelegate(callback);
-		list.Add(ed);
-		return ed;
-	}
-
-	/// <summary>
-	/// Makes the callback the only delegate of the list.
-	/// </summary>
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return null;
-		}
-		EventDelegate del = new EventDelegate(callback);
-		list.Clear();
-		list.Add(del);
-		return del;
 	}
 }
 
@@ -373,19 +330,13 @@ public class UIInput : MonoBehaviour
 }
 
 /// <summary>
-/// A scroll bar: value from 0 to 1; Set with notify runs onChange.
+/// A scroll bar: Set takes a value from 0 to 1, and with notify runs onChange.
 /// </summary>
 public class UIScrollBar : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] float mValue = 0f;
-
-	public float value
-	{
-		get { return mValue; }
-		set { Set(value, true); }
-	}
 
 	public void Set(float val, bool notify)
 	{
