@@ -137,13 +137,14 @@ public static class Program
 		return 0;
 	}
 
-	// The game talks to that server, whichever of its addresses the debug panel picks; no run calls the
-	// addresses that ApiDefine names.
+	// The game talks to that server, whichever of its addresses the debug panel picks, and downloads its
+	// stage layouts from it; no run calls the addresses that ApiDefine names.
 	public static void PointAt(string server)
 	{
 		ApiDefine.TestUrl = server;
 		ApiDefine.OfficialUrl = server;
 		ApiDefine.url = server;
+		ApiDefine.StageConfigUrl = server + "/stageconfig/stageconfig/";
 		ApiDefine.ResetUrl();
 	}
 
@@ -421,6 +422,14 @@ public static class Scenes
 		map.popupListSpeed.onChange.Add(new EventDelegate(map.OnGameSpeedSwitch));
 		// Its hide-guides switch.
 		Child<UIToggle>(map.gameObject, "ToggleHideGuide").onChange.Add(new EventDelegate(map.OnHideGuide));
+		// The debug menu's toggles: stage layouts from the local files or from the web, and the log overlay.
+		map.goNodeDebugMenu = Node(map.gameObject, "goNodeDebugMenu");
+		Child<UIToggle>(map.goNodeDebugMenu, "ToggleLocalConfig").onChange.Add(new EventDelegate(map.OnToggleChangeToLocalConfig));
+		Child<UIToggle>(map.goNodeDebugMenu, "ToggleWebConfig").onChange.Add(new EventDelegate(map.OnToggleChangeToWebConfig));
+		Child<UIToggle>(map.goNodeDebugMenu, "ToggleShowLog").onChange.Add(new EventDelegate(map.OnShowLogToggleChange));
+		// The KGF log overlay, which the login screen hides and shows in debug mode.
+		login.goKGFDebug = Node(root, "NodeKGFDebug");
+		map.goKGFDebug = login.goKGFDebug;
 		manager.goPlayerMapScene = map.gameObject;
 		WZLZGameSceneController game = Child<WZLZGameSceneController>(panel, "GameScene");
 		// The path drawer sits beside the controller, which it finds on its own object.
@@ -471,6 +480,11 @@ public static class Scenes
 		factory.prefabDialogAchievementComplete = Engine.Prefab("prefabDialogAchievementComplete");
 		factory.prefabDialogAchievementComplete.AddComponent<DialogAchievementComplete>().goNewBadge =
 			Child<TweenScale>(factory.prefabDialogAchievementComplete, "goNewBadge").gameObject;
+		// The player-info dialog's logout button, hidden until Show turns it on.
+		factory.prefabDialogPlayerInfo = Engine.Prefab("prefabDialogPlayerInfo");
+		DialogPlayerInfo playerInfo = factory.prefabDialogPlayerInfo.AddComponent<DialogPlayerInfo>();
+		playerInfo.goBtnQuit = Node(factory.prefabDialogPlayerInfo, "goBtnQuit");
+		playerInfo.goBtnQuit.SetActive(false);
 		// The factory's other references are prefabs, atlases and fonts too: assets, not objects of the scene.
 		foreach (FieldInfo f in typeof(WZLZSpriteFactory).GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{

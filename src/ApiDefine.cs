@@ -6,6 +6,7 @@ public class ApiDefine
     public static string LocalUrl = "http://localhost:8888/wzlzserver/wzlz/index.php";
 	public static string TestUrl = "http://203.0.113.138:443/wzlz/index.php";
     public static string OfficialUrl = "http://203.0.113.128/wzlzserver/wzlz/index.php";
+    public static string StageConfigUrl = "http://203.0.113.20/stageconfig/stageconfig/";
 
     public static string url = TestUrl;
 

@@ -92,7 +92,8 @@ public class WZLZGameSceneController : ttpSceneControllerBase
 		// The path manager draws and clears its path sprites in the same node as this screen.
 		_movePathMgr.goEffectPathNode = goEffectPathNode;
 		_difficulty = _dataMgr.SelectedStageDifficult;
-		int stageId = _dataMgr.SelectedStage;
+		// The stage the caller asks for; 0 (endless mode's start) keeps the selected stage.
+		int stageId = para != 0 ? para : _dataMgr.SelectedStage;
 
 		SetScreenClickable(false);
 

@@ -50,7 +50,7 @@ public class WZLZRestfulApiManager : MonoBehaviour
     public void GetStageJsonContent(string filename, commonCallbackString cb, RestfulApiErrorHandler cbErrorHandler = null)
     {
         // 地址
-        string url = "http://203.0.113.20/stageconfig/stageconfig/";
+        string url = ApiDefine.StageConfigUrl;
         url += filename;
 
         // api

@@ -192,5 +192,28 @@ public class LoginTests : GameTestBase
 		Assert.True(WZLZSceneManager.SharedSceneManager().goPlayerMapScene.GetComponent<PlayerMapSceneControllerNew>().goDebug.activeSelf);
 		MapScreen.popupListSpeed.value = "x2";
 		Assert.Equal(2f, Time.timeScale);
+
+		// Its debug menu's log toggle hides and shows the log overlay.
+		MapScreen.OnBtnDebugClick();
+		Tap(Map + "/goNodeDebugMenu/ToggleShowLog");
+		Tap(Map + "/goNodeDebugMenu/ToggleShowLog");
+		Assert.False(Login().goKGFDebug.activeSelf);
+		Tap(Map + "/goNodeDebugMenu/ToggleShowLog");
+		Assert.True(Login().goKGFDebug.activeSelf);
+	}
+
+	[Fact]
+	public void DebugPanelLoadsTheTypedStageAtTheChosenDifficulty()
+	{
+		BootToLogin();
+		LoginSceneTester tester = Login().goNodeDebug.GetComponent<LoginSceneTester>();
+		tester.OnBtnDebugMenuClick();
+		tester.lblTestStageId.text = "3";
+		tester.lblDifficut.text = "Hard";
+		tester.OnStageDifficutChage();
+		tester.OnBtnLoadTestStageClick();
+		RunUntil(() => CurrentScene() == WZLZSceneManager.SharedSceneManager().goGameScene, 5f);
+		Assert.Equal(3, Game.GetStageConfig().id);
+		Assert.Equal("h3", Game.GetStageConfig().dataFileName);
 	}
 }

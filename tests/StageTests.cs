@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using WuZiLianZhu;
 using Xunit;
@@ -105,6 +106,32 @@ public class StageTests : GameScreenTestBase
 		Assert.NotNull(PieceAt(0, 4));
 		// The menu waits for its button.
 		Assert.False(Game.transform.Find("InGameMenu").gameObject.activeSelf);
+	}
+
+	// The map's debug menu: with the web toggle the board takes the stage file that the web serves (here
+	// stage 2's layout under stage 1's name); with the local toggle it needs no web.
+	[Fact]
+	public void DebugWebToggleTakesTheLayoutFromTheWebAndTheLocalToggleFromTheFile()
+	{
+		string web = Path.Combine(persistent, "web");
+		Directory.CreateDirectory(Path.Combine(web, "Stage"));
+		File.Copy(Path.Combine(Application.streamingAssetsPath, "StageConfig", "Stage", "2.json"), Path.Combine(web, "Stage", "1.json"));
+		GuestToMap();
+		ApiDefine.StageConfigUrl = web + "/";
+		MapScreen.OnBtnDebugClick();
+		Tap(Map + "/goNodeDebugMenu/ToggleWebConfig");
+		MapScreen.OnBtnCloseDebugMenuClick();
+		StartStage(1);
+		Assert.NotNull(PieceAt(5, 7));
+
+		Game.QuitGame();
+		Engine.Run(3f);
+		ApiDefine.StageConfigUrl = ClosedUrl() + "/";
+		MapScreen.OnBtnDebugClick();
+		Tap(Map + "/goNodeDebugMenu/ToggleLocalConfig");
+		MapScreen.OnBtnCloseDebugMenuClick();
+		StartStage(1);
+		Assert.NotNull(PieceAt(8, 0));
 	}
 
 	// The start dialog's preview: the board of the selected difficulty, tile by tile, and the stage's goals.

@@ -1,8 +1,9 @@
 // Stand-in for the game's server (the HTTP API that ApiDefine names and WZLZServer talks to).
 // Not a rebuild of it: a small HTTP server on 127.0.0.1 that answers each of those paths in the JSON shape
 // WZLZServer parses, keeping accounts, stage records, ranks, friends, mails, sign-in days and gift codes in
-// memory, computed from the requests. This file holds the transport (HttpListener on a free port), the
-// path matching and the JSON reading/writing; Routes.cs holds the state and the routing table.
+// memory, computed from the requests, and serves the stage layouts that the data folder holds. This file
+// holds the transport (HttpListener on a free port), the path matching, the layout files and the JSON
+// reading/writing; Routes.cs holds the state and the routing table.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,6 +104,12 @@ namespace GameServer
 		{
 			int status = 200;
 			Dictionary<string, object> reply;
+			string path = ctx.Request.Url.AbsolutePath;
+			if (path.StartsWith(StageFiles, StringComparison.Ordinal))
+			{
+				serveStageFile(ctx, path.Substring(StageFiles.Length));
+				return;
+			}
 			try
 			{
 				string body;
@@ -112,7 +119,7 @@ namespace GameServer
 				}
 				Req req = new Req(ctx.Request.HttpMethod, ctx.Request.QueryString, body);
 				Func<Req, Dictionary<string, object>> handler;
-				string route = RouteOf(ctx.Request.Url.AbsolutePath);
+				string route = RouteOf(path);
 				if (route != null && _routes.TryGetValue(route, out handler))
 				{
 					lock (_lock)
@@ -123,7 +130,7 @@ namespace GameServer
 				else
 				{
 					status = 404;
-					reply = Fail(0, "no such api: " + ctx.Request.Url.AbsolutePath);
+					reply = Fail(0, "no such api: " + path);
 				}
 			}
 			catch (Exception e)
@@ -145,6 +152,22 @@ namespace GameServer
 			{
 				// the client went away
 			}
+		}
+
+		// The stage layouts that the game downloads (GetStageJsonContent): the files that the data folder
+		// holds under StreamingAssets/StageConfig/, as "Stage/1.json".
+		const string StageFiles = "/stageconfig/stageconfig/";
+
+		static void serveStageFile(HttpListenerContext ctx, string name)
+		{
+			string file = Path.Combine(UnityEngine.Application.streamingAssetsPath, "StageConfig", name);
+			bool found = File.Exists(file);
+			byte[] bytes = found ? File.ReadAllBytes(file) : new byte[0];
+			ctx.Response.StatusCode = found ? 200 : 404;
+			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentLength64 = bytes.Length;
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.OutputStream.Close();
 		}
 
 		/// <summary>
