@@ -221,6 +221,8 @@ public class StageTests : GameScreenTestBase
 		int stage = 3;
 		while (true)
 		{
+			// Each start's stamina back, so that a run of won games does not run short of it.
+			Data.AddStamina(5);
 			StartStage(stage);
 			bool stuck = false;
 			for (int turn = 0; turn < 60 && !stuck && Game.GetLogic().getGameStatus() == WZLZGameStatus.InProgress; turn++)
