@@ -139,9 +139,13 @@ namespace GameServer
 				reply = Fail(0, e.Message);
 			}
 
+			send(ctx, status, Encoding.UTF8.GetBytes(ToJson(reply)));
+		}
+
+		static void send(HttpListenerContext ctx, int status, byte[] bytes)
+		{
 			try
 			{
-				byte[] bytes = Encoding.UTF8.GetBytes(ToJson(reply));
 				ctx.Response.StatusCode = status;
 				ctx.Response.ContentType = "application/json; charset=utf-8";
 				ctx.Response.ContentLength64 = bytes.Length;
@@ -162,12 +166,7 @@ namespace GameServer
 		{
 			string file = Path.Combine(UnityEngine.Application.streamingAssetsPath, "StageConfig", name);
 			bool found = File.Exists(file);
-			byte[] bytes = found ? File.ReadAllBytes(file) : new byte[0];
-			ctx.Response.StatusCode = found ? 200 : 404;
-			ctx.Response.ContentType = "application/json; charset=utf-8";
-			ctx.Response.ContentLength64 = bytes.Length;
-			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			ctx.Response.OutputStream.Close();
+			send(ctx, found ? 200 : 404, found ? File.ReadAllBytes(file) : new byte[0]);
 		}
 
 		/// <summary>
