@@ -326,6 +326,14 @@ public static class Scenes
 		return Node(parent, name).AddComponent<T>();
 	}
 
+	// A toggle of a radio group (the scene's group number).
+	static UIToggle Toggle(GameObject parent, string name, int group)
+	{
+		UIToggle toggle = Child<UIToggle>(parent, name);
+		toggle.group = group;
+		return toggle;
+	}
+
 	// The NGUI root of a scene: "UI Root (2D)/Camera/Anchor/Panel"; returns the panel.
 	static GameObject UIRootPanel()
 	{
@@ -366,23 +374,23 @@ public static class Scenes
 		// Its two dialogs are prefabs (assets, not objects of the scene).
 		login.goDlgChangePlayerInfo = Engine.Prefab("goDlgChangePlayerInfo");
 		login.prefabDlgDataChoose = Engine.Prefab("prefabDlgDataChoose");
-		// Its two toggles choose the side whose data is kept.
+		// Its two toggles, one group, choose the side whose data is kept.
 		DialogBindingDataChoose choose = login.prefabDlgDataChoose.AddComponent<DialogBindingDataChoose>();
-		Child<UIToggle>(login.prefabDlgDataChoose, "ToggleLocal").onChange.Add(new EventDelegate(choose.ToggleLocal));
-		Child<UIToggle>(login.prefabDlgDataChoose, "ToggleServer").onChange.Add(new EventDelegate(choose.ToggleServer));
-		// The debug panel that the login screen opens after its taps: the tester, its menu and the storage toggles.
+		Toggle(login.prefabDlgDataChoose, "ToggleLocal", 1).onChange.Add(new EventDelegate(choose.ToggleLocal));
+		Toggle(login.prefabDlgDataChoose, "ToggleServer", 1).onChange.Add(new EventDelegate(choose.ToggleServer));
+		// The debug panel that the login screen opens after its taps: the tester, its menu and the storage toggles (one group).
 		LoginSceneTester tester = Child<LoginSceneTester>(login.gameObject, "NodeDebug");
 		login.goNodeDebug = tester.gameObject;
 		tester.goDebugMenu = Node(tester.gameObject, "DebugMenu");
-		tester.ToggleLocal = Child<UIToggle>(tester.goDebugMenu, "ToggleLocal");
+		tester.ToggleLocal = Toggle(tester.goDebugMenu, "ToggleLocal", 2);
 		tester.ToggleLocal.onChange.Add(new EventDelegate(tester.OnToggleLocal));
-		tester.ToggleServer = Child<UIToggle>(tester.goDebugMenu, "ToggleServer");
+		tester.ToggleServer = Toggle(tester.goDebugMenu, "ToggleServer", 2);
 		tester.ToggleServer.onChange.Add(new EventDelegate(tester.OnToggleServer));
-		tester.ToggleForceLocal = Child<UIToggle>(tester.goDebugMenu, "ToggleForceLocal");
+		tester.ToggleForceLocal = Toggle(tester.goDebugMenu, "ToggleForceLocal", 2);
 		tester.ToggleForceLocal.onChange.Add(new EventDelegate(tester.OnToggleForceLocal));
-		// Its two server switches.
-		Child<UIToggle>(tester.goDebugMenu, "ToggleTestServerUrl").onChange.Add(new EventDelegate(tester.OnToggleTestServerUrl));
-		Child<UIToggle>(tester.goDebugMenu, "ToggleOfficialServerUrl").onChange.Add(new EventDelegate(tester.OnToggleOfficialServerUrl));
+		// Its two server switches, another group.
+		Toggle(tester.goDebugMenu, "ToggleTestServerUrl", 3).onChange.Add(new EventDelegate(tester.OnToggleTestServerUrl));
+		Toggle(tester.goDebugMenu, "ToggleOfficialServerUrl", 3).onChange.Add(new EventDelegate(tester.OnToggleOfficialServerUrl));
 		PlayerMapSceneControllerNew map = Child<PlayerMapSceneControllerNew>(panel, "PlayerMapSceneNew");
 		StagePlayerAvatarManager avatars = map.gameObject.AddComponent<StagePlayerAvatarManager>();
 		map._hudInfo = Child<UIHudInfo>(map.gameObject, "NodeHudInfo");
@@ -422,10 +430,10 @@ public static class Scenes
 		map.popupListSpeed.onChange.Add(new EventDelegate(map.OnGameSpeedSwitch));
 		// Its hide-guides switch.
 		Child<UIToggle>(map.gameObject, "ToggleHideGuide").onChange.Add(new EventDelegate(map.OnHideGuide));
-		// The debug menu's toggles: stage layouts from the local files or from the web, and the log overlay.
+		// The debug menu's toggles: stage layouts from the local files or from the web (one group), and the log overlay.
 		map.goNodeDebugMenu = Node(map.gameObject, "goNodeDebugMenu");
-		Child<UIToggle>(map.goNodeDebugMenu, "ToggleLocalConfig").onChange.Add(new EventDelegate(map.OnToggleChangeToLocalConfig));
-		Child<UIToggle>(map.goNodeDebugMenu, "ToggleWebConfig").onChange.Add(new EventDelegate(map.OnToggleChangeToWebConfig));
+		Toggle(map.goNodeDebugMenu, "ToggleLocalConfig", 4).onChange.Add(new EventDelegate(map.OnToggleChangeToLocalConfig));
+		Toggle(map.goNodeDebugMenu, "ToggleWebConfig", 4).onChange.Add(new EventDelegate(map.OnToggleChangeToWebConfig));
 		Child<UIToggle>(map.goNodeDebugMenu, "ToggleShowLog").onChange.Add(new EventDelegate(map.OnShowLogToggleChange));
 		// The KGF log overlay, which the login screen hides and shows in debug mode.
 		login.goKGFDebug = Node(root, "NodeKGFDebug");
@@ -450,13 +458,13 @@ public static class Scenes
 		inGameMenu.AddComponent<UIPopup>();
 		inGameMenu.AddComponent<WuZiLianZhu.InGameMenu>();
 		inGameMenu.SetActive(false);
-		// The screen's menu button opens it; its two operation toggles tell it when they change.
+		// The screen's menu button opens it; its two operation toggles, one group, tell it when they change.
 		WuZiLianZhu.InGameMenu menu = inGameMenu.GetComponent<WuZiLianZhu.InGameMenu>();
 		menu._contrller = game;
 		Child<UIButton>(game.gameObject, "btnMenu").onClick.Add(new EventDelegate(menu.Show));
-		menu.toggleOptionDoubleCheck = Child<UIToggle>(inGameMenu, "toggleOptionDoubleCheck");
+		menu.toggleOptionDoubleCheck = Toggle(inGameMenu, "toggleOptionDoubleCheck", 5);
 		menu.toggleOptionDoubleCheck.onChange.Add(new EventDelegate(menu.OnToggleChangeToDoubleCheck));
-		menu.toggleOptionOnClick = Child<UIToggle>(inGameMenu, "toggleOptionOnClick");
+		menu.toggleOptionOnClick = Toggle(inGameMenu, "toggleOptionOnClick", 5);
 		menu.toggleOptionOnClick.onChange.Add(new EventDelegate(menu.OnToggleOneClick));
 		manager.goGameScene = game.gameObject;
 		GameObject commonUI = Node(panel, "NodeCommonUI");

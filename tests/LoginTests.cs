@@ -174,6 +174,7 @@ public class LoginTests : GameTestBase
 		Login().OnFakeButtonForDebugClick();
 		Assert.True(WZLZDefine.isDebugMode);
 		Assert.True(Login().goNodeDebug.activeSelf);
+		Engine.RunFrame();
 
 		LoginSceneTester tester = Login().goNodeDebug.GetComponent<LoginSceneTester>();
 		tester.OnBtnDebugMenuClick();
@@ -181,6 +182,11 @@ public class LoginTests : GameTestBase
 		Assert.True(tester.ToggleServer.value);
 		tester.ToggleForceLocal.gameObject.SendMessage("OnClick");
 		Assert.Equal((int)DataStorageType.ForceLocal, PlayerPrefs.GetInt(WZLZDefine.KeyLastDataType));
+		// The three are one group: a tap on Server, turned off by the others, checks it again and saves it.
+		Tap(tester.ToggleLocal.gameObject);
+		Tap(tester.ToggleServer.gameObject);
+		Assert.Equal((int)DataStorageType.Server, PlayerPrefs.GetInt(WZLZDefine.KeyLastDataType));
+		Assert.False(tester.ToggleLocal.value);
 		tester.OnBtnCloseMenuClick();
 		Assert.False(tester.goDebugMenu.activeSelf);
 

@@ -139,7 +139,7 @@ public class ToolsTests : GameScreenTestBase
 
 		// Double click: a tap on the cell only marks it, the second tap moves.
 		Tap(menu.toggleOptionDoubleCheck.gameObject);
-		Tap(menu.toggleOptionOnClick.gameObject);
+		Assert.False(menu.toggleOptionOnClick.value);
 		Assert.Equal(WZLZGameOperationType.DoubleClick, Data.OptionData.GetOperationType());
 		menu.OnBtnResumeClick();
 		Engine.Run(1f);

@@ -202,11 +202,18 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>
-/// A check box: a tap flips value; a change runs onChange with current set to this toggle.
+/// A check box: a tap flips value; a change runs onChange with current set to this toggle. Toggles
+/// of one group (group != 0) are radio buttons: one turning on first turns off the enabled others of
+/// its group, and a tap on the one that is on leaves it on.
 /// </summary>
 public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
+
+	// The enabled toggles, where a group finds its members.
+	static readonly List<UIToggle> list = new List<UIToggle>();
+
+	public int group = 0;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -220,6 +227,16 @@ public class UIToggle : MonoBehaviour
 			if (mIsActive == value)
 			{
 				return;
+			}
+			if (value && group != 0)
+			{
+				foreach (UIToggle other in list.ToArray())
+				{
+					if (other != this && other.group == group)
+					{
+						other.value = false;
+					}
+				}
 			}
 			mIsActive = value;
 			UIToggle before = current;
@@ -235,9 +252,19 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
+	}
+
 	void OnClick()
 	{
-		if (enabled && NGUIEvents.AcceptsTouch(gameObject))
+		if (enabled && NGUIEvents.AcceptsTouch(gameObject) && !(group != 0 && mIsActive))
 		{
 			value = !value;
 		}
