@@ -18,6 +18,10 @@ public class AndroidChannelLoginBackup : LoginBase {
 
     public void cbPluginLoginSuccess(UserInfo user) {
         UserInfo userDefault = WZLZDataManager.Instance().AccountData.GetUserInfo();
+        if (userDefault == null) {
+            userDefault = user;
+            userDefault.Platform = SNSPlatform.AndroidChannel;
+        }
         login(userDefault.Platform, userDefault.BindingId,
             user.Name, (int)userDefault.AvatarType,
             userDefault.AvatarData, null, null, null);
