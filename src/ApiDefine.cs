@@ -31,27 +31,27 @@ public class ApiDefine
         UrlBindingUrl = url + "/ApiV3/account/bindingSNS";
         UrlSetCoverData = url + "/ApiV3/account/setCoverData";
         UrlSetSkin = url + "/ApiV3/GameLogic/setSkin";
-        UrlSetAccontInfo = url + "/api/account/setAccountInfo";
+        UrlSetAccontInfo = url + "/ApiV3/account/setAccountInfo";
         UrlSyncToServer = url + "/ApiV3/account/syncToServer";
-        UrlSetGuildData = url + "/api/guild/setGuildData";
-        UrlGetGuildData = url + "/api/guild/getGuildData";
-        UrlSetAchievement = url + "/apiV3/GameLogic/setAchievement";
-        UrlGetLastCollectTime = url + "/api/gameData/getPlayerLastCollectTime";
+        UrlSetGuildData = url + "/ApiV3/guild/setGuildData";
+        UrlGetGuildData = url + "/ApiV3/guild/getGuildData";
+        UrlSetAchievement = url + "/ApiV3/GameLogic/setAchievement";
+        UrlGetLastCollectTime = url + "/ApiV3/gameLogic/getPlayerLastCollectTime";
         
-        UrlGetAnnouncement = url + "/api/Announcement/getAnnouncement";
+        UrlGetAnnouncement = url + "/ApiV3/Announcement/getAnnouncement";
 
         UrlSetPlayerStamina = url + "/ApiV3/GameLogic/setStamina";
         UrlBuyStamina = url + "/ApiV3/GameLogic/buyStamina";
         UrlConsumeStamina = url + "/ApiV3/GameLogic/cosumeStamina";
         UrlSetStaminaFull = url + "/apiV3/GameLogic/setStaminaFull";
 
-        UrlSetGold = url + "/api/gameData/setPlayerGold";
-        UrlSetPlayerGem = url + "/api/gameData/setPlayerGem";
-        UrlSetPlayerGameItem = url + "/api/gameData/setPlayerGameItem";
+        UrlSetGold = url + "/ApiV3/GameLogic/setPlayerGold";
+        UrlSetPlayerGem = url + "/ApiV3/GameLogic/setPlayerGem";
+        UrlSetPlayerGameItem = url + "/ApiV3/gameLogic/setPlayerGameItem";
         
-        UrlSetPlayerLastCollectTime = url + "/api/gameData/setPlayerLastCollectTime";
-        UrlSetPlayerLastStageId = url + "/api/gameData/setPlayerLastStageId";
-        UrlSetResearchLabItem = url + "/api/gameData/setResearchLabItem";
+        UrlSetPlayerLastCollectTime = url + "/ApiV3/gameLogic/setPlayerLastCollectTime";
+        UrlSetPlayerLastStageId = url + "/ApiV3/gameLogic/setPlayerLastStageId";
+        UrlSetResearchLabItem = url + "/ApiV3/gameLogic/setLabItem";
 
         UrlResetNewGameData = url + "/ApiV3/gameLogic/resetGameData";
 
@@ -73,14 +73,14 @@ public class ApiDefine
         getBuildingDataByPlayerIdAndTypeUrl = url + "/api/building/getBuildingDataByPlayerIdAndType";
 
         UrlGetAllStageData = url + "/api/stage/getLocalStageData";
-        UrlAddNewStageData = url + "/api/stage/addNewStageData";
-        UrlUpdateStageData = url + "/api/stage/updateStageData";
-        UrlgetStageRank = url + "/api/stage/getStageRank";
-        UrlgetStageRankWithFriends = url + "/api/stage/getStageRankWithFriends";
-        UrlGetRank = url + "/api/stage/getRank";
+        UrlAddNewStageData = url + "/ApiV3/stage/addNewStageData";
+        UrlUpdateStageData = url + "/ApiV3/stage/updateStageData";
+        UrlgetStageRank = url + "/ApiV3/stage/getStageRank";
+        UrlgetStageRankWithFriends = url + "/ApiV3/stage/getStageRankWithFriends";
+        UrlGetRank = url + "/ApiV3/stage/getRank";
         UrlGetStageData = url + "/api/stage/getStageData";
 
-        UrlSetStageLog = url + "/api/stageLog/addNewStageLog";
+        UrlSetStageLog = url + "/ApiV3/stageLog/addNewStageLog";
         UrlYiJiePaySyncUrl = "http://203.0.113.128/wzlzserver/wzlz/index.php/ApiV3/Charge/sdkValid";
 
         UrlGetMailList = url + "/ApiV3/Mail/getMailList";

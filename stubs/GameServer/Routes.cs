@@ -1,10 +1,8 @@
 // Stand-in for the game's server: the state it keeps in memory and the routing table (one entry per path
-// that ApiDefine.ResetUrl names and the game calls, keyed by the part after /api/ or /apiV3/, case ignored;
-// the host and the tests call ResetUrl, so paths that only ApiDefine's first values name, as
-// GameLogic/setPlayerGold, are not served). Replies carry the fields WZLZServer's parsers read. Reward
-// strings are "type_count;type_count" with the game's item type numbers (1 gold, 2 gem, 3 stamina).
-// Rewards are not added here: the game adds them itself and then sends the new totals (setPlayerGold,
-// setStamina, ...).
+// that ApiDefine names and the game calls, keyed by the part after /api/ or /apiV3/, case ignored).
+// Replies carry the fields WZLZServer's parsers read. Reward strings are "type_count;type_count" with the
+// game's item type numbers (1 gold, 2 gem, 3 stamina). Rewards are not added here: the game adds them
+// itself and then sends the new totals (setPlayerGold, setStamina, ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,13 +154,13 @@ namespace GameServer
 			{ "GameLogic/buyStamina", Auth(buyStamina) },
 			{ "GameLogic/cosumeStamina", Auth((r, a) => { a.Stamina = Math.Max(0, a.Stamina - r.Int("stamina")); return Ok(); }) },
 			{ "GameLogic/setStaminaFull", Auth((r, a) => { a.Stamina = Math.Max(a.Stamina, a.StaminaMax); return Ok(); }) },
-			{ "gameData/setPlayerGold", Auth(setGold) },
-			{ "gameData/setPlayerGem", Auth(setGem) },
-			{ "gameData/setPlayerGameItem", Auth(setGameItem) },
-			{ "gameData/setPlayerLastCollectTime", Auth(setLastCollectTime) },
-			{ "gameData/getPlayerLastCollectTime", Auth(getLastCollectTime) },
-			{ "gameData/setPlayerLastStageId", Auth(setLastStageId) },
-			{ "gameData/setResearchLabItem", Auth(setLabItem) },
+			{ "GameLogic/setPlayerGold", Auth(setGold) },
+			{ "GameLogic/setPlayerGem", Auth(setGem) },
+			{ "gameLogic/setPlayerGameItem", Auth(setGameItem) },
+			{ "gameLogic/setPlayerLastCollectTime", Auth(setLastCollectTime) },
+			{ "gameLogic/getPlayerLastCollectTime", Auth(getLastCollectTime) },
+			{ "gameLogic/setPlayerLastStageId", Auth(setLastStageId) },
+			{ "gameLogic/setLabItem", Auth(setLabItem) },
 			{ "GameLogic/resetGameData", Auth(resetGameData) },
 			{ "GameLogic/setAchievement", Auth((r, a) => { a.Achievement = r.Str("achievement"); a.Gold = r.Int("gold"); a.Gem = r.Int("gem"); return Ok(); }) },
 			{ "GameLogic/GiftCode", Auth(giftCode) },
