@@ -11,7 +11,7 @@ public class BezierMoveAnimation : MonoBehaviour
         // less up to 20, and X is mirrored half the time.
         float midX = srcPos.x + UnityEngine.Random.Range(deviation - 20, deviation);
         float midY = srcPos.y + UnityEngine.Random.Range(-deviation, -deviation + 20);
-        if (UnityEngine.Random.value > 0.5f) midX = -midX;
+        if (UnityEngine.Random.value > 0.5f) midX = 2 * srcPos.x - midX;
 
         Vector3 midPos = new Vector3(midX, midY, desPos.z);
 
@@ -20,9 +20,9 @@ public class BezierMoveAnimation : MonoBehaviour
         Debug.Log("mid:" + midPos);
         Debug.Log("desPos:" + desPos);
         iTween.MoveTo(this.gameObject, iTween.Hash("path", vectorsArray, "islocal", true, "delay", delay, "time", duration, "easetype", iTween.EaseType.easeInCubic));
-        // The fade starts duration seconds after Play and ignores delay, so a nonzero delay fades
-        // the sprite before its path ends.
-        iTween.FadeTo(this.gameObject, iTween.Hash("alpha", 0, "time", 0.4f, "delay", duration, "oncompletetarget", this.gameObject, "oncomplete", "animationaDone"));
+        // The fade starts delay plus duration seconds after Play, once the sprite's path has
+        // ended.
+        iTween.FadeTo(this.gameObject, iTween.Hash("alpha", 0, "time", 0.4f, "delay", delay + duration, "oncompletetarget", this.gameObject, "oncomplete", "animationaDone"));
 
     }
 
