@@ -56,7 +56,7 @@ public class DialogAchievement : NORDETIADialogBase
 
                 // Each row adds its saved level and the maximum, e.g. two types at level 2 with a
                 // maximum of 4 show "4/8".
-                _myMedal += item.level;
+                _myMedal += level;
                 _maxMedal += WZLZDefine.AchievementMax;
             }
         }
