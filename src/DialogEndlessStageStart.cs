@@ -197,9 +197,10 @@ public class DialogEndlessStageStart : NORDETIADialogBase {
         UserInfo myInfo = WZLZDataManager.Instance().AccountData.GetUserInfo();
         string myID = myInfo.Id;
         int index = 1;
+        _myRank = 0;
 
         // The rank is 1-based and follows list order, so the server list is taken to be sorted
-        // best first. When the player is missing, _myRank keeps its previous value, 1 at start,
+        // best first. When the player is missing, _myRank stays 0, so no row is highlighted,
         // and lblMyRank is not updated.
         foreach(EndlessRankStruct data in _lstRank) {
             if (data.userInfo.Id == myID) {
