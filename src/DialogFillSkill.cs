@@ -48,10 +48,10 @@ public class DialogFillSkill : NORDETIADialogBase {
     private void updateResources() {
         lblMyGem.text = WZLZDataManager.Instance().GetGem().ToString();
         lblMyGold.text = WZLZDataManager.Instance().GetGold().ToString();
-        // The gold node is placed at the gem label's position, then moved down by the gem label's
+        // The gold node is placed at the gem label's position, then moved right by the gem label's
         // width plus 60, so it tracks the length of the gem text.
         nodeGold.transform.position = lblMyGem.transform.position;
-        nodeGold.transform.localPosition = nodeGold.transform.localPosition - new Vector3(0, lblMyGem.width + 60, 0);
+        nodeGold.transform.localPosition = nodeGold.transform.localPosition + new Vector3(lblMyGem.width + 60, 0, 0);
 
         const int bgBase = 330;
         // The background widens with both labels. For example, widths of 40 and 50 give 330 + 40 +
