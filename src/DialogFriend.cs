@@ -137,7 +137,7 @@ public class DialogFriend : TTPDialogBase
 		hideWaitingIcon();
 		List<FriendItemStruct> getlstFriends = friendResult.LstFriendData;
 		// Only on the first load does an empty list switch to the add-friend tab and open
-		// recommendations; later loads go on to sort, which needs a non-null list.
+		// recommendations; later loads go on to sort, a null list as an empty one.
 		if(_fristOpen)
 		{
 			_fristOpen = false;
@@ -148,6 +148,8 @@ public class DialogFriend : TTPDialogBase
 				return;
 			}
 		}
+		if(getlstFriends == null)
+			getlstFriends = new List<FriendItemStruct>();
 		getlstFriends.Sort(SortInFriendList);
 		_lstFriends = getlstFriends;
 		refreshFriendList(_lstFriends);
@@ -174,9 +176,8 @@ public class DialogFriend : TTPDialogBase
 		if(itemA.userInfo.WingCount<itemB.userInfo.WingCount)
 			return 1;
 
-		// Equal star, rainbow and wing counts return 1 rather than 0, so ties come back in no
-		// fixed order.
-		return 1;
+		// Equal star, rainbow and wing counts return 0.
+		return 0;
 		
 	}
 
@@ -205,6 +206,10 @@ public class DialogFriend : TTPDialogBase
 			uiWrapContent.minIndex = (1 - lstFriends.Count);
 			uiWrapContent.maxIndex = 0;
 			uiWrapContent.enabled = true;
+		}
+		else
+		{
+			uiWrapContent.enabled = false;
 		}
 		uiGridFriends.enabled = true;
         uiGridFriends.Reposition();
