@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using NorvaLin;
 using WuZiLianZhu;
 
@@ -46,7 +47,7 @@ public class DialogGameHelp : NORDETIADialogBase
 			var scale = itemObj.pictureScale.Split(';');
 			// pictureScale is "x;y" and scales the texture's parent. For example, "0.8;0.8" gives
 			// 80%.
-			textureHelp.transform.parent.localScale = new Vector3(float.Parse(scale[0]),float.Parse(scale[1]),1);
+			textureHelp.transform.parent.localScale = new Vector3(float.Parse(scale[0], CultureInfo.InvariantCulture),float.Parse(scale[1], CultureInfo.InvariantCulture),1);
 		}
 		// currentPage is zero-based. Page 0 of 5 shows "1/5".
 		lblPage.text = currentPage+1+"/"+pageCount;
