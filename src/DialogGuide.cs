@@ -47,6 +47,8 @@ public class DialogGuide : NORDETIADialogBase
 	private List<GameObject> _lsthightObjs;
 	/** @brief 龍骨箭號 */
 	private UnityArmatureComponent _armature;
+	/** @brief 物件原有UIPanel的排序設定 */
+	private Dictionary<UIPanel, KeyValuePair<int, string>> _savedPanels = new Dictionary<UIPanel, KeyValuePair<int, string>>();
 
 	/** @brief 初始化教學 */
 	private void Init()
@@ -197,8 +199,12 @@ public class DialogGuide : NORDETIADialogBase
 		{
 			dragPanel = hightObj.AddComponent<UIPanel> ();
 		}
-		// The panel is always set, even a pre-existing one, and is later destroyed rather than
-		// restored.
+		else if (!_savedPanels.ContainsKey(dragPanel))
+		{
+			_savedPanels[dragPanel] = new KeyValuePair<int, string>(dragPanel.sortingOrder, dragPanel.sortingLayerName);
+		}
+		// The panel is always set, even a pre-existing one. A pre-existing one is restored later,
+		// an added one is destroyed.
 		dragPanel.sortingOrder = sortingOrder;
 		dragPanel.sortingLayerName = WZLZDefine.TopLayer;
 		hightObj.SetActive(false);
@@ -242,9 +248,8 @@ public class DialogGuide : NORDETIADialogBase
 			UIPanel dragPanel = _hightObj.GetComponent<UIPanel> ();
 			if (dragPanel != null)
 			{
-				// This destroys every UIPanel on the target, including one it had before the
-				// guide.
-				GameObject.Destroy(dragPanel);
+				// A UIPanel the target had before the guide is restored, an added one is destroyed.
+				releasePanel(dragPanel);
 			}
 		}
 		foreach (GameObject hightObj in _lsthightObjs)
@@ -255,13 +260,29 @@ public class DialogGuide : NORDETIADialogBase
 				UIPanel dragPanel = hightObj.GetComponent<UIPanel> ();
 				if (dragPanel != null)
 				{
-					GameObject.Destroy(dragPanel);
+					releasePanel(dragPanel);
 				}
 			}
 			else
 			{
 				Debug.LogWarning("[guide]Remove HightLight: HightLight is null");
 			}
+		}
+	}
+
+	/** @brief 還原或移除提亮用的UIPanel */
+	private void releasePanel(UIPanel dragPanel)
+	{
+		KeyValuePair<int, string> saved;
+		if (_savedPanels.TryGetValue(dragPanel, out saved))
+		{
+			dragPanel.sortingOrder = saved.Key;
+			dragPanel.sortingLayerName = saved.Value;
+			_savedPanels.Remove(dragPanel);
+		}
+		else
+		{
+			GameObject.Destroy(dragPanel);
 		}
 	}
 
