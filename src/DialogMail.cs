@@ -368,11 +368,12 @@ public class DialogMail : TTPDialogBase
     }
 
     /// <summary>
-    /// The waiting icon is not hidden here. A successful claim hides it through the list refresh,
-    /// but a failed claim leaves it shown.
+    /// The waiting icon is hidden as soon as the reply arrives, whether the claim succeeded or failed.
     /// </summary>
     private void sendServerDone(IRestfulResult result)
     {
+        hideWaitingIcon();
+
         if (!result.IsSuccess)
         {
             return;
