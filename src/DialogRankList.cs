@@ -45,6 +45,7 @@ public class DialogRankList : NORDETIADialogBase
 	private List<RankInfo> _lstCountryRank = new List<RankInfo>();
 	
 	private int _myRank = 1;
+	private int _myFriendRank = 1;
 	/// <summary>
 	/// The nationwide request asks for the range 0 to RankLimitCount - 1, so 99 gives 0..98, at
 	/// most 99 entries.
@@ -136,7 +137,7 @@ public class DialogRankList : NORDETIADialogBase
 			
 			GameObject rankItemObj = ObjectPoolManager.CreatePooled (uiFriendGrid.gameObject, prefabRankItem, true);
 			NewRankItem rankItem = rankItemObj.GetComponent< NewRankItem > ();
-			bool isMyRank = info.FriendRank == _myRank;
+			bool isMyRank = info.FriendRank == _myFriendRank;
 			rankItem.Show (info.UserInfo, info.FriendRank, isMyRank);
 			i++;
 		}
@@ -157,7 +158,7 @@ public class DialogRankList : NORDETIADialogBase
 		realIndex = Mathf.Abs (realIndex);
 		RankInfo info = this._lstFriendsRank [realIndex];
 		NewRankItem item = go.GetComponent< NewRankItem > ();
-		bool isMyRank = info.FriendRank == _myRank;
+		bool isMyRank = info.FriendRank == _myFriendRank;
 		item.Show (info.UserInfo, info.FriendRank, isMyRank);
 	}
 	
@@ -183,7 +184,7 @@ public class DialogRankList : NORDETIADialogBase
 	
 	/// <summary>
 	/// Orders users by StarCount, then RainbowCount, then WingCount, highest first. On a full tie
-	/// it returns 1, not 0, so players who tie can land in any order after List.Sort.
+	/// it returns 0.
 	/// </summary>
 	public static int SortInFriendRank (UserInfo userA, UserInfo UserB)
 	{
@@ -204,7 +205,7 @@ public class DialogRankList : NORDETIADialogBase
 		
 		if (userA.WingCount < UserB.WingCount)
 			return 1;
-		return 1;
+		return 0;
 	}
 	
 	/// <summary>
@@ -320,15 +321,15 @@ public class DialogRankList : NORDETIADialogBase
 			rankInfo.UserInfo = friendInfo;
 			rankInfo.FriendRank = rank++;
 			_lstFriendsRank.Add (rankInfo);
-			// Own rank is found by matching Id after sorting. If no Id matches, _myRank keeps its
+			// Own rank is found by matching Id after sorting. If no Id matches, _myFriendRank keeps its
 			// previous value.
 			if (friendInfo.Id == myId)
-				_myRank = rankInfo.FriendRank;
+				_myFriendRank = rankInfo.FriendRank;
 		}
 		
 		refreshFriendRankList (_lstFriendsRank);
 		// Text 635 takes the player's rank among friends as its argument.
-		lblMyRankInFriends.text = LocalTextManager.SharedTextManager ().GetText (635, _myRank.ToString ());
+		lblMyRankInFriends.text = LocalTextManager.SharedTextManager ().GetText (635, _myFriendRank.ToString ());
 		
 		hideWaitingIcon ();
 	}
