@@ -50,10 +50,10 @@ public class DialogRecommendFriends : NORDETIADialogBase
 		Debug.Log ("GetFriendDone::GetFriendDone()");
 		
 		hideWaitingIcon ();
-		List<FriendItemStruct> lstData = friendResult.LstFriendData;
+		string myId = WZLZDataManager.Instance ().AccountData.GetUserInfo ().Id;
+		List<FriendItemStruct> lstData = friendResult.LstFriendData.FindAll (aData => aData.userInfo.Id != myId);
 		refreshFriendList (lstData);
-	    // OnUpdateFriendItem indexes the full list, including the player's own entry. Only the
-	    // first rows built by refreshFriendList skip it.
+	    // OnUpdateFriendItem indexes this list, which already excludes the player's own entry.
 	    _lstFriends = lstData;
 		_lstFriendId = getFriendListId (lstData);
 	}
