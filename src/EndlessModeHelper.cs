@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -88,9 +89,10 @@ public class EndlessModeHelper
         // Two calls of three tiles each give the six tiles placed below.
         for (int i = 0; i < 2; i++)
         {
-            // Passing zero for every current count leaves all caps open, so level one's wall, pest
-            // and chest odds still apply here.
-            List<WuZiLianZhu.TileBase> lst = GenerateNextTiles(cfg.lstEndlessStageLevelConfig[0], 0, 0, 0, 0);
+            // Passing counts at the bad-tile total and the box cap closes those caps, so only balls
+            // are rolled here.
+            EndlessStageLevelConfig firstLevel = cfg.lstEndlessStageLevelConfig[0];
+            List<WuZiLianZhu.TileBase> lst = GenerateNextTiles(firstLevel, firstLevel.TotalBadTileCount, 0, 0, firstLevel.MaxBoxCount);
             lstNextTiles.AddRange(lst);
         }
         List<int> lstRnd = new List<int>();
@@ -175,22 +177,22 @@ public class EndlessModeHelper
                 cfg.Level = int.Parse(svgGrid[j++, i]);
                 cfg.LevelMaxScore = int.Parse(svgGrid[j++, i]);
                 cfg.BallColorCount = int.Parse(svgGrid[j++, i]);
-                cfg.SpecialBallProb = float.Parse(svgGrid[j++, i]);
-                cfg.BombBallProb = float.Parse(svgGrid[j++, i]);
-                cfg.RainbowProb = float.Parse(svgGrid[j++, i]);
+                cfg.SpecialBallProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.BombBallProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.RainbowProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
                 cfg.MaxWallCount = int.Parse(svgGrid[j++, i]);
-                cfg.WallLv1Prob = float.Parse(svgGrid[j++, i]);
-                cfg.WallLv2Prob = float.Parse(svgGrid[j++, i]);
-                cfg.WallLv3Prob = float.Parse(svgGrid[j++, i]);
+                cfg.WallLv1Prob = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.WallLv2Prob = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.WallLv3Prob = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
                 cfg.MaxInkBottleCount = int.Parse(svgGrid[j++, i]);
-                cfg.InkBottleProb = float.Parse(svgGrid[j++, i]);
+                cfg.InkBottleProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
                 cfg.MaxLivingCount = int.Parse(svgGrid[j++, i]);
-                cfg.CaterpillarProb = float.Parse(svgGrid[j++, i]);
-                cfg.FlyBugProb = float.Parse(svgGrid[j++, i]);
+                cfg.CaterpillarProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.FlyBugProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
                 cfg.TotalBadTileCount = int.Parse(svgGrid[j++, i]);
-                cfg.SilverBoxProb = float.Parse(svgGrid[j++, i]);
-                cfg.GoldBoxProb = float.Parse(svgGrid[j++, i]);
-                cfg.DiamonBoxProb = float.Parse(svgGrid[j++, i]);
+                cfg.SilverBoxProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.GoldBoxProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
+                cfg.DiamonBoxProb = float.Parse(svgGrid[j++, i], CultureInfo.InvariantCulture);
                 cfg.MaxBoxCount = int.Parse(svgGrid[j++, i]);
 
                 lst.Add(cfg);
