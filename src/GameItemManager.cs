@@ -67,11 +67,11 @@ public class GameItemManager
 
             for (int j = 0; j < rewardIds.Length && j < randList.Count; ++j)
             {
-                if (rewardCounts.Length < j)
-                {
-                    break;
-                }
                 int idx = randList[j];
+                if (rewardCounts.Length <= idx)
+                {
+                    continue;
+                }
                 int type = int.Parse(rewardIds[idx]);
                 int count = int.Parse(rewardCounts[idx]);
 
