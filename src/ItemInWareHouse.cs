@@ -43,6 +43,7 @@ public class ItemInWareHouse : MonoBehaviour
 		
 		_item = item;
 		_cbClick = cb;
+		goCollider.SetActive(true);
 		updateContent(itemCount, isShowNum);
 		SetSelected(false);
 		if (lblNew != null)
@@ -74,6 +75,7 @@ public class ItemInWareHouse : MonoBehaviour
 		if (config != null)
 		{
 			sprtItem.gameObject.SetActive(true);
+			lblName.gameObject.SetActive(true);
 			sprtItem.spriteName =  config._spriteName;
 			// MakePixelPerfect resets the scale to the sprite's native size, so the scale set on
 			// the prefab is saved and put back afterwards.
