@@ -486,8 +486,8 @@ public class LoginSceneController : ttpSceneControllerBase
         Invoke("resetLoginClick", 1.0f);
 
         // The overlay is shown with no callback, so the login below runs straight away in this
-        // call. With no saved user, or a channel-platform user, no login starts and the overlay
-        // stays up.
+        // call. A channel-platform user logs in through the channel; with no saved user no login
+        // starts and the overlay is hidden again.
         UILoading.sharedIntance().PlayShowAnim(null, true);
 
         ShareContentWrapper.Instance().Init();
@@ -509,11 +509,17 @@ public class LoginSceneController : ttpSceneControllerBase
             }
             else if (user.Platform == SNSPlatform.AndroidChannel)
             {
+                AndroidChannelLogin loginService = new AndroidChannelLogin(this);
+                loginService.Login();
             }
             else
             {
                 TTPLogger.Log("Error Platform: " + user.Platform);
             }
+        }
+        else
+        {
+            UILoading.sharedIntance().PlayHideAnim(null);
         }
     }
 

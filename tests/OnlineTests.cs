@@ -161,6 +161,12 @@ public class OnlineTests : GameScreenTestBase
 		UserInfo me = Data.AccountData.GetUserInfo();
 		Assert.Equal(SNSPlatform.AndroidChannel, me.Platform);
 		Assert.Equal(me.Name, Account((int)SNSPlatform.AndroidChannel).GetProperty("username").GetString());
+
+		// Back on the login screen, a tap on the screen signs the channel's player in again.
+		Restart();
+		BootToLogin();
+		Login.OnBtnTouchScreenClick(null);
+		RunToMap();
 	}
 
 	[Fact]
