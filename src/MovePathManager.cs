@@ -166,8 +166,8 @@ public class MovePathManager : MonoBehaviour
 			float delayTime = WZLZDefine.DURATION_MOVE_ONE_TILE ;
 			float destroyTime = delayTime + delayTime/2;
 			
-			// GetChild(0) throws when the node is empty; it does not return null.
-			Transform firstChild = _controller.goEffectPathNode.transform.GetChild(0);
+			// GetChild(0) throws when the node is empty, so the count is checked first.
+			Transform firstChild = _controller.goEffectPathNode.transform.childCount > 0 ? _controller.goEffectPathNode.transform.GetChild(0) : null;
 			if(firstChild != null)
 			{
 				ObjectPoolManager.DestroyPooled(firstChild.gameObject);
