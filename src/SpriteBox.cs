@@ -128,7 +128,10 @@ public class SpriteBox : SpriteTile
     public float MoveToNewPos()
     {
         // Ends any shake first so the move starts from the restored position.
-        StopBeAttackedState();
+        if(_isInShake)
+        {
+            StopBeAttackedState();
+        }
 
         Vector3 newPos = WZLZGameSceneController.GetPosByTile(_boxTile);
         float time = 0.2f;
