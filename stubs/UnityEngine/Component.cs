@@ -127,5 +127,10 @@ namespace UnityEngine
 			Engine.CancelInvoke(this, methodName);
 		}
 
+		public bool IsInvoking(string methodName)
+		{
+			return Engine.IsInvoking(this, methodName);
+		}
+
 	}
 }

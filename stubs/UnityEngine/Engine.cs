@@ -798,6 +798,11 @@ namespace UnityEngine
 			invokes.RemoveAll(e => e.cancelled);
 		}
 
+		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+		{
+			return invokes.Exists(e => !e.cancelled && (object)e.owner == (object)owner && e.methodName == methodName);
+		}
+
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())
