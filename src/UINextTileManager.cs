@@ -37,15 +37,21 @@ public class UINextTileManager : MonoBehaviour {
 		TileBase tile1 = lstTiles [0];
 		// Sort orders -1, 0 and 1 make the middle and right tiles draw over the left one.
 		setNextTileV2 (tile1, ref _goNextTile1, posNextTile1, -1);
-		_goNextTile1.name = "NewSpriteBall1";
+		if (_goNextTile1) {
+			_goNextTile1.name = "NewSpriteBall1";
+		}
 
 		TileBase tile2 = lstTiles [1];
 		setNextTileV2 (tile2, ref _goNextTile2, posNextTile2, 0);
-		_goNextTile2.name = "NewSpriteBall2";
+		if (_goNextTile2) {
+			_goNextTile2.name = "NewSpriteBall2";
+		}
 
 		TileBase tile3 = lstTiles [2];
 		setNextTileV2 (tile3, ref _goNextTile3, posNextTile3, 1);
-		_goNextTile3.name = "NewSpriteBall3";
+		if (_goNextTile3) {
+			_goNextTile3.name = "NewSpriteBall3";
+		}
 	}
 
 	/// <summary>
@@ -57,6 +63,7 @@ public class UINextTileManager : MonoBehaviour {
 		if(goTile != null)
 		{
 			ObjectPoolManager.DestroyPooled(goTile);
+			goTile = null;
 		}
 
 		// For a type with no branch, or a special tile that is not bomb, ink bottle or box, goTile
@@ -134,7 +141,9 @@ public class UINextTileManager : MonoBehaviour {
 			view.PlaySpriteAnimation(SpriteAnimationType.Open);
 			view.SetIsClickable(false);
 		}
-		goTile.name = "NextSprite";
+		if (goTile != null) {
+			goTile.name = "NextSprite";
+		}
 	}
 
 	void setNextTile(TileBase tile, GameObject goBall, GameObject goBomb) {
