@@ -19,7 +19,7 @@ public class WZLZAccountManager : MonoBehaviour
 	public WZLZStageDifficulty SelectedStageDifficult = WZLZStageDifficulty.Normal;
 	
 	/// <summary>
-	/// Starts at zero; it is saved on every gain but nothing shown here reads the saved value back.
+	/// Starts at zero; it is saved on every gain and read back in Awake.
 	/// </summary>
 	private float specialEnergyPercent = 0.0f;
 	/// <summary>
@@ -43,6 +43,8 @@ public class WZLZAccountManager : MonoBehaviour
 	void Awake()
 	{
 		mInst = this;
+		specialEnergyPercent = PlayerPrefs.GetFloat("SpecialEnergyPercent", 0.0f);
+		initTreasureRecord();
 	}
 
 	/// <summary>

@@ -77,6 +77,12 @@ namespace UnityEngine
 			return GetInt(key, 0);
 		}
 
+		public static float GetFloat(string key, float defaultValue)
+		{
+			float v;
+			return store.floats.TryGetValue(key, out v) ? v : defaultValue;
+		}
+
 		public static string GetString(string key, string defaultValue)
 		{
 			string v;
