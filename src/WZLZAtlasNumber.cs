@@ -40,7 +40,7 @@ public class WZLZAtlasNumber : MonoBehaviour {
 		for(int i=0;i<numberCount;i++)
         {
             // i = 0 is the units digit, so digits are laid out right to left.
-            uint everyNum = (uint)((float)num / Mathf.Pow(10, i) % 10);
+            uint everyNum = (uint)(num / (ulong)System.Math.Pow(10, i) % 10);
 
 			GameObject digit = NGUITools.AddChild(nodeScale, prefabDigit);
 			digit.transform.localScale = new Vector3(1, 1, 0);
