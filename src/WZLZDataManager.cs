@@ -413,7 +413,7 @@ public class WZLZDataManager
 		}
 		var strs = record.Split(';');
 		foreach(var s in strs){
-			if(int.Parse(s) > 1){
+			if(int.Parse(s) >= 0){
 				num++;
 			}
 		}
