@@ -1173,6 +1173,11 @@ public class WZLZRestfulApiManager : MonoBehaviour
         else
         {
             Debug.LogError("doGet Error: " + www.error + "||Url:" + stripQuery(url) + "||Text:" + www.text);
+
+            if (cbErrorHandler != null)
+            {
+                cbErrorHandler(WZLZRestfulApiErrorType.HTTPError, -1, url, www.error, null, HTTPType.Get);
+            }
         }
 
     }
