@@ -17,13 +17,14 @@ namespace WuZiLianZhu
 		}
 
 		/// <summary>
-		/// The copy does not carry the conveyor direction, so copies report the default value.
+		/// The copy carries the position, tile type and conveyor direction of the source tile.
 		/// </summary>
 		public FloorTile (FloorTile ft) 
 		{
 			_x = ft.GetX ();
 			_y = ft.GetY ();
 			_type = ft.GetTileType ();
+            _conveyorDir = ft.GetConveyorDirection ();
 		}
 
 		public FloorTileType GetTileType()
