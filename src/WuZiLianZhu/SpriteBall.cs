@@ -296,8 +296,7 @@ namespace WuZiLianZhu
 
         public override void SetUnselectedStat()
         {
-            // Also sets _isSelected to true, the same as SetSelectedStat.
-            _isSelected = true;
+            _isSelected = false;
             _originalPos = transform.localPosition;
             iTween.Stop(this.gameObject);
             transform.localScale = new Vector3(1f, 1f, 1f);
