@@ -323,11 +323,14 @@ namespace WuZiLianZhu
 			}
 			else if (type == SpriteAnimationType.Gone)
 			{
-					// Unlike the other destroying types this one has no guard, so it can queue a
+					// Like the other destroying types this one is guarded, so it cannot queue a
 					// second GoneAnimateOver on a tile that is already going.
-					iTween.Stop(gameObject);
-					iTween.Stop(goScale);
-					Invoke("PlayGoneAnim", startDelay);
+					if(!isDestorying)
+					{
+						iTween.Stop(gameObject);
+						iTween.Stop(goScale);
+						Invoke("PlayGoneAnim", startDelay);
+					}
 					isDestorying = true;				
 			}
 			else if (type == SpriteAnimationType.Wobble)
