@@ -32,6 +32,7 @@ public class WZLZConfigManager {
 	private string StrStageRewardFile = "StageReward.csv";
 
     private int _webStageId;
+    private WZLZStageDifficulty _webStageDifficulty;
 	private string androidFileData = string.Empty;
     private GetWebStageDataDelegate _cbGetStageConfigExFromWeb; 
     public delegate void GetWebStageDataDelegate(StageConfig cfg);
@@ -701,10 +702,11 @@ public class WZLZConfigManager {
     public void GetStageConfigExFromWeb(int stageId, WZLZStageDifficulty difficulty, GetWebStageDataDelegate cb, RestfulApiErrorHandler cbErrorHandler)
     {
         _webStageId = stageId;
+        _webStageDifficulty = difficulty;
         _cbGetStageConfigExFromWeb = cb; 
-        // The file name always comes from the Normal table's row for this id, whichever difficulty
-        // was asked for. If no such row exists, cfg is null and reading dataFileName throws.
-        StageConfig cfg = getStageConfig(stageId, WZLZStageDifficulty.Normal);
+        // The file name comes from the requested difficulty's row for this id. If no such row
+        // exists, cfg is null and reading dataFileName throws.
+        StageConfig cfg = getWebStageConfig(stageId, difficulty);
         string fileName = string.Empty;
         if (difficulty == WZLZStageDifficulty.Normal)
         {
@@ -733,12 +735,12 @@ public class WZLZConfigManager {
     }
 
     /// <summary>
-    /// Parses the downloaded JSON into the Normal table's row, so the web layout replaces the
+    /// Parses the downloaded JSON into the requested difficulty's row, so the web layout replaces the
     /// cached one for that stage id. The callback gets that same object.
     /// </summary>
     private void getStageConfigExFromWebDone(string data)
     {
-        StageConfig cfg = getStageConfig (_webStageId,WZLZStageDifficulty.Normal);
+        StageConfig cfg = getWebStageConfig (_webStageId,_webStageDifficulty);
 		TTPTiledJsonReader jsonReader = new TTPTiledJsonReader (data);
 		TTPTiledMapData mapData = jsonReader.getMapData ();
 		Board.ParseTiledMapToStageData (mapData, ref cfg);
@@ -746,6 +748,22 @@ public class WZLZConfigManager {
         {
             _cbGetStageConfigExFromWeb(cfg);
         }
+    }
+
+    private StageConfig getWebStageConfig(int stageId, WZLZStageDifficulty difficulty)
+    {
+        if (difficulty == WZLZStageDifficulty.TestCase)
+        {
+            foreach (StageConfig item in lstStageConfigTestCase)
+            {
+                if (item.id == stageId)
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+        return getStageConfig(stageId, difficulty);
     }
 
     /// <summary>
