@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using WuZiLianZhu;
 using Xunit;
@@ -171,6 +172,27 @@ public class EndlessBranchTests : GameTestBase
 		// No rainbow yet: the rainbow box stays shut.
 		Tap(items[1].btnReward);
 		Assert.Equal(1100, Data.GetStageRecord(1021).bestScore);
+	}
+
+	// A device whose locale writes a decimal comma reads the stage and endless odds as the files write them.
+	[Fact]
+	public void OddsAreReadAsWrittenOnADeviceWithADecimalComma()
+	{
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			GuestToMap(false);
+			Assert.Equal(0.05f, WZLZConfigManager.sharedConfigManager().getStageConfig(1).specialBallProb);
+			Assert.Equal(0.05f, EndlessModeHelper.GetStageConfig(1).lstEndlessStageLevelConfig[0].SpecialBallProb);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = before;
+		}
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 namespace WuZiLianZhu
 {
@@ -407,17 +408,17 @@ public class WZLZConfigManager {
                 sc.star1 = int.Parse(rowData[coli++, rowi]);
                 sc.star2 = int.Parse(rowData[coli++, rowi]);
                 sc.star3 = int.Parse(rowData[coli++, rowi]);
-                sc.bombProb = float.Parse(rowData[coli++, rowi]);
-                sc.bombBallProb = float.Parse(rowData[coli++, rowi]);
-                sc.specialBallProb = float.Parse(rowData[coli++, rowi]);
-                sc.rainbowProb = float.Parse(rowData[coli++, rowi]);
+                sc.bombProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+                sc.bombBallProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+                sc.specialBallProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+                sc.rainbowProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
                 sc.starNeed = int.Parse(rowData[coli++, rowi]);
                 sc.rainbowNeed = int.Parse(rowData[coli++, rowi]);
                 sc.wingNeed = int.Parse(rowData[coli++, rowi]);
                 sc.skillCharge = int.Parse(rowData[coli++, rowi]);
                 sc.assistantStartLimit = int.Parse(rowData[coli++, rowi]);
-                sc.assistantChance = float.Parse(rowData[coli++, rowi]);
-                sc.assistantMaxChance = float.Parse(rowData[coli++, rowi]);
+                sc.assistantChance = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+                sc.assistantMaxChance = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
                 // comment must be the last column. If the sheet has fewer columns than the number
                 // read here, the index goes out of range and the row is lost.
                 sc.comment = rowData[coli++,rowi];
@@ -1241,27 +1242,27 @@ public class WZLZConfigManager {
                 _config.Level = int.Parse(rowData[coli++, rowi]);
 				_config.LevelMaxScore = int.Parse(rowData[coli++, rowi]);
                 _config.BallColorCount = int.Parse(rowData[coli++, rowi]);
-                _config.SpecialBallProb = float.Parse(rowData[coli++, rowi]);
-				_config.BombBallProb = float.Parse(rowData[coli++, rowi]);
-				_config.RainbowProb = float.Parse(rowData[coli++, rowi]);
+                _config.SpecialBallProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+				_config.BombBallProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+				_config.RainbowProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
 
 				_config.MaxWallCount = int.Parse(rowData[coli++, rowi]);
-				_config.WallLv1Prob = float.Parse(rowData[coli++, rowi]);
-				_config.WallLv2Prob = float.Parse(rowData[coli++, rowi]);
-				_config.WallLv3Prob = float.Parse(rowData[coli++, rowi]);
+				_config.WallLv1Prob = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+				_config.WallLv2Prob = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+				_config.WallLv3Prob = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
 
 				_config.MaxInkBottleCount = int.Parse(rowData[coli++, rowi]);
-				_config.InkBottleProb = float.Parse(rowData[coli++, rowi]);
+				_config.InkBottleProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
 
 				_config.MaxLivingCount = int.Parse(rowData[coli++, rowi]);
-				_config.CaterpillarProb = float.Parse(rowData[coli++, rowi]);
-				_config.FlyBugProb = float.Parse(rowData[coli++, rowi]);
+				_config.CaterpillarProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+				_config.FlyBugProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
 
 				_config.TotalBadTileCount = int.Parse(rowData[coli++, rowi]);
                 
-                _config.SilverBoxProb = float.Parse(rowData[coli++, rowi]);
-                _config.GoldBoxProb = float.Parse(rowData[coli++, rowi]);
-                _config.DiamonBoxProb = float.Parse(rowData[coli++, rowi]);
+                _config.SilverBoxProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+                _config.GoldBoxProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
+                _config.DiamonBoxProb = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
                 _config.MaxBoxCount = int.Parse(rowData[coli++, rowi]);
 				
                 _lstEndlessModeConfig.Add(_config);
@@ -1971,7 +1972,7 @@ public class WZLZConfigManager {
                 _config.ItemId = int.Parse(rowData[coli++, rowi]);
                 // Prob is taken as it is. Nothing here checks that the probabilities for one box
                 // add up to any total.
-                _config.Prob = float.Parse(rowData[coli++, rowi]);
+                _config.Prob = float.Parse(rowData[coli++, rowi], CultureInfo.InvariantCulture);
                 _config.Num = int.Parse(rowData[coli++, rowi]);
 
                 _lstBoxProbConfig.Add(_config);
