@@ -44,7 +44,7 @@ public class DialogRankList : NORDETIADialogBase
 	private List<RankInfo> _lstFriendsRank = new List<RankInfo>();
 	private List<RankInfo> _lstCountryRank = new List<RankInfo>();
 	
-	private int _myRank = 1;
+	private int _myCountryRank = 1;
 	private int _myFriendRank = 1;
 	/// <summary>
 	/// The nationwide request asks for the range 0 to RankLimitCount - 1, so 99 gives 0..98, at
@@ -90,7 +90,7 @@ public class DialogRankList : NORDETIADialogBase
 			
 			GameObject rankItemObj = ObjectPoolManager.CreatePooled (uiCountryGrid.gameObject, prefabRankItem, true);
 			NewRankItem rankItem = rankItemObj.GetComponent< NewRankItem > ();
-			bool isMyRank = info.CountryRank == _myRank;
+			bool isMyRank = info.CountryRank == _myCountryRank;
 			rankItem.Show (info.UserInfo, info.CountryRank, isMyRank);
 			i++;
 		}
@@ -116,7 +116,7 @@ public class DialogRankList : NORDETIADialogBase
 		realIndex = Mathf.Abs (realIndex);
 		RankInfo info = this._lstCountryRank [realIndex];
 		NewRankItem item = go.GetComponent< NewRankItem > ();
-		bool isMyRank = info.CountryRank == _myRank;
+		bool isMyRank = info.CountryRank == _myCountryRank;
 		item.Show (info.UserInfo, info.CountryRank, isMyRank);
 	}
 	
@@ -261,12 +261,12 @@ public class DialogRankList : NORDETIADialogBase
 			rankInfo.CountryRank = index++;
 			_lstCountryRank.Add (rankInfo);
 		}
-		// _myRank comes from OwnRank. Rows compare CountryRank against it to mark the player's own
-		// row.
-		_myRank = rankResult.OwnRank;
+		// _myCountryRank comes from OwnRank. Rows compare CountryRank against it to mark the player's
+		// own row.
+		_myCountryRank = rankResult.OwnRank;
 		refreshCountryRankList (_lstCountryRank);
 		// Text 634 takes the player's nationwide rank as its argument.
-		lblMyRankInCountry.text = LocalTextManager.SharedTextManager ().GetText (634, _myRank.ToString ());
+		lblMyRankInCountry.text = LocalTextManager.SharedTextManager ().GetText (634, _myCountryRank.ToString ());
 		
 		hideWaitingIcon ();
 	}
