@@ -106,11 +106,7 @@ public class UILoading : MonoBehaviour
 		// A hide still under way ends now, so its late steps cannot close this show.
 		if (IsInvoking("playHideAnimDone"))
 		{
-			if (IsInvoking("hideLoading2"))
-			{
-				CancelInvoke("hideLoading2");
-				hideLoading2();
-			}
+			CancelInvoke("hideLoading2");
 			CancelInvoke("hideLoading3");
 			CancelInvoke("playHideAnimDone");
 			playHideAnimDone();
