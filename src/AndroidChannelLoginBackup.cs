@@ -28,6 +28,6 @@ public class AndroidChannelLoginBackup : LoginBase {
     }
 
     public void cbPluginLoginFail(string msg) {
-
+        _controller.LoginLogicError("Login Error", msg);
     }
 }

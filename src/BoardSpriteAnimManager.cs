@@ -595,10 +595,10 @@ public class BoardSpriteAnimManager : MonoBehaviour
 						WallTile current = enumerator2.Current;
 						if (tile.IsCoordEqualTo(current))
 						{
-							// Same rule as for jelly: a single-level wall is removed and the scan
-							// continues, and a stronger wall is weakened once, after which the
+							// Same rule as for jelly: an unshielded single-level wall is removed and
+							// the scan continues, and any other wall is hit once, after which the
 							// loop stops.
-							if (component.GetWallLevel() == WallTileLevel.Single)
+							if (component.GetWallLevel() == WallTileLevel.Single && component.GetWallEquip() != WallEquipType.Shield)
 							{
 								int num = 39;
 								if (this._sceneController.stageGoalsPanel.GetGoal(num) != null)
@@ -827,7 +827,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 				SpriteInkBottle component = transform.gameObject.GetComponent<SpriteInkBottle>();
 				if (component == null)
 				{
-					break;
+					continue;
 				}
 				TileBase tile = component.GetTile();
 				foreach (SpecialTile current in lstAnimInkBottle)

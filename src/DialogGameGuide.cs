@@ -230,9 +230,9 @@ public class DialogGameGuide : NORDETIADialogBase
 			// real press.
 			originalOnPress (button, true);
 			originalOnPress (button, false);
-			// Restoring the original handler means later presses bypass the guide.
-			UIEventListener.Get(button).onPress = originalOnPress;
 		}
+		// Restoring the original handler, or none, means later presses bypass the guide.
+		UIEventListener.Get(button).onPress = originalOnPress;
 
 		if (_isRemoveListener)
 		{

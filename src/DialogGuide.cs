@@ -219,11 +219,11 @@ public class DialogGuide : NORDETIADialogBase
 		goNodeMessage.SetActive (false);
 		if (originalOnClick != null)
 		{
-			// The original click handler runs once, then takes back the click so later clicks skip
-			// the guide.
+			// The original click handler runs once.
 			originalOnClick (button);
-			UIEventListener.Get(button).onClick = originalOnClick;
 		}
+		// The original click handler, or none, takes back the click so later clicks skip the guide.
+		UIEventListener.Get(button).onClick = originalOnClick;
 		if (_isRemoveListener)
 		{
 			UIEventListener uiEvt = button.GetComponent<UIEventListener>();

@@ -35,6 +35,7 @@ public class DialogMail : TTPDialogBase
     private MailItemStruct _rewardMailStruct;
     private FriendMail _friendMail;
     private List<int> _lstRecieveStaminaFriendId;
+    private int _recieveAllStamina;
     private List<int> _lstApproveFriendId;
 
     private bool _isSelectFriendTag = true;
@@ -245,6 +246,7 @@ public class DialogMail : TTPDialogBase
     private void setRequestFriendIDList(List<FriendMail> lstMail)
     {
         _lstRecieveStaminaFriendId = new List<int>();
+        _recieveAllStamina = 0;
         _lstApproveFriendId = new List<int>();
 
         foreach (FriendMail mailStruct in lstMail)
@@ -252,6 +254,7 @@ public class DialogMail : TTPDialogBase
             if (mailStruct.Type == 1)
             {
                 _lstRecieveStaminaFriendId.Add(mailStruct.Id);
+                _recieveAllStamina += mailStruct.Stamina;
             }
             else
             {
@@ -442,9 +445,8 @@ public class DialogMail : TTPDialogBase
 
     private void recieveAllStaminaDone(IRestfulResult result)
     {
-		// The count is read before the list is reset. Each gift counts as 1 stamina here, whatever
-		// the mail's own Stamina value.
-		int count = _lstRecieveStaminaFriendId.Count;
+		// The stamina of the listed gifts is read before the list is reset.
+		int count = _recieveAllStamina;
 		
         // Reset even on failure, so Get All does nothing until the list is fetched again.
         _lstRecieveStaminaFriendId = new List<int>();

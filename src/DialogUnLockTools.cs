@@ -16,6 +16,7 @@ public class DialogUnLockTools : TTPDialogBase
 			lblBody.text = strBody;
 		
 		hs = callbackOk;
+		_cbClose = callbackClose;
 
 		spIcon.spriteName = iconName;
 

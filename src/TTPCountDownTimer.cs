@@ -46,6 +46,10 @@ public class TTPCountDownTimer : MonoBehaviour {
 	public bool AddTime(float time)
 	{
 		currentRemain += time;
+		if(!isComplete)
+		{
+			StartCountDown(currentRemain, callbackUpdate, callbackComplete);
+		}
 		return true;
 	} 
 	

@@ -358,12 +358,12 @@ public class WZLZGameToolsController : MonoBehaviour {
 	
 	private IEnumerator delayChangePlace(float delay, SpriteChangePlace SpChangePlace)
 	{
-		//贴地图、特效、进度条完成
-		_sceneController.SetScreenClickable(true);
-
 		StepResult newStepResult = new StepResult();
 
 		yield return new WaitForSeconds(delay);
+
+		//贴地图、特效、进度条完成
+		_sceneController.SetScreenClickable(true);
 
 		TileBase firstTitle = SpChangePlace.FirstSelectTile.GetTile();
 		TileBase lastTitle = SpChangePlace.SecondSelectTile.GetTile();

@@ -293,7 +293,7 @@ public class BoardRulesTests : GameTestBase
 		Assert.NotNull(board.GetBallTile(6, 2));
 		WallTile wall = board.GetWallTile(4, 2);
 		Assert.Equal(WallEquipType.Empty, wall.GetWallEquip());
-		Assert.Equal(WallTileLevel.Single, wall.GetWallLevel());
+		Assert.Equal(WallTileLevel.Double, wall.GetWallLevel());
 	}
 
 	[Fact]
@@ -340,6 +340,11 @@ public class BoardRulesTests : GameTestBase
 		WZLZStageClearGoal goal = Assert.Single(logic._stageGoal.lstClearGoal);
 		Assert.Equal((int)WZLZClearModeType.ElementAny, goal.type);
 		timer.StartCountDown(120, null, null);
+		// Time added to a running countdown is counted down too.
+		Engine.Run(1f);
+		timer.AddTime(30);
+		Engine.Run(1f);
+		Assert.InRange(timer.GetCurrentRemain(), 147.5f, 148.5f);
 
 		StepResult sr = logic.StepBall(logic._board.GetBallTile(8, 8), Cell(4, 4));
 
@@ -533,6 +538,27 @@ public class BoardRulesTests : GameTestBase
 		Assert.True(board.IsBoardTileOccupied(Cell(1, 1)));
 		Assert.True(board.IsBoardTileEmpty(Cell(0, 1)));
 		Assert.True(board.IsBoardTileEmpty(Cell(0, 0)));
+	}
+
+	[Fact]
+	public void MapPartsWithoutTheirCounterpartsLeaveTheBoardPlayable()
+	{
+		// A special id the parser doesn't know, a gateway with no pair marker on (1,0), and a conveyor
+		// on (6,6) with none ahead of it.
+		GameLogic logic = Logic(null, At("special", 4, 8, 99), Ball(0, 0, Red), At("spacetile", 1, 0, 211),
+			At("floor", 6, 6, 75), Ball(6, 6, Blue));
+		Board board = logic._board;
+		Assert.Empty(board._lstSpecialTiles);
+
+		// What the conveyor carries goes off its end.
+		logic.AutoStep();
+		Assert.Null(board.GetBallTile(6, 6));
+		Assert.Null(board.GetBallTile(7, 6));
+		Assert.True(board.IsBoardTileEmpty(Cell(6, 6)));
+
+		// The lone gateway leads nowhere, and the path goes on past it.
+		Assert.NotNull(logic.StepBall(board.GetBallTile(0, 0), Cell(2, 0)));
+		Assert.NotNull(board.GetBallTile(2, 0));
 	}
 
 	[Fact]

@@ -340,14 +340,14 @@ public class OnlineTests : GameScreenTestBase
 		{
 			(string token, int id) friend = Player(name);
 			BefriendOnServer(friend);
-			Api("friends/sendStamina", new { token = friend.token, friendid = 1, stamina = 1 });
+			Api("friends/sendStamina", new { token = friend.token, friendid = 1, stamina = 2 });
 		}
 		TapAndWait(Hud + "/btnMail");
 		TapAndWait(MailDialog + "/btnFriends");
 		TapAndWait(MailDialog + "/nodeFriendMails/prefabMailItem(Clone)/btnStamina");
-		Assert.Equal(31u, Data.GetStamina());
+		Assert.Equal(32u, Data.GetStamina());
 		TapAndWait(MailDialog + "/btnGetAll");
-		Assert.Equal(33u, Data.GetStamina());
+		Assert.Equal(36u, Data.GetStamina());
 		Assert.Equal(0, Api("Friends/getFriendsMailList?token=" + Token).GetProperty("data").GetProperty("mails").GetArrayLength());
 	}
 

@@ -62,6 +62,8 @@ public class ToolsTests : GameScreenTestBase
 		if (type == GameToolBase.ToolType.ChangePlace)
 		{
 			TapSprite(PieceAt(2, 7));
+			// Taps stay blocked until the swap has run.
+			Assert.True(Game.goCollider.activeSelf);
 		}
 		Engine.Run(3f);
 		RunUntil(() => !Game.goCollider.activeSelf, 5f);
@@ -125,6 +127,21 @@ public class ToolsTests : GameScreenTestBase
 		Engine.Run(3f);
 		Assert.Null(Game.GetLogic()._board.GetBallTile(0, 4));
 		Assert.False(skill.SkillIsFill());
+
+		// A blast over a shielded wall takes only the shield: the one-level wall on (1,1) stays, on
+		// the board and on screen.
+		WZLZDataManager.Instance().AddGem((uint)WZLZDefine.FillSkillGemPrice);
+		skill.goCollider.SendMessage("OnPress", true);
+		Engine.Run(0.5f);
+		GameObject.Find("prefabDialogFillSkill(Clone)").GetComponent<DialogFillSkill>().btnOkClick(null);
+		Engine.Run(0.5f);
+		skill.goCollider.SendMessage("OnPress", true);
+		TapSprite(CellAt(1, 2));
+		Engine.Run(3f);
+		Assert.Equal(WallEquipType.Empty, Game.GetLogic()._board.GetWallTile(1, 1).GetWallEquip());
+		SpriteWall wall = Array.Find(Game.goNodeWall.GetComponentsInChildren<SpriteWall>(), w => w.GetTile().IsCoordEqualTo(new TileBase(1, 1)));
+		Assert.True(wall.goSprite.activeSelf);
+		Assert.False(wall.goSpriteShield.activeSelf);
 	}
 
 	[Fact]

@@ -366,11 +366,9 @@ namespace WuZiLianZhu
                                 break;
                             default:
                                 TTPLogger.LogWarning("Not Support ID:" + val);
-                                break;
+                                continue;
                         }
 
-                        // An unsupported id leaves st null, and the null is still added to
-                        // lstSpecialTile.
                         cfg.lstSpecialTile.Add(st);
                     }
                 }
@@ -3031,10 +3029,12 @@ namespace WuZiLianZhu
                 ChangeResult cr = lstConveyorChangeResult[j];
                 ++j;
 
-                // When no conveyor lies ahead, this is null and CreateAndGetChangeResult would
-                // dereference it.
+                // When no conveyor lies ahead, what this one carries goes off its end.
                 FloorTile ft = getArriveConveyor(conveyor);
-                CreateAndGetChangeResult(lst, ft, ref cr);
+                if (ft != null)
+                {
+                    CreateAndGetChangeResult(lst, ft, ref cr);
+                }
             }
         }
 
@@ -4780,7 +4780,7 @@ namespace WuZiLianZhu
 
             // 传送门
             SpaceTile gateWay = GetGateway(tile);
-            if (gateWay != null)
+            if (gateWay != null && gateWay.GetewayPair() != null)
             {
                 SpaceTile gateWayPair = gateWay.GetewayPair();
                 BoardTile newBt = GetBoardTile(gateWayPair);

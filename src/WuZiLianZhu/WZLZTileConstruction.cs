@@ -65,14 +65,15 @@ namespace WuZiLianZhu
 		}
 
 		/// <summary>
-		/// Each hit strips a Shield equip, if any, and also lowers the level by one in the same
-		/// call.
+		/// A hit strips a Shield equip, if any, and leaves the level; otherwise it lowers the level
+		/// by one.
 		/// </summary>
 		public WallTileLevel AttackWall()
 		{
 			if(GetWallEquip() == WallEquipType.Shield)
 			{
 				SetWallEquip(WallEquipType.Empty);
+				return GetWallLevel();
 			}
 
 			// The level is read as its enum value; with Single at 1 a hit on Single gives 0.
