@@ -130,7 +130,7 @@ public class ToolsTests : GameScreenTestBase
 
 		// A blast over a shielded wall takes only the shield: the one-level wall on (1,1) stays, on
 		// the board and on screen.
-		WZLZDataManager.Instance().AddGem((uint)WZLZDefine.FillSkillGemPrice);
+		Data.AddGem((uint)WZLZDefine.FillSkillGemPrice);
 		skill.goCollider.SendMessage("OnPress", true);
 		Engine.Run(0.5f);
 		GameObject.Find("prefabDialogFillSkill(Clone)").GetComponent<DialogFillSkill>().btnOkClick(null);
